@@ -145,6 +145,11 @@ namespace Galvirel
 		public static DateTime ParseDateTime(string s)
 		{
 			s = s.Trim();
+			if (s.Length > 5 && s[3] == ',' && Char.IsLetter(s[0]))
+			{
+				// The day of the week adds nothing, and a wrong one would fail the parse.
+				s = s.Substring(4).Trim();
+			}
 			if (s.EndsWith(" GMT") || s.EndsWith(" UT"))
 			{
 				s = s.Substring(0, s.LastIndexOf(" ")) + " +0000";

@@ -535,7 +535,9 @@ namespace Galvirel.Applications.BlogObjects
 			node.SetAttribute("dropId", Util.CreateId("DROP", 16));
 			node.SetAttribute("dropType", typeName);
 			node.SetAttribute("dropName", typeName);
-			return this.AddDropNode(node);
+			Drop drop = this.AddDropNode(node);
+			drop.CreateDefaults();
+			return drop;
 		}
 
 		/// <summary>
@@ -567,6 +569,7 @@ namespace Galvirel.Applications.BlogObjects
 
 		private void AddDrop(Drop drop)
 		{
+			this.RelayDropEvents(drop);
 			this.drops.Add(drop);
 		}
 

@@ -85,21 +85,28 @@ namespace Galvirel.Applications.BlogObjects.Collections
 		}
 
 		/// <summary>
+		/// The reference for the drop; null when there is none.
+		/// </summary>
+		internal DropReference Find(string dropId)
+		{
+			XmlElement element = (XmlElement)this.node.SelectSingleNode("dropreference[@dropId='" + dropId + "']");
+			return element == null ? null : new DropReference(element);
+		}
+
+		/// <summary>
 		/// The reference for the drop, created when there is none.
 		/// </summary>
-		internal DropReference this[string dropId]
+		internal DropReference For(string dropId)
 		{
-			get
+			DropReference reference = this.Find(dropId);
+			if (reference != null)
 			{
-				XmlElement element = (XmlElement)this.node.SelectSingleNode("dropreference[@dropId='" + dropId + "']");
-				if (element == null)
-				{
-					element = (XmlElement)this.node.AppendChild(this.node.OwnerDocument.CreateElement("dropreference"));
-					element.SetAttribute("dropId", dropId);
-					element.SetAttribute("publishDate", "");
-				}
-				return new DropReference(element);
+				return reference;
 			}
+			XmlElement element = (XmlElement)this.node.AppendChild(this.node.OwnerDocument.CreateElement("dropreference"));
+			element.SetAttribute("dropId", dropId);
+			element.SetAttribute("publishDate", "");
+			return new DropReference(element);
 		}
 	}
 }

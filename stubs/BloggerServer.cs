@@ -216,19 +216,4 @@ namespace Stubs
 			sb.Append("</value>");
 		}
 	}
-
-	/// <summary>Starts the stand-in servers from the command line.</summary>
-	public class Program
-	{
-		public static void Main(string[] args)
-		{
-			if (args.Length == 5 && args[0] == "blogger")
-			{
-				new BloggerServer(int.Parse(args[1]), args[2], args[3], args[4]).Start();
-				Console.WriteLine("Blogger API server on http://127.0.0.1:" + args[1] + "/ (Ctrl+C stops it)");
-				Thread.Sleep(Timeout.Infinite);
-			}
-			Console.WriteLine("usage: Stubs.exe blogger <port> <folder> <login> <password>");
-		}
-	}
 }

@@ -8,6 +8,16 @@ using Xunit;
 
 public class BlogTests
 {
+	/// <summary>A port of 127.0.0.1 that nothing listens on now.</summary>
+	internal static int FreePort()
+	{
+		System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
 	internal static string TempFile(string extension)
 	{
 		return Path.Combine(Path.GetTempPath(), "pbtest_" + Guid.NewGuid().ToString("N") + extension);

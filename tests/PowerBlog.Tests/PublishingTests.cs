@@ -99,7 +99,7 @@ public class PublishingTests
 	[Fact]
 	public void TheBloggerDropPostsEditsImportsAndDeletesOnTheServer()
 	{
-		int port = new Random().Next(41000, 49000);
+		int port = BlogTests.FreePort();
 		Stubs.BloggerServer server = new Stubs.BloggerServer(port, TempDir(), "me", "secret");
 		server.Start();
 		Blog blog = new Blog();

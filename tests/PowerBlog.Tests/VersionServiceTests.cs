@@ -11,7 +11,7 @@ public class VersionServiceTests
 	public void TheVersionProxyReadsTheServiceAnswer()
 	{
 		HttpListener listener = new HttpListener();
-		int port = new System.Random().Next(20000, 40000);
+		int port = BlogTests.FreePort();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Start();
 		string request = null;

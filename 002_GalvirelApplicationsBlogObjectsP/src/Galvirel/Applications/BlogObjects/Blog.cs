@@ -172,6 +172,11 @@ namespace Galvirel.Applications.BlogObjects
 			}
 		}
 
+		internal void SetId(string id)
+		{
+			this.settings["Id"] = id;
+		}
+
 		public string Name
 		{
 			get
@@ -570,6 +575,7 @@ namespace Galvirel.Applications.BlogObjects
 		private void AddDrop(Drop drop)
 		{
 			this.RelayDropEvents(drop);
+			this.RelaySynchronizeEvents(drop);
 			this.drops.Add(drop);
 		}
 

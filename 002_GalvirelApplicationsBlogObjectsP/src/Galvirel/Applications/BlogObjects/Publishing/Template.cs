@@ -11,7 +11,8 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 	/// <summary>
 	/// The template language: {$Blog.Field$}, {$Drop.Field$}, {$Article.Field$},
 	/// {$Archive.Field$}, {$ArticleIndex$}, {$ArticleData$}, {$WMP.Field$}, {$App.Version$}
-	/// and {$eval(JScript)$} are replaced by their values; &lt;$if:JScript$&gt;...&lt;$endif$&gt;
+	/// and {$eval(JScript)$} are replaced by their values (the JScript sees Blog, Drop,
+	/// Article, Archive and ArticleIndex); &lt;$if:JScript$&gt;...&lt;$endif$&gt;
 	/// keeps its content only when the condition is true; &lt;BlogArticles&gt;...&lt;/BlogArticles&gt;
 	/// repeats its content for each article and &lt;ArchiveIndex&gt;...&lt;/ArchiveIndex&gt; for
 	/// each monthly archive. A tag of no known object is left as it is.
@@ -219,30 +220,17 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 			{
 				text = IfBlock.Replace(text, delegate(Match m)
 				{
-					return Jint.Runtime.TypeConverter.ToBoolean(Eval(m.Groups[1].Value, scope)) ? m.Groups[2].Value : "";
+					return Jint.Runtime.TypeConverter.ToBoolean(ScriptHost.Eval(m.Groups[1].Value, scope)) ? m.Groups[2].Value : "";
 				});
 			}
 			text = EvalTag.Replace(text, delegate(Match m)
 			{
-				return Eval(m.Groups[1].Value, scope).ToString();
+				return ScriptHost.Eval(m.Groups[1].Value, scope).ToString();
 			});
 			return Tag.Replace(text, delegate(Match m)
 			{
 				return TagValue(m.Groups[1].Value, scope, m.Value);
 			});
-		}
-
-		/// <summary>
-		/// Runs JScript with Blog, Drop, Article, Archive and ArticleIndex in its scope.
-		/// </summary>
-		private static Jint.Native.JsValue Eval(string script, Hashtable scope)
-		{
-			Jint.Engine engine = new Jint.Engine();
-			foreach (DictionaryEntry de in scope)
-			{
-				engine.SetValue((string)de.Key, de.Value);
-			}
-			return engine.Evaluate(script);
 		}
 
 		private static string TagValue(string tag, Hashtable scope, string unknown)

@@ -164,10 +164,10 @@ namespace Galvirel.Applications
 	{
 		private string message;
 		private string function;
-		private Util.LogLevel logLevel;
-		private Util.LogEventSeverity logEventSeverity;
+		private BlogObjects.Utilities.Util.LogLevel logLevel;
+		private BlogObjects.Utilities.Util.LogEventSeverity logEventSeverity;
 
-		public LogEventArgs(string message, string function, Util.LogLevel logLevel, Util.LogEventSeverity logEventSeverity)
+		public LogEventArgs(string message, string function, BlogObjects.Utilities.Util.LogLevel logLevel, BlogObjects.Utilities.Util.LogEventSeverity logEventSeverity)
 		{
 			this.message = message;
 			this.function = function;
@@ -194,7 +194,7 @@ namespace Galvirel.Applications
 			}
 		}
 
-		public Util.LogLevel LogLevel
+		public BlogObjects.Utilities.Util.LogLevel LogLevel
 		{
 			get
 			{
@@ -202,7 +202,7 @@ namespace Galvirel.Applications
 			}
 		}
 
-		public Util.LogEventSeverity LogEventSeverity
+		public BlogObjects.Utilities.Util.LogEventSeverity LogEventSeverity
 		{
 			get
 			{

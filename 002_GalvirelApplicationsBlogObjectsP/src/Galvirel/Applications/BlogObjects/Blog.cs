@@ -72,7 +72,7 @@ namespace Galvirel.Applications.BlogObjects
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml("<blog><articles /><drops /></blog>");
 			this.Open(doc);
-			this.settings["Id"] = Util.CreateId("BLOG", 16);
+			this.settings["Id"] = Utilities.Util.CreateId("BLOG", 16);
 			this.settings["Name"] = "New Blog";
 			this.dirty = false;
 		}
@@ -102,13 +102,13 @@ namespace Galvirel.Applications.BlogObjects
 
 		public void Load(string sourceFile)
 		{
-			this.Log("Loading blog " + sourceFile, "Blog.Load", Util.LogLevel.DETAILED, Util.LogEventSeverity.Normal);
+			this.Log("Loading blog " + sourceFile, "Blog.Load", Utilities.Util.LogLevel.DETAILED, Utilities.Util.LogEventSeverity.Normal);
 			XmlDocument doc = new XmlDocument();
 			doc.XmlResolver = null;
 			doc.Load(sourceFile);
 			this.Open(doc);
 			this.sourceFile = sourceFile;
-			this.Log("Loaded blog \"" + this.Name + "\": " + this.articles.Count + " articles, " + this.drops.Count + " drops", "Blog.Load", Util.LogLevel.DETAILED, Util.LogEventSeverity.Normal);
+			this.Log("Loaded blog \"" + this.Name + "\": " + this.articles.Count + " articles, " + this.drops.Count + " drops", "Blog.Load", Utilities.Util.LogLevel.DETAILED, Utilities.Util.LogEventSeverity.Normal);
 		}
 
 		/// <summary>
@@ -155,7 +155,7 @@ namespace Galvirel.Applications.BlogObjects
 			}
 		}
 
-		internal void Log(string message, string function, Util.LogLevel level, Util.LogEventSeverity severity)
+		internal void Log(string message, string function, Utilities.Util.LogLevel level, Utilities.Util.LogEventSeverity severity)
 		{
 			if (this.OtherLogEvent != null)
 			{
@@ -385,7 +385,7 @@ namespace Galvirel.Applications.BlogObjects
 		public Article CreateArticle(string id)
 		{
 			XmlElement node = (XmlElement)this.SubNode("articles").AppendChild(this.document.CreateElement("article"));
-			node.SetAttribute("id", id != "" ? id : Util.CreateId("ARTICLE", 16));
+			node.SetAttribute("id", id != "" ? id : Utilities.Util.CreateId("ARTICLE", 16));
 			node.SetAttribute("createdate", MiscUtil.GetCurrentDateString());
 			Article art = new Article(this, node);
 			this.AddArticle(art);
@@ -489,7 +489,7 @@ namespace Galvirel.Applications.BlogObjects
 				}
 				else
 				{
-					node.SetAttribute("id", Util.CreateId("ARTICLE", 16));
+					node.SetAttribute("id", Utilities.Util.CreateId("ARTICLE", 16));
 				}
 			}
 			if (!keepDates)
@@ -537,7 +537,7 @@ namespace Galvirel.Applications.BlogObjects
 		public Drop CreateDrop(string typeName)
 		{
 			XmlElement node = this.document.CreateElement("drop");
-			node.SetAttribute("dropId", Util.CreateId("DROP", 16));
+			node.SetAttribute("dropId", Utilities.Util.CreateId("DROP", 16));
 			node.SetAttribute("dropType", typeName);
 			node.SetAttribute("dropName", typeName);
 			Drop drop = this.AddDropNode(node);
@@ -554,7 +554,7 @@ namespace Galvirel.Applications.BlogObjects
 			XmlElement node = (XmlElement)this.document.ImportNode(dropNode, true);
 			if (node.GetAttribute("dropId") == "" || this.drops[node.GetAttribute("dropId")] != null)
 			{
-				node.SetAttribute("dropId", Util.CreateId("DROP", 16));
+				node.SetAttribute("dropId", Utilities.Util.CreateId("DROP", 16));
 			}
 			if (node.GetAttribute("dropName") == "")
 			{

@@ -87,10 +87,10 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 		public class DropLogEventArgs : DropEventArgs
 		{
 			private string message;
-			private Util.LogLevel logLevel;
-			private Util.LogEventSeverity logEventSeverity;
+			private Utilities.Util.LogLevel logLevel;
+			private Utilities.Util.LogEventSeverity logEventSeverity;
 
-			public DropLogEventArgs(Drop drop, string message, Util.LogLevel logLevel, Util.LogEventSeverity logEventSeverity) : base(drop)
+			public DropLogEventArgs(Drop drop, string message, Utilities.Util.LogLevel logLevel, Utilities.Util.LogEventSeverity logEventSeverity) : base(drop)
 			{
 				this.message = message;
 				this.logLevel = logLevel;
@@ -105,7 +105,7 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 				}
 			}
 
-			public Util.LogLevel LogLevel
+			public Utilities.Util.LogLevel LogLevel
 			{
 				get
 				{
@@ -113,7 +113,7 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 				}
 			}
 
-			public Util.LogEventSeverity LogEventSeverity
+			public Utilities.Util.LogEventSeverity LogEventSeverity
 			{
 				get
 				{

@@ -45,7 +45,7 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 		}
 
 		#region Raising events
-		protected void Log(string message, Util.LogLevel level, Util.LogEventSeverity severity)
+		protected void Log(string message, Utilities.Util.LogLevel level, Utilities.Util.LogEventSeverity severity)
 		{
 			if (this.LogEvent != null)
 			{
@@ -235,7 +235,7 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 			catch (Exception ex)
 			{
 				result.Details = ex.Message;
-				this.Log(ex.Message, Util.LogLevel.BASIC, Util.LogEventSeverity.Error);
+				this.Log(ex.Message, Utilities.Util.LogLevel.BASIC, Utilities.Util.LogEventSeverity.Error);
 			}
 			if (this.PublishBlogStopped != null)
 			{
@@ -270,7 +270,7 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 			catch (Exception ex)
 			{
 				result.Details = ex.Message;
-				this.Log(ex.Message, Util.LogLevel.BASIC, Util.LogEventSeverity.Error);
+				this.Log(ex.Message, Utilities.Util.LogLevel.BASIC, Utilities.Util.LogEventSeverity.Error);
 			}
 			if (this.PublishBlogStopped != null)
 			{

@@ -56,7 +56,7 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 			}
 			catch (Exception ex)
 			{
-				this.Log("Synchronizing \"" + this.Name + "\" failed: " + ex.Message, Util.LogLevel.BASIC, Util.LogEventSeverity.Error);
+				this.Log("Synchronizing \"" + this.Name + "\" failed: " + ex.Message, Utilities.Util.LogLevel.BASIC, Utilities.Util.LogEventSeverity.Error);
 			}
 			if (this.SynchronizeStopped != null)
 			{

@@ -143,7 +143,7 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 		/// </summary>
 		public string ExecTemplate(Archive archive, Blog blog, Drop drop, Article article, TemplateContext context, ArticleSelection articles, Drop.PublishMode mode)
 		{
-			string text = this.SourceFile.Trim() != "" ? Util.StringFromURL(this.SourceFile) : this.Value;
+			string text = this.SourceFile.Trim() != "" ? Utilities.Util.StringFromURL(this.SourceFile) : this.Value;
 			return this.ExecTemplate(text, archive, blog, drop, article, context, articles, mode);
 		}
 

@@ -43,7 +43,7 @@ namespace Galvirel.Applications.BlogObjects.Rss
 		protected override void SynchronizeItems()
 		{
 			this.OnSynchronizeProgress("Fetching " + this.Url, 0, 1);
-			this.TakeItems(new RssDocument(Util.StringFromURL(this.Url)));
+			this.TakeItems(new RssDocument(Utilities.Util.StringFromURL(this.Url)));
 		}
 
 		/// <summary>

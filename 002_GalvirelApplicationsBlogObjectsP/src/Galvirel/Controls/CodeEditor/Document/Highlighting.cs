@@ -109,12 +109,12 @@ namespace Galvirel.Controls.CodeEditor.Document
 		}
 
 		/// <summary>
-		/// The loaded mode of that name; a plain-text mode of that name when none is loaded.
+		/// The loaded mode of that name; the plain "Default" mode when none is loaded.
 		/// </summary>
 		public static IHighlightingStrategy CreateHighlightingStrategy(string name)
 		{
 			IHighlightingStrategy mode = HighlightingManager.Manager[name];
-			return mode != null ? mode : new SyntaxMode(name);
+			return mode != null ? mode : new SyntaxMode("Default");
 		}
 	}
 

@@ -418,7 +418,7 @@ namespace Crownwood.Magic.Controls
 	{
 		public enum VisualAppearance { MultiDocument, MultiForm, MultiBox }
 
-		private TabPageCollection tabPages;
+		private Crownwood.Magic.Collections.TabPageCollection tabPages;
 		private bool showClose = false;
 		private ImageList icons = null;
 
@@ -433,11 +433,11 @@ namespace Crownwood.Magic.Controls
 
 		public TabControl()
 		{
-			this.tabPages = new TabPageCollection(this);
+			this.tabPages = new Crownwood.Magic.Collections.TabPageCollection(this);
 			this.Alignment = TabAlignment.Bottom;
 		}
 
-		public new TabPageCollection TabPages
+		public new Crownwood.Magic.Collections.TabPageCollection TabPages
 		{
 			get { return this.tabPages; }
 		}

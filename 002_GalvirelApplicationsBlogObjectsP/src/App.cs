@@ -10,19 +10,16 @@ using System.Windows.Forms;
 using Galvirel;
 using Galvirel.Applications;
 using Galvirel.Applications.BlogObjects.Collections;
-using Galvirel.Applications.BlogObjects.Configuration;
 using Galvirel.Applications.BlogObjects.Publishing;
 using Galvirel.Applications.BlogObjects.Rss;
-using Galvirel.Applications.BlogObjects.Gui;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui;
-using Galvirel.Applications.BlogObjects.PowerBlog.Localization;
 using Microsoft.Win32;
 using System.Xml;
 using System.Runtime.InteropServices;
 
 namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 	
-	public class App {
+	public partial class App {
 
         [DllImport("winmm.dll", EntryPoint = "sndPlaySoundA")]
         private static extern int sndPlaySoundA(string lpszSoundName, int uFlags);
@@ -93,13 +90,10 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 
         public static string[] StartupArgs;
 
-		[STAThread]
-		public static void Main(string[] args) {
-			StartupArgs = args;
-			// A second copy never starts. PrevInstance brings the other copy's window forward
-			// first.
-			if (PrevInstance(true))
-				return;
+		/// <summary>
+		/// The start-up that follows the checks of Main.
+		/// </summary>
+		private static void Start() {
 			LoadingForm loadingForm = new LoadingForm();
 			if (UserConfig.FirstRun && !SilentStart) {
 				loadingForm.Show();
@@ -141,6 +135,29 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 				if (UserConfig.PlayStartupSound || UserConfig.FirstRun) {
 					PlayEventSound(SoundEvent.Startup);
 				}
+				// A ".config" name comes back as a ConfigXmlDocument, which derives from
+				// XmlDocument, so the cast holds. A missing resource returns null and the
+				// SelectNodes call that follows would throw.
+				XmlDocument envsettings = (XmlDocument)App.GetEmbeddedResource("Resources/Debug/environment.config");
+				XmlNodeList pNodes = envsettings.SelectNodes("/config/paths/path");
+				if (pNodes != null)
+				{
+					for (int i = 0; i < pNodes.Count; i++)
+					{
+						// Only the path named "User" is used. Other names are skipped, and a
+						// path node without a name attribute throws here.
+						switch (pNodes[i].Attributes["name"].Value)
+						{
+							case "User":
+								sUserDir = pNodes[i].InnerText;
+								break;
+							default:
+								continue;
+						}
+					}
+				}
+				if (envsettings.SelectSingleNode("/config/debug") != null)
+				{ DebugMode = (envsettings.SelectSingleNode("/config/debug").InnerText == "true"); }
 				try {
 					fMainForm = new MainForm();
 					fMainForm.LoadStatusUpdate += fSplash.UpdateLoadStatus;
@@ -294,7 +311,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 				if (PublishQueue == null) {
 					PublishQueue = new PublishQueue();
 				}
-                PublishQueue.AddQueueItem(a.GetType().GetMethod("Post"), true, a, QueueItemClass.Article, QueueItemAction.NotSet, a.Id, true);
+                PublishQueue.AddQueueItem(a.GetType().GetMethod("Post"), true, a, QueueItemClass.Article, QueueItemAction.Post, a.Id, true);
 			}
 			return true;
 		}
@@ -345,11 +362,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 		}
 
 		public static void Log(string Text) {
-			Log(Text, PersonalClient2.Util.LogLevel.Verbose);
+			Log(Text, PersonalClient2.Util.LogLevel.DETAILED);
 		}
 
 		public static void Log(string Text, PersonalClient2.Util.LogLevel Level) {
-			Log(Text, Level, PersonalClient2.Util.LogEventSeverity.Information);
+			Log(Text, Level, PersonalClient2.Util.LogEventSeverity.Normal);
 		}
 
 		/// <summary>
@@ -360,13 +377,13 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 			if (fMainForm != null) {
 				fMainForm.Log(Text, Level, Severity);
 				switch (Severity) {
-					case PersonalClient2.Util.LogEventSeverity.Warning:
+					case PersonalClient2.Util.LogEventSeverity.Error:
 						Text = "Error: " + Text;
 						break;
-					case PersonalClient2.Util.LogEventSeverity.Critical:
+					case PersonalClient2.Util.LogEventSeverity.MajorError:
 						Text = "Major Error: " + Text;
 						break;
-					case PersonalClient2.Util.LogEventSeverity.Fatal:
+					case PersonalClient2.Util.LogEventSeverity.Critical:
 						Text = "CRITICAL ERROR: " + Text;
 						break;
 				}
@@ -969,7 +986,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 							if (newBlog != null)
 								loadedBlogs.Add(newBlog);
 						} catch (Exception ex) {
-							Log(ex.Message + " : " + source, PersonalClient2.Util.LogLevel.Verbose, PersonalClient2.Util.LogEventSeverity.Critical);
+							Log(ex.Message + " : " + source, PersonalClient2.Util.LogLevel.DETAILED, PersonalClient2.Util.LogEventSeverity.MajorError);
 						}
 					}
 					string PrimaryBlogId = UserConfig.PrimaryDefaultBlog;

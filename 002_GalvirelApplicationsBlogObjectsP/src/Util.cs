@@ -31,6 +31,56 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2
 		public string ActiveXDropUrl = "http://www.blog-components.example/docs/client/drops/axscript/?ver=" + Application.ProductVersion.ToString();
 	}
 
+	/// <summary>
+	/// The application's helpers, beside those of the object library it extends.
+	/// </summary>
+	public class Util : Galvirel.Applications.BlogObjects.Utilities.Util
+	{
+		/// <summary>
+		/// The user's seed, picked once and kept in the registry.
+		/// </summary>
+		public static int UserSeed = 0;
+
+		/// <summary>
+		/// The document of the hidden browser, kept for the program's HTML work.
+		/// </summary>
+		public static mshtml.HTMLDocument SharedHtmlDocument = null;
+
+		/// <summary>
+		/// The file: URL of a path, as blog lists keep them.
+		/// </summary>
+		public static string FileUrlEncode(string filePath)
+		{
+			return new Uri(Path.GetFullPath(filePath)).AbsoluteUri;
+		}
+
+		public static string FileUrlDecode(string url)
+		{
+			return new Uri(url).LocalPath;
+		}
+
+		public static string UrlEncode(string s)
+		{
+			return System.Web.HttpUtility.UrlEncode(s);
+		}
+
+		/// <summary>
+		/// Each script runs in a script engine of its own, so there is no shared engine to reset.
+		/// </summary>
+		public static void ResetScriptControl()
+		{
+		}
+
+		/// <summary>
+		/// The article as a web page of its own.
+		/// </summary>
+		public static string GenerateArticleHtml(Article article)
+		{
+			string body = article.BodyEncoding == Article.BodyTextEncoding.DisplayText ? TextToHtml(article.Body) : article.Body;
+			return "<html>\r\n<head>\r\n\t<title>" + article.Title + "</title>\r\n</head>\r\n<body>\r\n<h1>" + article.Title + "</h1>\r\n" + body + "\r\n</body>\r\n</html>";
+		}
+	}
+
 }
 
 namespace Galvirel.Applications.Util.Menuing

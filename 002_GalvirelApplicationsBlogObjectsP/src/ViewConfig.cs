@@ -102,7 +102,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2
             set{ App.SaveRegSetting("Settings", "LogLevel", value.ToString()); }
             get
             {
-                string loggingLevel = App.GetRegSetting("Settings", "LogLevel", Util.LogLevel.UserDetail.ToString());
+                string loggingLevel = App.GetRegSetting("Settings", "LogLevel", Util.LogLevel.DETAILED.ToString());
                 return (Util.LogLevel)Enum.Parse(typeof(Util.LogLevel), loggingLevel, true);
             }
         }

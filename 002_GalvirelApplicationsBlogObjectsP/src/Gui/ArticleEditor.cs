@@ -2703,7 +2703,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
             {
                 this.Id = e.NewValue;
                 App.Log("Article \"" + this.Article.Title + "\" ID changed from " +
-                    e.OldValue + " to " + e.NewValue + ".", Util.LogLevel.Trace);
+                    e.OldValue + " to " + e.NewValue + ".", Util.LogLevel.DEBUG);
             }
         }
 

@@ -6,23 +6,16 @@ using System.Windows.Forms;
 using Crownwood.Magic.Collections;
 using Crownwood.Magic.Controls;
 using Crownwood.Magic.Common;
-using Crownwood.Magic.Docking;
-using Crownwood.Magic.Events;
 using Crownwood.Magic.Menus;
-using Crownwood.Magic.Win32;
 
 using Galvirel.Applications.BlogObjects;
 
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2;
-using Galvirel.Applications.Publishing;
 using Galvirel.Applications;
 using Galvirel.Applications.BlogObjects.Publishing;
-using Galvirel.Applications.BlogObjects.Addin;
 
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Dialogs;
-using CommonUtil;
-using blogExtension;
 
 namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 	public partial class MainForm : System.Windows.Forms.Form {
@@ -34,7 +27,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		/// Invoke, which blocks the publisher until the UI thread has run it.
 		/// </summary>
 		private void Blog_DropSynchronizeStopped(object sender, Drop.DropEventArgs e) {
-			base.Invoke(Log_Delegate, new object[]{"Blog \"" + ((Blog)sender).Name + "\" synchronization with drop \"" + e.Drop.Name + "\" ended.", Util.LogLevel.Max, Util.LogEventSeverity.Info});
+			base.Invoke(Log_Delegate, new object[]{"Blog \"" + ((Blog)sender).Name + "\" synchronization with drop \"" + e.Drop.Name + "\" ended.", Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 		}
 
 		private void Blog_OtherLogEvent(object sender, LogEventArgs e) {
@@ -50,7 +43,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 			// Setting CurrentStatus on every progress event as well keeps the status right even if
 			// the start event was missed or overwritten.
 			CurrentStatus = StatusType.PublishingBlog;
-			base.Invoke(Log_Delegate, new object[] {"Publishing blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") ...", Util.LogLevel.Debug, Util.LogEventSeverity.Info});
+			base.Invoke(Log_Delegate, new object[] {"Publishing blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") ...", Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 		}
 
 		private void Blog_DropArticlePublishedStateChanged(object sender, Article.ArticleEventArgs e) {
@@ -66,7 +59,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 			CurrentStatus = StatusType.PublishingBlog;
 			base.Invoke(SetProgress_Delegate, new object[]{e.Progress});
 			base.Invoke(SetTempStatusText_Delegate, new object[]{e.Status});
-			base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish progress: " + e.Progress + "% - " + e.Status, Util.LogLevel.Max, Util.LogEventSeverity.Info});
+			base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish progress: " + e.Progress + "% - " + e.Status, Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 		}
 
 		private void Blog_PublishStopped(object sender, Drop.PublishResultsEventArgs e) {
@@ -81,19 +74,19 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 			bool bPostSuccess = e.Result.PostSuccess||e.Result.PublishSuccess;
 			string sDetails = e.Result.Details;
 			if (bPublishSuccess) {
-				base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish completed successfully.", Util.LogLevel.Debug, Util.LogEventSeverity.Debug});
+				base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish completed successfully.", Util.LogLevel.DEBUG, Util.LogEventSeverity.Debug});
 				App.PlayEventSound(App.SoundEvent.BlogPublishSuccess);
 			}
 			else if (bPostSuccess) {
-				base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish completed or was stopped.", Util.LogLevel.Debug, Util.LogEventSeverity.Debug});
+				base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish completed or was stopped.", Util.LogLevel.DEBUG, Util.LogEventSeverity.Debug});
 				App.PlayEventSound(App.SoundEvent.BlogPublishSemiSuccess);
 			}
 			else {
-				base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish completed or was stopped. " + sDetails, Util.LogLevel.Debug, Util.LogEventSeverity.Debug});
+				base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish completed or was stopped. " + sDetails, Util.LogLevel.DEBUG, Util.LogEventSeverity.Debug});
 				// Details was already appended to the Debug line above; it is logged again at
 				// Error severity so a failure shows when only errors are displayed.
 				if (e.Result.Details != "" && e.Result.Details != null)
-					base.Invoke(Log_Delegate, new object[]{e.Result.Details, Util.LogLevel.Debug, Util.LogEventSeverity.Error});
+					base.Invoke(Log_Delegate, new object[]{e.Result.Details, Util.LogLevel.DEBUG, Util.LogEventSeverity.Error});
 				App.PlayEventSound(App.SoundEvent.BlogPublishFail);
 			}
 			base.Invoke(SetTempStatusText_Delegate, new object[]{"Blog publish ended."});
@@ -104,7 +97,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		#region event handlers for Drop publish methods
 
 		private void Blog_DropPublishStarted(object sender, Galvirel.Applications.BlogObjects.Publishing.Drop.PublishEventArgs e) {
-			base.Invoke(Log_Delegate, new object[] {"Starting publish of blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") to drop \"" + e.Drop.Name + "\" (" + e.Drop.Id.ToString() + ").", Util.LogLevel.Debug, Util.LogEventSeverity.Info});
+			base.Invoke(Log_Delegate, new object[] {"Starting publish of blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") to drop \"" + e.Drop.Name + "\" (" + e.Drop.Id.ToString() + ").", Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 		}
 
 		private void Blog_DropPublishBlogProgress(object sender, Galvirel.Applications.StatusUpdateEventArgs e) {
@@ -123,9 +116,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 			// inner null check, which is what the two-branch wording relies on.
 			if ((e.Status != "")&&(e.Status != "Publishing blog"))
 				if (eDrop != null)
-					base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish progress in drop \"" + eDrop.Name + "\" (" + eDrop.Id.ToString() + ") [" + e.Progress + "%]: " + e.Status, Util.LogLevel.Max, Util.LogEventSeverity.Info});
+					base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish progress in drop \"" + eDrop.Name + "\" (" + eDrop.Id.ToString() + ") [" + e.Progress + "%]: " + e.Status, Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 				else
-					base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish progress in current drop (" + e.Progress + "%): " + e.Status, Util.LogLevel.Max, Util.LogEventSeverity.Info});
+					base.Invoke(Log_Delegate, new object[] {"Blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") publish progress in current drop (" + e.Progress + "%): " + e.Status, Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 
 			if ((e.Status != "")&&(e.Status != "Publishing blog"))
 				base.Invoke(SetTempStatusText_Delegate, new object[]{e.Status});
@@ -146,7 +139,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 				}
 			}
 			if (eArticle != null) {
-				base.Invoke(Log_Delegate, new object[] {"Article \"" + eArticle.Title + "\" (" + eArticle.Id.ToString() + ") publish progress in current drop (" + e.Progress + "%): " + e.Status, Util.LogLevel.Max, Util.LogEventSeverity.Info});
+				base.Invoke(Log_Delegate, new object[] {"Article \"" + eArticle.Title + "\" (" + eArticle.Id.ToString() + ") publish progress in current drop (" + e.Progress + "%): " + e.Status, Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 				base.Invoke(UpdateArticle_Delegate, new object[]{eArticle});
 			}
 			base.Invoke(SetTempStatusText_Delegate, new object[]{e.Status});
@@ -158,9 +151,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		}
 
 		private void Blog_DropPublishStopped(object sender, Drop.PublishResultsEventArgs e) {
-			base.Invoke(Log_Delegate, new object[] {"Publishing ended for blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") on drop \"" + e.Drop.Name + "\" (" + e.Drop.Id.ToString() + ").", Util.LogLevel.Debug, Util.LogEventSeverity.Info});
+			base.Invoke(Log_Delegate, new object[] {"Publishing ended for blog \"" + ((Blog)sender).Name + "\" (" + ((Blog)sender).Id.ToString() + ") on drop \"" + e.Drop.Name + "\" (" + e.Drop.Id.ToString() + ").", Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 			if (e.Result.Details != "" && e.Result.Details != null)
-				base.Invoke(Log_Delegate, new object[] {"Drop \"" + e.Drop.Name + "\" (" + e.Drop.Id.ToString() + "): " + e.Result.Details, Util.LogLevel.Debug, Util.LogEventSeverity.Error});
+				base.Invoke(Log_Delegate, new object[] {"Drop \"" + e.Drop.Name + "\" (" + e.Drop.Id.ToString() + "): " + e.Result.Details, Util.LogLevel.DEBUG, Util.LogEventSeverity.Error});
 		}
 
 		private void Blog_DropCredentialsRequested(object sender, Galvirel.Applications.BlogObjects.Publishing.CredentialsRequestedEventArgs e) {
@@ -173,14 +166,14 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
 		private void Article_PublishStarted(object sender, System.EventArgs e) {
 			CurrentStatus = StatusType.PublishingArticle;
-			base.Invoke(Log_Delegate, new object[] {"Publishing article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") ...", Util.LogLevel.Debug, Util.LogEventSeverity.Info});
+			base.Invoke(Log_Delegate, new object[] {"Publishing article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") ...", Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 		}
 
 		private void Article_PublishProgress(object sender, Galvirel.Applications.StatusUpdateEventArgs e) {
 			CurrentStatus = StatusType.PublishingArticle;
 			base.Invoke(SetProgress_Delegate, new object[]{e.Progress});
 			base.Invoke(SetTempStatusText_Delegate, new object[]{e.Status});
-			base.Invoke(Log_Delegate, new object[] {"Article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") publish progress: " + e.Progress + "% - " + e.Status, Util.LogLevel.Max, Util.LogEventSeverity.Info});
+			base.Invoke(Log_Delegate, new object[] {"Article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") publish progress: " + e.Progress + "% - " + e.Status, Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 		}
 
 		private void Article_PublishStopped(object sender, Drop.PublishResultsEventArgs e) {
@@ -195,15 +188,15 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 			bool bPostSuccess = e.Result.PostSuccess;
 			string sDetails = e.Result.Details;
 			if (bPublishSuccess) {
-				base.Invoke(Log_Delegate, new object[] {"Article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") post and publish completed successfully.", Util.LogLevel.Debug, Util.LogEventSeverity.Debug});
+				base.Invoke(Log_Delegate, new object[] {"Article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") post and publish completed successfully.", Util.LogLevel.DEBUG, Util.LogEventSeverity.Debug});
 				App.PlayEventSound(App.SoundEvent.ArticlePublishSuccess);
 			}
 			else if (bPostSuccess) {
-				base.Invoke(Log_Delegate, new object[] {"Article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") publish completed or was stopped.", Util.LogLevel.Debug, Util.LogEventSeverity.Debug});
+				base.Invoke(Log_Delegate, new object[] {"Article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") publish completed or was stopped.", Util.LogLevel.DEBUG, Util.LogEventSeverity.Debug});
 				App.PlayEventSound(App.SoundEvent.ArticlePublishSemiSuccess);
 			}
 			else {
-				base.Invoke(Log_Delegate, new object[] {"Article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") publish completed or was stopped. " + sDetails, Util.LogLevel.Debug, Util.LogEventSeverity.Debug});
+				base.Invoke(Log_Delegate, new object[] {"Article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") publish completed or was stopped. " + sDetails, Util.LogLevel.DEBUG, Util.LogEventSeverity.Debug});
 				App.PlayEventSound(App.SoundEvent.ArticlePublishFail);
 			}
 			base.Invoke(SetTempStatusText_Delegate, new object[]{"Publish article ended."});
@@ -218,12 +211,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
 		#region event handlers for Article-Drop publish methods
 		private void Article_DropPublishStarted(object sender, Galvirel.Applications.BlogObjects.Publishing.Drop.PublishEventArgs e) {
-			base.Invoke(Log_Delegate, new object[] {"Starting publish of article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") to drop \"" + e.Drop.Name + "\" (" + e.Drop.Id.ToString() + ").", Util.LogLevel.Debug, Util.LogEventSeverity.Info});
+			base.Invoke(Log_Delegate, new object[] {"Starting publish of article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") to drop \"" + e.Drop.Name + "\" (" + e.Drop.Id.ToString() + ").", Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 		}
 
 		private void Article_DropPublishProgress(object sender, Galvirel.Applications.StatusUpdateEventArgs e) {
 			if ((e.Status != "")&&(e.Status != "Publishing blog")) {
-				base.Invoke(Log_Delegate, new object[] {"Article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") publish progress in current drop (" + e.Progress + "%): " + e.Status, Util.LogLevel.Max, Util.LogEventSeverity.Info});
+				base.Invoke(Log_Delegate, new object[] {"Article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") publish progress in current drop (" + e.Progress + "%): " + e.Status, Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 				base.Invoke(SetTempStatusText_Delegate, new object[]{e.Status});
 			}
 			if (e.Progress > 0)
@@ -236,7 +229,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
 		private void Article_DropPublishStopped(object sender, Drop.PublishResultsEventArgs e) {
 			string sDetails = e.Result.Details;
-			base.Invoke(Log_Delegate, new object[] {"Publishing ended for article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") on drop \"" + e.Drop.Name + "\" (" + e.Drop.Id.ToString() + "). " + sDetails, Util.LogLevel.Debug, Util.LogEventSeverity.Info});
+			base.Invoke(Log_Delegate, new object[] {"Publishing ended for article \"" + ((Article)sender).Title + "\" (" + ((Article)sender).Id.ToString() + ") on drop \"" + e.Drop.Name + "\" (" + e.Drop.Id.ToString() + "). " + sDetails, Util.LogLevel.DEBUG, Util.LogEventSeverity.Normal});
 		}
 
 		private void Article_DropCredentialsRequested(object sender, Galvirel.Applications.BlogObjects.Publishing.CredentialsRequestedEventArgs e) {

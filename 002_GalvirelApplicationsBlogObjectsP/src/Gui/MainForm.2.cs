@@ -5,7 +5,6 @@ using System.Web.Services.Description;
 
 using Crownwood.Magic.Common;
 using Crownwood.Magic.Menus;
-using Crownwood.Magic.Docking;
 using Crownwood.Magic.Controls;
 
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls;
@@ -29,7 +28,6 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		private System.Windows.Forms.StatusBarPanel DateTimePanel;
 		private Crownwood.Magic.Controls.TabControl OutputTabs;
 		private Crownwood.Magic.Controls.TabPage LogTab;
-		private System.Windows.Forms.RichTextBox txtLog;
 		private System.Windows.Forms.ContextMenu LogContextMenu;
 		private System.Windows.Forms.MenuItem LogMenuCopy;
 		private System.Windows.Forms.MenuItem LogMenuCopyAll;

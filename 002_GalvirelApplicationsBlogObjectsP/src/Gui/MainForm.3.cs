@@ -3,21 +3,12 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
-using MSHTML;
 using Microsoft.Win32;
-using Crownwood.Magic.Grids;
 using Galvirel.Applications;
 using Galvirel.Applications.BlogObjects;
 using Galvirel.Applications.BlogObjects.PowerBlog;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls;
-using Galvirel.Applications.BlogObjects.Cmd;
-using Galvirel.Applications.BlogObjects.Cmd.Publishing.Params;
-using Galvirel.Applications.BlogObjects.Cmd.Publishing.Interfaces;
-using Galvirel.Applications.BlogObjects.Cmd.Publishing;
-using SHDocVw;
-using SunwayWebControls;
-using Util = Galvirel.Applications.Util.Util;
 using Galvirel.Applications.BlogObjects.Publishing;
 
 namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
@@ -280,7 +271,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 					this.OperationStatus.Text = opText;
 			} catch (Exception ex) {
 				try {
-					this.Log(ex.Message, Util.LogLevel.BASIC, Util.LogEventSeverity.ERROR);
+					this.Log(ex.Message, Util.LogLevel.BASIC, Util.LogEventSeverity.Error);
 				} catch { }
 			}
 		}
@@ -335,18 +326,18 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 				cmd.Visible = false;
 
 			switch(App.UserViewSettings.LogLevel) {
-				case Galvirel.Applications.Util.LogLevel.NONE:
+				case Util.LogLevel.NONE:
 					// The log level handlers ignore their sender, so passing the registration
 					// command here has no effect on which level is set.
 					this.MainMenuViewLogLog_LevelNONE_Click(cmd,new System.EventArgs());
 					break;
-				case Galvirel.Applications.Util.LogLevel.BASIC:
+				case Util.LogLevel.BASIC:
 					this.MainMenuViewLogLog_LevelBASIC_Click(cmd,new System.EventArgs());
 					break;
-				case Galvirel.Applications.Util.LogLevel.DETAILED:
+				case Util.LogLevel.DETAILED:
 					this.MainMenuViewLogLog_LevelDETAILED_Click(cmd,new System.EventArgs());
 					break;
-				case Galvirel.Applications.Util.LogLevel.DEBUG:
+				case Util.LogLevel.DEBUG:
 					this.MainMenuViewLogLog_LevelDEBUG_Click(cmd,new System.EventArgs());
 					break;
 				default:
@@ -591,7 +582,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		}
 
 		public void MainMenuViewNew_External_Web_Browser_Click(object sender, System.EventArgs e) {
-			this.App.OpenExternalBrowser(UserConfig.StartupUrl);
+			App.OpenExternalBrowser(UserConfig.StartupUrl);
 		}
 
 		public void MainMenuViewTitle_Panel_Click(object sender, System.EventArgs e) {
@@ -630,19 +621,19 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		}
 
 		public void MainMenuViewLogLog_LevelNONE_Click(object sender, System.EventArgs e) {
-			this.LogLevel = Galvirel.Applications.Util.LogLevel.NONE;
+			this.LogLevel = Util.LogLevel.NONE;
 		}
 
 		public void MainMenuViewLogLog_LevelBASIC_Click(object sender, System.EventArgs e) {
-			this.LogLevel = Galvirel.Applications.Util.LogLevel.BASIC;
+			this.LogLevel = Util.LogLevel.BASIC;
 		}
 
 		public void MainMenuViewLogLog_LevelDETAILED_Click(object sender, System.EventArgs e) {
-			this.LogLevel = Galvirel.Applications.Util.LogLevel.DETAILED;
+			this.LogLevel = Util.LogLevel.DETAILED;
 		}
 
 		public void MainMenuViewLogLog_LevelDEBUG_Click(object sender, System.EventArgs e) {
-			this.LogLevel = Galvirel.Applications.Util.LogLevel.DEBUG;
+			this.LogLevel = Util.LogLevel.DEBUG;
 		}
 
 		#endregion
@@ -847,12 +838,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		public void MainMenuBlogView_In_External_Browser_Click(object sender, System.EventArgs e) {
 			if (this.SelectedBlog != null) {
 				if (this.SelectedBlog.Url != "")
-					this.App.OpenExternalBrowser(this.SelectedBlog.Url);
+					App.OpenExternalBrowser(this.SelectedBlog.Url);
 				else
 					if (this.SelectedBlog.DefaultDrop != null)
-						this.App.OpenExternalBrowser(this.SelectedBlog.DefaultDrop.Url);
+						App.OpenExternalBrowser(this.SelectedBlog.DefaultDrop.Url);
 					else
-						this.App.OpenExternalBrowser();
+						App.OpenExternalBrowser();
 			}
 		}
 

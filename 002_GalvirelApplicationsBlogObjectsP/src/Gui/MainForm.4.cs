@@ -10,7 +10,6 @@ using System.Xml.XPath;
 using Galvirel;
 using Galvirel.Applications;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.VersionSvc;
-using Galvirel.Applications.BlogObjects.Components;
 using Galvirel.Applications.BlogObjects.Collections;
 using Galvirel.Applications.BlogObjects.Publishing;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls;
@@ -420,7 +419,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		}
 		public void Log(string Text)
 		{
-			this.Log(Text, Util.LogLevel.Normal);
+			this.Log(Text, Util.LogLevel.BASIC);
 		}
 
 		//----------------------------------------------------------------------
@@ -441,7 +440,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		public void ExecAutoSaveBlog(Blog blog) 
 		{
 			if (UserConfig.AutoSaveBlogs) {
-				Log("Autosaving blog \"" + blog.Name + "\" (" + blog.Id + ")  to file " + blog.SourceFile + "...", Util.LogLevel.Debug);
+				Log("Autosaving blog \"" + blog.Name + "\" (" + blog.Id + ")  to file " + blog.SourceFile + "...", Util.LogLevel.DEBUG);
 				blog.Save();
 			}
 		}
@@ -469,7 +468,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 						if (sVer != "" && sVer != null) {
 							// Builds a Version only so that a malformed string throws here and
 							// skips the prompt.
-							Version OutmodedVer = new Version(sVer);
+							System.Version OutmodedVer = new System.Version(sVer);
 							string sDl = VerChk.getCurrentDownloadURL(Themes.SplashTheme.ProductId, "PowerBlog.PersonalClient.2");
 							if (MessageBox.Show(this, "There is a newer version of PowerBlog available for download.\r\n\r\nCURRENT VERSION: "+ sVer + "\r\n\r\nINSTALLED VERSION: " + System.Windows.Forms.Application.ProductVersion + "\r\n\r\nDo you wish to download and install this version?", "Update Available", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
 								App.OpenExternalBrowser(sDl);
@@ -597,7 +596,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 						Blog TmpMem = new Blog();
 						// A single .ba article is imported into a throwaway Blog, renumbered on an
 						// Id clash, and its first article is opened.
-						TmpMem.ImportArticles(true, Blog.ImportDuplicateIdOption.RegNewId, new XmlNode[] {DocIn.SelectSingleNode("/article")});
+						TmpMem.ImportArticles(true, Blog.ImportDuplicateIdOption.CreateNewId, new XmlNode[] {DocIn.SelectSingleNode("/article")});
 						OpenArticle(TmpMem.Articles[0]);
 						break;
 					case ".drop":

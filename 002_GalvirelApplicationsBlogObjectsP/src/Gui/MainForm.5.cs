@@ -8,16 +8,12 @@ using Microsoft.Win32;
 using AxSHDocVw;
 using Crownwood.Magic.Controls;
 using Crownwood.Magic.Menus;
-using Crownwood.Magic.Docking;
 using Galvirel.Applications;
 using Galvirel.Applications.BlogObjects;
-using Galvirel.Applications.BlogObjects.Parsing;
 using Galvirel.Applications.BlogObjects.Publishing;
-using Galvirel.Applications.BlogObjects.Publishing.Config;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls;
 using Galvirel.Applications.BlogObjects.Utilities;
-using Util = Galvirel.Applications.BlogObjects.Utilities.Util;
 using System.Reflection;
 
 namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
@@ -38,8 +34,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
          switch (item.Class) {
             case QueueItemClass.Article:
                switch (item.Action) {
-                  case QueueItemAction.Create:
-                  case QueueItemAction.Modify:
+                  case QueueItemAction.Post:
+                  case QueueItemAction.EditPost:
                      UnwireArticlePostArticle(item);
                      break;
                }
@@ -331,7 +327,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
             true, //prompt
             article, //target
             QueueItemClass.Article, //class
-            QueueItemAction.Modify, //action
+            QueueItemAction.EditPost, //action
             tempId, //id
             new object[]{publish} //args
          );

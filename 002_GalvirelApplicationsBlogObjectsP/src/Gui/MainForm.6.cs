@@ -7,32 +7,13 @@ using System.Net.Sockets;
 using System.Diagnostics;
 
 using Galvirel.Applications.BlogObjects;
-using Galvirel.Applications.BlogObjects.Struct;
 using Galvirel.Applications.BlogObjects.Publishing;
-using Galvirel.Applications.BlogObjects.Parsing;
-using Galvirel.Applications.DHTMLTextBox;
 using Galvirel.Applications.BlogObjects.Rss;
-using Galvirel.Applications.Collections;
-using Galvirel.Applications.BlogObjects.Trik;
-using Galvirel.Applications.BlogObjects.RSE;
-using Galvirel.Common.ErrorLogging;
-using Galvirel.Common.Table;
-using Galvirel.Common.GeneratedFileManagement;
-using Galvirel.Common.Configuration;
-using Galvirel.Common.Import;
-using Galvirel.Common.NetUtils;
-using Galvirel.Common.StringUtil;
-using Galvirel.Common.Scripting;
-using Galvirel.Common.DataTypes;
-using Galvirel.Common.Plugins;
 
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Dialogs;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls;
-using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Rss;
-using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Trik;
 
-using Galvirel.Common.AppSolution;
 using MiscUtil = Galvirel.MiscUtil;
 namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 {
@@ -357,7 +338,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			}
 			catch (Exception ex)
 			{
-				Log(ex.Message, Util.LogLevel.Warnings, Util.LogEventSeverity.Warning);
+				Log(ex.Message, Util.LogLevel.BASIC, Util.LogEventSeverity.Warning);
 				MessageBox.Show(this, ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 
@@ -469,7 +450,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 					{
 						case 1:	//.blog
 							tempblog = new Blog(file);
-							SelectedBlog.ImportArticles(true, Blog.ImportDuplicateIdOption.Duplicate, tempblog);
+							SelectedBlog.ImportArticles(true, Blog.ImportDuplicateIdOption.CreateNewId, tempblog);
 							break;
 						case 2: // .ba
 							tempblog = new Blog();
@@ -479,7 +460,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 							temp.XmlResolver = null;
 							temp.Load(file);
 							node = temp.SelectSingleNode("/article");
-							this.SelectedBlog.ImportArticles(true, Blog.ImportDuplicateIdOption.Duplicate, node);
+							this.SelectedBlog.ImportArticles(true, Blog.ImportDuplicateIdOption.CreateNewId, node);
 							break;
 						case 3:	// html file
 							System.IO.FileInfo info = new System.IO.FileInfo(file);

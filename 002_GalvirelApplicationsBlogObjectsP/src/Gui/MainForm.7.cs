@@ -60,7 +60,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 				}
 				catch(Exception ex)
 				{
-					this.Log(ex.Message + " : " + file, Util.LogLevel.Error, Util.LogEventSeverity.Warning);
+					this.Log(ex.Message + " : " + file, Util.LogLevel.BASIC, Util.LogEventSeverity.Warning);
 				}
 			}
 
@@ -96,7 +96,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 				}
 				catch(Exception ex)
 				{
-					this.Log(ex.Message + " : " + subscription, Util.LogLevel.Error, Util.LogEventSeverity.Warning);
+					this.Log(ex.Message + " : " + subscription, Util.LogLevel.BASIC, Util.LogEventSeverity.Warning);
 				}
 			}
 
@@ -111,7 +111,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 				}
 				catch(Exception ex)
 				{
-					this.Log(ex.Message + " : " + subscription, Util.LogLevel.Error, Util.LogEventSeverity.Warning);
+					this.Log(ex.Message + " : " + subscription, Util.LogLevel.BASIC, Util.LogEventSeverity.Warning);
 				}
 			}
 
@@ -126,7 +126,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 					}
 					catch (Exception ex)
 					{
-						this.Log(ex.Message, Util.LogLevel.Error, Util.LogEventSeverity.Warning);
+						this.Log(ex.Message, Util.LogLevel.BASIC, Util.LogEventSeverity.Warning);
 					}
 				} 
 				else 
@@ -328,7 +328,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		private void LogBlogSave(object sender, DescribedEventArgs e)
 		{
 			Blog blog = (Blog)sender;
-			this.Log("Blog \"" + blog.Name + "\" (" + blog.Id + ") saved to " + e.Description + ".", Util.LogLevel.Verbose);
+			this.Log("Blog \"" + blog.Name + "\" (" + blog.Id + ") saved to " + e.Description + ".", Util.LogLevel.DETAILED);
 		}
 
 		public Blog OpenBlog(string blogFile)

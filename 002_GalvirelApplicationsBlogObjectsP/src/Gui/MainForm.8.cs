@@ -4,15 +4,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using Microsoft.VisualBasic.CompilerServices;
-using Galvirel.Data;
-using Galvirel.Xml;
 using Galvirel;
 using Galvirel.Applications.BlogObjects.Collections;
 using Galvirel.Applications.BlogObjects.Publishing;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls;
-using Galvirel.Applications.BlogObjects.Application;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui;
-using CommonUtil;
 using AxSHDocVw;
 using WebBrowser = Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls.WebBrowser;
 
@@ -569,7 +565,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 
 				case "Publish":
 					if (SelectedBlog != null)
-						PublishBlog(SelectedBlog, Drop.PublishMode.All);
+						PublishBlog(SelectedBlog, Drop.PublishMode.PublishAll);
 					break;
 
 				case "Down":

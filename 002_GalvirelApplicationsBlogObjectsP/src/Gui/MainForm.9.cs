@@ -7,17 +7,15 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 	using Galvirel.Applications.BlogObjects;
 	using Galvirel.Applications.BlogObjects.Collections;
 	using Galvirel.Applications.BlogObjects.Publishing;
-	using Crownwood.Magic.Docking;
 	using Crownwood.Magic.Controls;
 	using Crownwood.Magic.Menus;
+	using Crownwood.Magic.Collections;
 	using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2;
 	using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls;
-	using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls.Wizards;
 	using System.Collections;
 	using Galvirel.Applications.BlogObjects.Utilities;
-	using DHTML=Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls.DHTMLTextBox;
 	using Xml=System.Xml;
-	using Util=Galvirel.Applications.BlogObjects.Utilities.Util;
+	using Util=Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Util;
 	using ArticleFilter=Galvirel.Applications.BlogObjects.Utilities.ArticleFilter;
 
 
@@ -534,7 +532,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		#endregion
 
 		#region Editor(s) events
-		private void TemplateEditor(object sender, EventArgs e)
+		private void TemplateEditor_Closed(object sender, EventArgs e)
 		{
 			try
 			{
@@ -542,7 +540,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			}
 			catch (Exception ex)
 			{
-				Log(ex.Message+"\r\n"+ex.StackTrace,Util.LogLevel.Error);
+				Log(ex.Message+"\r\n"+ex.StackTrace,Util.LogLevel.BASIC);
 			}
 		}
 		private void ScriptEditor_Closed(object sender, EventArgs e)
@@ -553,7 +551,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			}
 			catch (Exception ex)
 			{
-				Log(ex.Message+"\r\n"+ex.StackTrace,Util.LogLevel.Error);
+				Log(ex.Message+"\r\n"+ex.StackTrace,Util.LogLevel.BASIC);
 			}
 		}
 		private void TemplateEditor_Saved(object sender, EventArgs e)
@@ -737,7 +735,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			Drop d = (Drop) sender;
 			this.CurrentStatus =StatusType.DropImporting;
 			this.StatusText = "Importing from drop " + d.Name;
-			this.Invoke(Log_Delegate,new Object[]{"Drop \"" + d.Name + "\" (" + d.Id + "): " + e.Description,Util.LogLevel.Info,Util.LogEventSeverity.Normal});
+			this.Invoke(Log_Delegate,new Object[]{"Drop \"" + d.Name + "\" (" + d.Id + "): " + e.Description,Util.LogLevel.BASIC,Util.LogEventSeverity.Normal});
 		}
 		private void Drop_ImportProgress(object sender, StatusUpdateEventArgs e)
 		{
@@ -756,7 +754,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			// logs and plays the sound whatever the current status is.
 			RevertStatus(StatusType.DropImporting);
 			this.Invoke(SetProgress_Delegate,new Object[]{0});
-			this.Invoke(Log_Delegate,new Object[]{"Import completed for drop \"" + d.Name + "\" (" + d.Id + "). " + e.Description,Util.LogLevel.Info,Util.LogEventSeverity.Normal});
+			this.Invoke(Log_Delegate,new Object[]{"Import completed for drop \"" + d.Name + "\" (" + d.Id + "). " + e.Description,Util.LogLevel.BASIC,Util.LogEventSeverity.Normal});
 			StatusText = "Import complete.";
 			App.PlayEventSound(App.SoundEvent.ImportComplete);
 		}
@@ -828,7 +826,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		#region blog events
 		private void Blog_DropSynchronizeStarted(object sender, Drop.DropEventArgs e)
 		{
-			this.Invoke(Log_Delegate,new Object[]{"Synchronizing blog \"" + ((Blog)sender).Name + "\" with drop \"" + e.Drop.Name + "\"",Util.LogLevel.Info,Util.LogEventSeverity.Normal});
+			this.Invoke(Log_Delegate,new Object[]{"Synchronizing blog \"" + ((Blog)sender).Name + "\" with drop \"" + e.Drop.Name + "\"",Util.LogLevel.BASIC,Util.LogEventSeverity.Normal});
 		}
 
 		private void Blog_DropSynchronizeProgress(object sender, StatusUpdateEventArgs e)

@@ -10,16 +10,11 @@ using Galvirel.Applications;
 using Galvirel.Applications.BlogObjects;
 using Galvirel.Applications.BlogObjects.PowerBlog;
 using Galvirel.Applications.BlogObjects.Publishing;
-using Galvirel.Applications.LocalMagicLibrary;
 using Galvirel.Applications.BlogObjects.Collections;
 using Crownwood.Magic.Common;
 using Crownwood.Magic.Controls;
 using Crownwood.Magic.Menus;
-using Crownwood.Magic.Docking;
-using CommonUtil;
-using TablePicker;
 
-using blogExtension;
 
 namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 	public partial class MainForm : System.Windows.Forms.Form {
@@ -29,8 +24,6 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		public const int ICON_BLOG_CLOSED = 61;
 		public const int ICON_BLOG_OPEN = 62;
 
-		private const int IMG_BLOG = 45;
-		private const int IMG_WEB = 37;
 
 		#endregion
 
@@ -129,132 +122,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
 		#region Controls and stuff
 
-		private AxSHDocVw.AxWebBrowser IETool;
-		private System.Windows.Forms.ContextMenu LogContextMenu;
-		private System.Windows.Forms.ContextMenu BlogContextMenu;
-		private System.Windows.Forms.MenuItem mnuRemoveBlog;
-		private System.Windows.Forms.MenuItem LogMenuCopy;
-		private System.Windows.Forms.MenuItem LogMenuCopyAll;
-		private System.Windows.Forms.Label lblWebsListTopPanel;
-		private System.Windows.Forms.Label lblRssListTopPanel;
-		private System.Windows.Forms.Label lblNgListTopPanel;
-		private System.Windows.Forms.ContextMenu DropContextMenu;
-		private System.Windows.Forms.ContextMenu TemplateContextMenu;
-		private System.Windows.Forms.ContextMenu ScriptContextMenu;
-		private System.Windows.Forms.StatusBarPanel StatusProgressBar;
-		private System.Windows.Forms.Timer StatusProgressBarTest;
-		private System.Windows.Forms.ContextMenu WebsContextMenu;
-		private System.Windows.Forms.ContextMenu RssContextMenu;
-		private System.Windows.Forms.ContextMenu NewsgroupContextMenu;
-		private System.Windows.Forms.MenuItem WebsContextMenu_Remove;
-		private System.Windows.Forms.MenuItem RssContextMenu_Remove;
-		private System.Windows.Forms.MenuItem NewsgroupContextMenu_Remove;
-		private System.Windows.Forms.TreeView RssTree;
-		private System.Windows.Forms.TreeView NntpTree;
-		private System.Windows.Forms.MenuItem WebsContextMenu_View;
-		private System.Windows.Forms.MenuItem RssContextMenu_View;
-		private System.Windows.Forms.MenuItem NewsgroupContextMenu_View;
-		private System.Windows.Forms.ToolBarButton tbuttonSep5;
-		private System.Windows.Forms.ToolBarButton tbuttonBrowse;
-		private System.Windows.Forms.MenuItem menuItem1;
-		private System.Windows.Forms.MenuItem LogMenuClear;
-		private System.Windows.Forms.Timer RssSyncTimer;
-		private System.Windows.Forms.ToolBarButton tbuttonSep6;
-		private System.Windows.Forms.ToolBarButton tbuttonSync;
-		private System.Windows.Forms.MenuItem menuItem2;
-		private System.Windows.Forms.MenuItem RssContextMenu_Sync;
-		private System.Windows.Forms.MenuItem NewsgroupContextMenu_Sync;
-		private System.Windows.Forms.MenuItem menuItem4;
-		private Crownwood.Magic.Controls.TabPage RssListTab;
-		private System.Windows.Forms.ToolBarButton tbuttonRefresh;
-		private System.Windows.Forms.ToolBarButton tbuttonStop;
-		private System.Windows.Forms.Timer StatusBarTickerTrigger;
 		public System.Windows.Forms.RichTextBox txtLog;
-		private System.Windows.Forms.StatusBar sbStatusBar;
-		private System.Windows.Forms.StatusBarPanel MainStatusPanel;
 		private System.ComponentModel.IContainer components;
-		private System.Windows.Forms.StatusBarPanel DateTimePanel;
-		private System.Windows.Forms.StatusBarPanel StatusImagePanel;
-		private System.Windows.Forms.ImageList Images16;
-		private System.Windows.Forms.StatusBarPanel OperationStatus;
-		private System.Windows.Forms.Timer StatusbarTicker;
-		private System.Windows.Forms.ImageList Images32;
-		private Crownwood.Magic.Controls.TabControl OutputTabs;
-		private Crownwood.Magic.Controls.TabPage LogTab;
-		private Crownwood.Magic.Controls.TabControl ViewTabs;
-		private System.Windows.Forms.PictureBox BlogTitlePic;
-		private System.Windows.Forms.Label BlogTitle;
-		private System.Windows.Forms.ToolBar MainToolbar;
-		private System.Windows.Forms.Panel BlogTitleArea;
-		private System.Windows.Forms.Panel MainArea;
-		private System.Windows.Forms.ToolBarButton tbuttonNewArticle;
-		private System.Windows.Forms.ToolBarButton tbuttonSep1;
-		private System.Windows.Forms.ToolBarButton tbuttonAddBlog;
-		private System.Windows.Forms.ToolBarButton tbuttonOpenBlog;
-		private System.Windows.Forms.ToolBarButton tbuttonSaveBlog;
-		private System.Windows.Forms.ToolBarButton tbuttonSep2;
-		private System.Windows.Forms.ToolBarButton tbuttonAddDrop;
-		private System.Windows.Forms.ToolBarButton tbuttonPublish;
-		private System.Windows.Forms.ToolBarButton tbuttonSep3;
-		private System.Windows.Forms.ToolBarButton tbuttonUp;
-		private System.Windows.Forms.ToolBarButton tbuttonDown;
-		private System.Windows.Forms.ToolBarButton tbuttonSep4;
-		private System.Windows.Forms.ToolBarButton tbuttonDelete;
-		private System.Windows.Forms.Splitter LogSplitter;
-		private System.Windows.Forms.Panel ToolbarPanel;
-		private System.Windows.Forms.PictureBox ToolbarHandle;
-		private System.Windows.Forms.Panel ToolbarHandlePanel;
-		private Crownwood.Magic.Controls.TabPage WebTreeTab;
-		private Crownwood.Magic.Controls.TabPage BlogTreeTab;
-		private Crownwood.Magic.Controls.TabPage NewsgroupsTab;
-		private Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls.BlogTreeView BlogTree;
-		private System.Windows.Forms.Label lblBlogListTopPanel;
-		private System.Windows.Forms.TreeView WebTree;
-		private System.Windows.Forms.Button cmdHideViewDesc;
-		private System.Windows.Forms.Button cmdHideViewDesc2;
-		private System.Windows.Forms.Button cmdHideViewDesc3;
-		private System.Windows.Forms.Button cmdHideViewDesc4;
-		private System.Windows.Forms.Panel ViewDescPanel;
-		private System.Windows.Forms.Button ViewDescAddButton;
-		private System.Windows.Forms.Panel ViewDescPanel2;
-		private System.Windows.Forms.Panel ViewDescPanel3;
-		private System.Windows.Forms.Panel ViewDescPanel4;
-		private System.Windows.Forms.Button ViewDescAddButton2;
-		private System.Windows.Forms.Button ViewDescAddButton3;
-		private System.Windows.Forms.Button ViewDescAddButton4;
-		private System.Windows.Forms.Label lblViewDesc;
-		private System.Windows.Forms.Label lblViewDesc2;
-		private System.Windows.Forms.Label lblViewDesc3;
-		private System.Windows.Forms.Label lblViewDesc4;
-		private System.Windows.Forms.Splitter ViewSplitter;
-		private Crownwood.Magic.Menus.MenuControl MainMenu;
-		internal Crownwood.Magic.Controls.TabControl DocList;
-		private System.Windows.Forms.Panel DocListContainer;
-		private System.Windows.Forms.OpenFileDialog OpenDialog;
-		private System.Windows.Forms.SaveFileDialog SaveDialog;
-		private System.Windows.Forms.Splitter BlogsArticlesSplitter;
 
 		#endregion
 
 		#region Properties
-
-		public StatusType Status{
-			get{
-				return stCurrentStatus;
-			}
-			set{
-				// Shifts the history one step: slot 4 gets the status being replaced and slot 0
-				// loses the oldest, so exactly five prior states are kept. Assigning the same
-				// value twice still shifts, which pushes a duplicate into the history.
-				stPreviousStatus0 = stPreviousStatus1;
-				stPreviousStatus1 = stPreviousStatus2;
-				stPreviousStatus2 = stPreviousStatus3;
-				stPreviousStatus3 = stPreviousStatus4;
-				stPreviousStatus4 = stCurrentStatus;
-				
-				stCurrentStatus = value;
-			}
-		}
 
 		#endregion
 

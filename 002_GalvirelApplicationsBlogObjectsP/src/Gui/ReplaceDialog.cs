@@ -5,6 +5,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using System.Timers;
+	using Galvirel.Applications.BlogObjects.Utilities;
 
 
 	/// <summary>
@@ -471,7 +472,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			 */
 		
 			Article SelectedArticle;
-			BlogObject SelectedBlog;
+			Blog SelectedBlog;
 			bool HasLoadedBlogs;
 			// Without a MainForm every scope is treated as empty, and all search controls end up
 			// disabled.

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 using Galvirel.Applications.BlogObjects.Publishing;
 using Crownwood.Magic.Menus;
-using Galvirel.Applications.BlogObjects.Security;
 using System.Xml;
 using Galvirel.Controls.CodeEditor;
 

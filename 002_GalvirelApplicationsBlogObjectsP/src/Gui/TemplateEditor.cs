@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 using System.IO;
 
-using Util = Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Util;
+using Galvirel.Applications.BlogObjects.Publishing;
 using Magic = Crownwood.Magic.Menus;
 
 namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Galvirel.Applications.BlogObjects.Publishing;
 
 #endregion
 

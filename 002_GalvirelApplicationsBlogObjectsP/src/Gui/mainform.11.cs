@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using AxSHDocVw;
 using Crownwood.Magic.Controls;
-using Crownwood.Magic.Docking;
 using Crownwood.Magic.Menus;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
@@ -597,7 +596,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
             if (IsWebSiteNode(node)) {
                 OpenBrowser(this.WebTreeUrl(node));
             } else {
-                Log(node.Text + " is not a web site node.", Util.LogLevel.Warnings);
+                Log(node.Text + " is not a web site node.", Util.LogLevel.BASIC);
             }
         }
 

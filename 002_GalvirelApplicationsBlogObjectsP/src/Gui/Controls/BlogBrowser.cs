@@ -7,7 +7,7 @@ using Galvirel;
 using Galvirel.Applications;
 using Galvirel.Applications.BlogObjects;
 using Galvirel.Applications.BlogObjects.Collections;
-using Galvirel.Applications.BlogObjects.Presentation;
+using Galvirel.Applications.BlogObjects.Utilities;
 using Galvirel.Applications.BlogObjects.Publishing;
 using Galvirel.Applications.BlogObjects.Publishing.WinForms;
 using Microsoft.Win32;
@@ -2007,7 +2007,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 			}
 			catch
 			{
-				App.Log("Could not mark article as read.", Util.LogLevel.Maximum, Util.LogEventSeverity.Error);
+				App.Log("Could not mark article as read.", Util.LogLevel.DEBUG, Util.LogEventSeverity.Error);
 			}
 		}
 		/// <summary>
@@ -2663,7 +2663,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 		/// </summary>
 		public string ArticleIdFromRow(int row)
 		{
-			App.Log("Selected row: "+row, Util.LogLevel.Maximum);
+			App.Log("Selected row: "+row, Util.LogLevel.DEBUG);
 			if(row < 1)
 			{
 				throw new IndexOutOfRangeException();
@@ -2674,7 +2674,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 			{
 				artId = (string)idCell.Text;
 			}
-			App.Log("Selected article id: "+artId, Util.LogLevel.Maximum);
+			App.Log("Selected article id: "+artId, Util.LogLevel.DEBUG);
 			return artId;
 		}
 		public Article[] GetVisibleArticles()

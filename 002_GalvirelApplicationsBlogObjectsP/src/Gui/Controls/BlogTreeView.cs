@@ -634,7 +634,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 			
 			for (int i=0; i<drop.Scripts.Count; i++)
 			{
-				DropScript scr=drop.Scripts[i];
+				Script scr=drop.Scripts[i];
 				TreeNode scrNode=CreateScriptNode(scr);
 				njtnbt.Nodes.Add(scrNode);
 			}

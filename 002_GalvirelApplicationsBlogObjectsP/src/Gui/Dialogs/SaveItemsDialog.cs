@@ -30,9 +30,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Dialog
 			}
 		}
 
-		public ArrayList SelectedIndices {
+		public CheckedListBox.CheckedIndexCollection SelectedIndices {
 			get {
-				return new ArrayList(this.lstItems.CheckedIndices);
+				return this.lstItems.CheckedIndices;
 			}
 		}
 

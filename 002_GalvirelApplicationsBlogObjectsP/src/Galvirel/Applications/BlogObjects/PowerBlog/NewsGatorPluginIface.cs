@@ -7,7 +7,6 @@ using System.Xml.XPath;
 
 
 using Galvirel.Applications.BlogObjects.Rss;
-using Galvirel.Applications.BlogObjects.Syndication;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2;
 using Syndication.Extensibility;
 using Galvirel.Applications.BlogObjects.Publishing;
@@ -46,7 +45,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog
                 this.Blog.ImportArticles(false, Blog.ImportDuplicateIdOption.CreateNewId, b);
                 // Post(bool) is found by reflection. The queue calls it later with true on the
                 // article instead of posting now.
-                App.PublishQueue.AddQueueItem(article.GetType().GetMethod("Post", new Type[] { typeof(bool) }), true, article, QueueItemClass.ImportantPublish, QueueItemAction.Queued, article, true);
+                App.PublishQueue.AddQueueItem(article.GetType().GetMethod("Post", new Type[] { typeof(bool) }), true, article, QueueItemClass.Article, QueueItemAction.Post, article, true);
             }
             catch (Exception ex)
             {

@@ -9,7 +9,7 @@ namespace Galvirel.Applications.PowerBlog.PersonalClient2.StartupApp
 		[System.STAThread]
 		static void Main(string[] args)
 		{
-			Galvirel.Applications.PowerBlog.PersonalClient2.App.Main(args);
+			Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.App.Main(args);
 		}
 		
 	}

@@ -1,7 +1,8 @@
 // Stand-in for AxSHDocVw, the Internet Explorer browser control, which can't be had here. A browser
 // engine is a renderer, so this is a plain stand-in: it loads a page's text (a file, an http(s) URL or
 // about:blank), shows that text in a read-only box, keeps the page as an mshtml document and raises the
-// navigation events this program handles. Only the members this program uses.
+// navigation events this program handles. As with the browser, Navigate returns at once and the page
+// loads when the message loop next runs, Busy meanwhile. Only the members this program uses.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -82,8 +83,7 @@ namespace AxSHDocVw
 	public delegate void DWebBrowserEvents2_NewWindow2EventHandler(object sender, DWebBrowserEvents2_NewWindow2Event e);
 
 	/// <summary>
-	/// The browser control. Navigation is synchronous: the events have been raised when Navigate
-	/// returns.
+	/// The browser control.
 	/// </summary>
 	public class AxWebBrowser : Control, ISupportInitialize
 	{
@@ -92,6 +92,9 @@ namespace AxSHDocVw
 		private ArrayList history = new ArrayList();
 		private int current = -1;
 		private string locationURL = "";
+		private Timer loader = new Timer();
+		private string pending = null;
+		private bool pendingToHistory = false;
 
 		public Control ContainingControl;
 		public AxHost.State OcxState;
@@ -110,6 +113,8 @@ namespace AxSHDocVw
 			this.view.ScrollBars = ScrollBars.Both;
 			this.view.Dock = DockStyle.Fill;
 			this.Controls.Add(this.view);
+			this.loader.Interval = 1;
+			this.loader.Tick += new EventHandler(this.Loader_Tick);
 		}
 
 		public void BeginInit()
@@ -130,18 +135,43 @@ namespace AxSHDocVw
 			get { return this.locationURL; }
 		}
 
+		/// <summary>
+		/// True from Navigate until the page has loaded.
+		/// </summary>
 		public bool Busy
 		{
-			get { return false; }
+			get { return this.pending != null; }
 		}
 
 		public void Navigate(string URL, ref object flags, ref object targetFrameName, ref object postData, ref object headers)
 		{
-			if (this.Load(URL))
+			this.Begin(URL, true);
+		}
+
+		private void Begin(string url, bool toHistory)
+		{
+			this.pending = url;
+			this.pendingToHistory = toHistory;
+			this.loader.Start();
+		}
+
+		private void Loader_Tick(object sender, EventArgs e)
+		{
+			this.loader.Stop();
+			string url = this.pending;
+			if (url == null)
+			{
+				return;
+			}
+			if (this.Load(url) && this.pendingToHistory)
 			{
 				this.history.RemoveRange(this.current + 1, this.history.Count - this.current - 1);
-				this.history.Add(URL);
+				this.history.Add(url);
 				this.current = this.history.Count - 1;
+			}
+			if (this.pending == url)
+			{
+				this.pending = null;
 			}
 		}
 
@@ -151,7 +181,7 @@ namespace AxSHDocVw
 			if (this.current <= 0)
 				throw new InvalidOperationException("No page to go back to.");
 			this.current--;
-			this.Load((string)this.history[this.current]);
+			this.Begin((string)this.history[this.current], false);
 		}
 
 		/// <summary>Throws when there is no page to go forward to, as the browser does.</summary>
@@ -160,17 +190,22 @@ namespace AxSHDocVw
 			if (this.current >= this.history.Count - 1)
 				throw new InvalidOperationException("No page to go forward to.");
 			this.current++;
-			this.Load((string)this.history[this.current]);
+			this.Begin((string)this.history[this.current], false);
 		}
 
 		public void Refresh2(ref object level)
 		{
 			if (this.current >= 0)
-				this.Load((string)this.history[this.current]);
+				this.Begin((string)this.history[this.current], false);
 		}
 
+		/// <summary>
+		/// Drops the page still to load.
+		/// </summary>
 		public void Stop()
 		{
+			this.loader.Stop();
+			this.pending = null;
 		}
 
 		/// <summary>

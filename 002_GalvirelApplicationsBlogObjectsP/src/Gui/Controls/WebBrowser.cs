@@ -44,6 +44,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 
 		public object Container;
 
+		public WebBrowser()
+		{
+			InitializeComponent();
+		}
+
 		#region Event Fields and Properties
 		#region OnTitleChanged
 		public event StringModifiedEventHandler TitleChanged;

@@ -38,6 +38,11 @@ namespace Galvirel.Applications.BlogObjects.Publishing.WinForms
 				this.initialHtml = value;
 				object none = null;
 				this.browser.Navigate("about:blank", ref none, ref none, ref none, ref none);
+				while (this.browser.Busy)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(0);
+				}
 				((mshtml.HTMLDocument)this.browser.Document).body.innerHTML = value;
 			}
 		}

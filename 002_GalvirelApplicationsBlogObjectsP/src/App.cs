@@ -576,7 +576,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
             bool bNoStop) {
             string sMedia;
             if (!File.Exists(sSoundFile)) {
-                sMedia = Directory.GetParent(Environment.SystemDirectory).FullName;
+                sMedia = Directory.GetParent(GetWinSysDir()).FullName;
                 if (sMedia.Substring(sMedia.Length - 1, 1) != @"\") {
                     sMedia = sMedia + @"\";
                 }

@@ -1,4 +1,5 @@
-/* Stand-in for the kernel32 calls of this program, for Mono on this machine: the temporary folder. */
+/* Stand-in for the kernel32 calls of this program, for Mono on this machine: the temporary folder and
+   the system folder. */
 #include <stdlib.h>
 #include <string.h>
 
@@ -19,4 +20,16 @@ int GetTempPathA(int nBufferLength, char *lpBuffer)
 	lpBuffer[n] = '/';
 	lpBuffer[n + 1] = '\0';
 	return (int)n + 1;
+}
+
+/* The folder of the system's libraries, as the Windows system folder; its length, or the length
+   needed when the buffer is too small. */
+int GetSystemDirectoryA(char *lpBuffer, int nSize)
+{
+	const char *dir = "/usr/lib";
+	int n = (int)strlen(dir);
+	if (n + 1 > nSize)
+		return n + 1;
+	memcpy(lpBuffer, dir, n + 1);
+	return n;
 }

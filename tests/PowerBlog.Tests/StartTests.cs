@@ -1,0 +1,145 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Crownwood.Magic.Menus;
+using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2;
+using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui;
+using Xunit;
+
+/// <summary>
+/// The start, as users start it, and the main window, as the start-up behind the expiry check
+/// opens it.
+/// </summary>
+public class StartTests
+{
+	/// <summary>
+	/// Runs the action on a thread with a message loop of its own; every half second the watcher
+	/// is handed the open forms, until it returns true.
+	/// </summary>
+	internal static void RunWithWatcher(ThreadStart action, Func<Form[], bool> watcher)
+	{
+		Exception failure = null;
+		Thread t = new Thread(() =>
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 500;
+			timer.Tick += delegate
+			{
+				Form[] open = new Form[Application.OpenForms.Count];
+				for (int i = 0; i < open.Length; i++)
+				{
+					open[i] = Application.OpenForms[i];
+				}
+				try
+				{
+					if (watcher(open))
+					{
+						timer.Stop();
+					}
+				}
+				catch (Exception ex)
+				{
+					failure = ex;
+					timer.Stop();
+					foreach (Form f in open)
+					{
+						f.Close();
+					}
+				}
+			};
+			timer.Start();
+			try
+			{
+				action();
+			}
+			catch (Exception ex)
+			{
+				failure = failure ?? ex;
+			}
+		});
+		t.SetApartmentState(ApartmentState.STA);
+		t.Start();
+		Assert.True(t.Join(120000), "the program did not end");
+		if (failure != null)
+		{
+			throw new Exception("failed: " + failure.Message, failure);
+		}
+	}
+
+	[Fact]
+	public void TheStartShowsTheExpiryMessageAndEnds()
+	{
+		string caption = null;
+		MethodInfo main = typeof(Galvirel.Applications.PowerBlog.PersonalClient2.StartupApp.App).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+		RunWithWatcher(() => main.Invoke(null, new object[] {new string[0]}), open =>
+		{
+			foreach (Form f in open)
+			{
+				caption = caption ?? f.Text;
+				f.Close();
+			}
+			return open.Length > 0;
+		});
+		Assert.Equal("PowerBlog Personal Client has expired", caption);
+	}
+
+	private static IEnumerable Commands(MenuCommand parent, IEnumerable commands)
+	{
+		ArrayList all = new ArrayList();
+		foreach (MenuCommand cmd in commands)
+		{
+			all.Add(cmd);
+			all.AddRange((ICollection)Commands(cmd, cmd.MenuCommands));
+		}
+		return all;
+	}
+
+	[Fact]
+	public void TheMainWindowOpensBehindTheCheckWithItsMenusBound()
+	{
+		MainForm main = null;
+		ArrayList unbound = new ArrayList();
+		string log = null;
+		MethodInfo start = typeof(App).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Static);
+		App.StartupArgs = new string[0];
+		RunWithWatcher(() => start.Invoke(null, null), open =>
+		{
+			foreach (Form f in open)
+			{
+				main = main ?? f as MainForm;
+			}
+			if (main == null || !main.Visible)
+			{
+				return false;
+			}
+			MenuControl menu = (MenuControl)typeof(MainForm).GetField("MainMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+			ArrayList bound = new ArrayList();
+			foreach (MenuCommand cmd in Commands(null, menu.MenuCommands))
+			{
+				Delegate click = (Delegate)typeof(MenuCommand).GetField("Click", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cmd);
+				foreach (Delegate d in click == null ? new Delegate[0] : click.GetInvocationList())
+				{
+					bound.Add(d.Method.Name);
+				}
+			}
+			foreach (MethodInfo m in typeof(MainForm).GetMethods())
+			{
+				// Drop > Disable is one command whose caption turns to Enable; its alias has no item.
+				if (m.Name.StartsWith("MainMenu") && m.Name.EndsWith("_Click") && !bound.Contains(m.Name) && m.Name != "MainMenuDropEnable_Click")
+				{
+					unbound.Add(m.Name);
+				}
+			}
+			Assert.NotNull(menu.MenuCommands["&View"].MenuCommands["Log"].MenuCommands["Log &Level"].MenuCommands["DE&BUG"]);
+			Assert.NotNull(menu.MenuCommands["&View"].MenuCommands["T&oolbar"].MenuCommands["Icon &Size"].MenuCommands["Large"]);
+			log = main.txtLog.Text;
+			main.Close();
+			return true;
+		});
+		Assert.Empty(unbound);
+		Assert.True(main.IsDisposed);
+		Assert.DoesNotContain("Error", log);
+	}
+}

@@ -419,8 +419,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
         /// <summary>
         /// Adds one tab per drop, holding a settings browser driven by the drop's ShowArticleUI
-        /// script. SaveScript is assigned the same script object as ShowScript, and UpdateToArticle
-        /// runs SaveScript.
+        /// script. SaveScript is the drop's SaveArticleUI script, which UpdateToArticle runs.
         /// </summary>
         private void CreateDropConfigUI(Galvirel.Applications.BlogObjects.Publishing.Drop drop)
         {
@@ -441,7 +440,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
             br.Blog = drop.OwnerBlog;
             br.Article = this.Article;
             br.ShowScript = scr;
-            br.SaveScript = scr;
+            br.SaveScript = drop.Scripts["SaveArticleUI"];
         }
 
         private Galvirel.Applications.BlogObjects.Collections.BlogCollection clnBlogs = null;

@@ -1074,6 +1074,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
             this.MainMenu.TabStop = false;
             this.MainMenu.Text = "menuControl1";
             this.MainMenu.Resize += new System.EventHandler(this.MainToolbar_Resize);
+            this.MainMenu.Selected += new Crownwood.Magic.Menus.CommandHandler(this.MainMenu_Selected);
             // 
             // OpenDialog
             // 

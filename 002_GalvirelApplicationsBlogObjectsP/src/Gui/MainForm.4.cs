@@ -156,6 +156,38 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		}
 
 		//----------------------------------------------------------------------
+		public void MainMenuDropScriptsNew_Script_Click(object sender, EventArgs e)
+		{
+			Drop TheDrop = BlogTree.DropFromNode(BlogTree.SelectedNode);
+			if (TheDrop != null) {
+				ScriptEditor TheEditor = ShowScriptEditor(TheDrop);
+				TheEditor.AddCustomScript();
+			}
+		}
+
+		//----------------------------------------------------------------------
+		public void MainMenuDropScriptsEdit_Script_Click(object sender, EventArgs e)
+		{
+			if (BlogTree.IsScriptNode(BlogTree.SelectedNode)) {
+				ShowScriptEditor(BlogTree.SelectedNode);
+			}
+		}
+
+		//----------------------------------------------------------------------
+		public void MainMenuDropScriptsDelete_Script_Click(object sender, EventArgs e)
+		{
+			DialogResult result = MessageBox.Show(this, "Delete this script?", "Delete?", MessageBoxButtons.OKCancel, MessageBoxIcon.Information);
+			if (result == DialogResult.Cancel) { return; }
+			TreeNode node = this.BlogTree.SelectedNode;
+			Script script = this.BlogTree.ScriptFromNode(node);
+			Drop drop = this.BlogTree.DropFromNode(node);
+			if (script != null && drop != null) {
+				drop.Scripts.Remove(script);
+			}
+			node.Remove();
+		}
+
+		//----------------------------------------------------------------------
 		public void MainMenuDropDisable_Click(object sender, EventArgs e)
 		{
 			Drop TheDrop = this.SelectedDrop;
@@ -392,6 +424,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 				// then kept open, so the header is written once per writer; each line is flushed
 				// so the file stays current if the process ends.
 				if (LogFileWriter == null) {
+					if (LogFile == null) {
+						LogFile = File.Open(App.AppDir + @"\PowerBlog.log", FileMode.Create, FileAccess.Write);
+					}
 					LogFileWriter = new StreamWriter(LogFile);
 					LogFileWriter.WriteLine(System.Windows.Forms.Application.ProductName + " " + System.Windows.Forms.Application.ProductVersion + " Log File created on " + DateTime.Now.ToString());
 					LogFileWriter.WriteLine("_____________________________________________________________________\r\n");

@@ -84,6 +84,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
          Drop.PublishResultsEventHandler h4 = new Drop.PublishResultsEventHandler(Drop_PublishBlogStopped);
          drop.PublishBlogStopped += h4;
          QueueEventHandlers.Add(key + "_PublishBlogStopped", h4);
+         CredentialsRequestedEventHandler h5 = new CredentialsRequestedEventHandler(Drop_CredentialsRequested);
+         drop.CredentialsRequested += h5;
+         QueueEventHandlers.Add(key + "_CredentialsRequested", h5);
       }
 
       /// <summary>

@@ -657,7 +657,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		{
 			string message = "Synchronizing " + e.Drop.OwnerBlog.Name;
 			// Invoke runs the delegate on the form's thread and blocks until it returns.
-			this.Invoke(Log_Delegate,new Object[]{message});
+			this.Invoke(Log_Delegate,new Object[]{message,Util.LogLevel.BASIC,Util.LogEventSeverity.Normal});
 			this.Invoke(SetTempStatusText_Delegate,new Object[]{message});
 		}
 
@@ -668,7 +668,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		private void Rss_SynchronizeStopped(object sender, Drop.DropEventArgs e)
 		{
 			string message = "Synchronization ended for " + e.Drop.OwnerBlog.Name;
-			this.Invoke(Log_Delegate,new Object[]{message});
+			this.Invoke(Log_Delegate,new Object[]{message,Util.LogLevel.BASIC,Util.LogEventSeverity.Normal});
 			this.Invoke(SetTempStatusText_Delegate,new Object[]{message});
 		}
 		#endregion
@@ -704,7 +704,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			this.CurrentStatus=StatusType.RemovingArticle;
 			this.StatusText = "Removing article";
 			// Starts the bar at 20 so removal shows activity before the first progress report.
-			this.Invoke(SetProgress_Delegate,new Object[]{20});
+			this.Invoke(SetProgress_Delegate,new Object[]{(short)20});
 		}
 		private void Drop_RemovePostProgress(object sender, StatusUpdateEventArgs e)
 		{
@@ -721,7 +721,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		{
 			if (CurrentStatus == StatusType.RemovingArticle)
 			{
-				this.Invoke(SetProgress_Delegate,new Object[]{0});
+				this.Invoke(SetProgress_Delegate,new Object[]{(short)0});
 				RevertStatus();
 				this.StatusText = "Remove post completed";
 			}
@@ -753,7 +753,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			// Unlike the other completion handlers, this one reverts the status, resets progress,
 			// logs and plays the sound whatever the current status is.
 			RevertStatus(StatusType.DropImporting);
-			this.Invoke(SetProgress_Delegate,new Object[]{0});
+			this.Invoke(SetProgress_Delegate,new Object[]{(short)0});
 			this.Invoke(Log_Delegate,new Object[]{"Import completed for drop \"" + d.Name + "\" (" + d.Id + "). " + e.Description,Util.LogLevel.BASIC,Util.LogEventSeverity.Normal});
 			StatusText = "Import complete.";
 			App.PlayEventSound(App.SoundEvent.ImportComplete);
@@ -777,7 +777,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		{
 			if (CurrentStatus == StatusType.DropExporting)
 			{
-				this.Invoke(SetProgress_Delegate,new Object[]{0});
+				this.Invoke(SetProgress_Delegate,new Object[]{(short)0});
 				RevertStatus();
 				StatusText = "Export completed";
 			}
@@ -804,7 +804,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		{
 			if (CurrentStatus == StatusType.ModifyingDropAsset)
 			{
-				this.Invoke(SetProgress_Delegate,new Object[]{0});
+				this.Invoke(SetProgress_Delegate,new Object[]{(short)0});
 				RevertStatus();
 				StatusText = "Completed";
 			}
@@ -845,22 +845,22 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			{
 				if (drop != null)
 				{
-					this.Invoke(Log_Delegate,new Object[]{"Blog " + ((Blog)sender).Name + " synchronization with drop " + drop.Name + " progress (" + e.Progress + "%): " + e.Status});
+					this.Invoke(Log_Delegate,new Object[]{"Blog " + ((Blog)sender).Name + " synchronization with drop " + drop.Name + " progress (" + e.Progress + "%): " + e.Status,Util.LogLevel.DEBUG,Util.LogEventSeverity.Normal});
 				}
 				else
 				{
-					this.Invoke(Log_Delegate,new Object[]{"Blog " + ((Blog)sender).Name + " synchronization with a drop progress (" + e.Progress + "%): " + e.Status});
+					this.Invoke(Log_Delegate,new Object[]{"Blog " + ((Blog)sender).Name + " synchronization with a drop progress (" + e.Progress + "%): " + e.Status,Util.LogLevel.DEBUG,Util.LogEventSeverity.Normal});
 				}
 			}
 			else
 			{
 				if (drop != null)
 				{
-					this.Invoke(Log_Delegate,new Object[]{"Blog " + ((Blog)sender).Name + " synchronization with drop " + drop.Name + " progress: " + e.Status});
+					this.Invoke(Log_Delegate,new Object[]{"Blog " + ((Blog)sender).Name + " synchronization with drop " + drop.Name + " progress: " + e.Status,Util.LogLevel.DEBUG,Util.LogEventSeverity.Normal});
 				}
 				else
 				{
-					this.Invoke(Log_Delegate,new Object[]{"Blog " + ((Blog)sender).Name + " synchronization with a drop progress: " + e.Status});
+					this.Invoke(Log_Delegate,new Object[]{"Blog " + ((Blog)sender).Name + " synchronization with a drop progress: " + e.Status,Util.LogLevel.DEBUG,Util.LogEventSeverity.Normal});
 				}
 
 			}

@@ -1271,7 +1271,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
         public void SetScriptsFromBlogNode(XmlNode blogNode)
         {
             Blog b = new Blog(blogNode);
-            XmlNode dNode = blogNode.SelectSingleNode("/drop[@dropId=\"" + b.DefaultDrop.Id + "\"]");
+            XmlNode dNode = blogNode.SelectSingleNode("drops/drop[@dropId=\"" + b.DefaultDrop.Id + "\"]");
             this.SetScriptsFromDropNode(dNode);
         }
 

@@ -1793,7 +1793,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
 		public void SetTemplatesFromBlogNode(System.Xml.XmlNode blogNode) {
 			Blog b = new Blog(blogNode);
-			System.Xml.XmlNode dropNode = blogNode.SelectSingleNode("/drop[@dropId=\"" + b.DefaultDrop.Id + "\"]");
+			System.Xml.XmlNode dropNode = blogNode.SelectSingleNode("drops/drop[@dropId=\"" + b.DefaultDrop.Id + "\"]");
 			this.SetTemplatesFromDropNode(dropNode);
 		}
 

@@ -168,11 +168,10 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 				if (body != null) {
 					if (Template != null) {
 						string tmplStr = Template.Value;
-						// With a non-blank SourceFile, Value goes through Util.StringFromURL and
-						// the result is used as template text; otherwise Value is the template
-						// itself.
+						// With a non-blank SourceFile, the text read from it is the template;
+						// otherwise Value is the template itself.
 						if (Template.SourceFile.Trim() != "") {
-							tmplStr = Util.StringFromURL(tmplStr);
+							tmplStr = Util.StringFromURL(Template.SourceFile);
 						}
 						body.innerHTML = tmplStr;
 					}
@@ -189,7 +188,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 					if (Template != null) {
 						string tmplStr = Template.Value;
 						if (Template.SourceFile.Trim() != "") {
-							tmplStr = Util.StringFromURL(tmplStr);
+							tmplStr = Util.StringFromURL(Template.SourceFile);
 						}
 						// Drop must be set whenever Template is. The sample uses at most five of
 						// the blog's articles, sorted before rendering.

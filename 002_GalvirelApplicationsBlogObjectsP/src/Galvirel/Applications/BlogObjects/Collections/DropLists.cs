@@ -154,6 +154,17 @@ namespace Galvirel.Applications.BlogObjects.Collections
 		}
 
 		/// <summary>
+		/// Removes the item, which was read from this list.
+		/// </summary>
+		public void Remove(DropItem item)
+		{
+			if (item.Element.ParentNode == this.node)
+			{
+				this.node.RemoveChild(item.Element);
+			}
+		}
+
+		/// <summary>
 		/// The list as a document of its own, as exported to a file.
 		/// </summary>
 		public XmlDocument ToXmlDocument()
@@ -245,14 +256,6 @@ namespace Galvirel.Applications.BlogObjects.Collections
 		public void AddOrUpdate(Template template)
 		{
 			this.AddOrUpdateElement(template);
-		}
-
-		public void Remove(Template template)
-		{
-			if (template.Element.ParentNode != null)
-			{
-				template.Element.ParentNode.RemoveChild(template.Element);
-			}
 		}
 	}
 }

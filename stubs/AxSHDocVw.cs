@@ -92,7 +92,6 @@ namespace AxSHDocVw
 		private ArrayList history = new ArrayList();
 		private int current = -1;
 		private string locationURL = "";
-		private Timer loader = new Timer();
 		private string pending = null;
 		private bool pendingToHistory = false;
 
@@ -113,8 +112,6 @@ namespace AxSHDocVw
 			this.view.ScrollBars = ScrollBars.Both;
 			this.view.Dock = DockStyle.Fill;
 			this.Controls.Add(this.view);
-			this.loader.Interval = 1;
-			this.loader.Tick += new EventHandler(this.Loader_Tick);
 		}
 
 		public void BeginInit()
@@ -152,12 +149,15 @@ namespace AxSHDocVw
 		{
 			this.pending = url;
 			this.pendingToHistory = toHistory;
-			this.loader.Start();
+			if (!this.IsHandleCreated)
+			{
+				this.CreateHandle();
+			}
+			this.BeginInvoke(new MethodInvoker(this.LoadPending));
 		}
 
-		private void Loader_Tick(object sender, EventArgs e)
+		private void LoadPending()
 		{
-			this.loader.Stop();
 			string url = this.pending;
 			if (url == null)
 			{
@@ -204,7 +204,6 @@ namespace AxSHDocVw
 		/// </summary>
 		public void Stop()
 		{
-			this.loader.Stop();
 			this.pending = null;
 		}
 

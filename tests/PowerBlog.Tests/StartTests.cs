@@ -64,7 +64,7 @@ public class StartTests
 		Assert.True(t.Join(120000), "the program did not end");
 		if (failure != null)
 		{
-			throw new Exception("failed: " + failure.Message, failure);
+			throw new Exception("failed: " + failure, failure);
 		}
 	}
 

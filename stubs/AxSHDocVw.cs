@@ -88,7 +88,7 @@ namespace AxSHDocVw
 	public class AxWebBrowser : Control, ISupportInitialize
 	{
 		private TextBox view = new TextBox();
-		private mshtml.HTMLDocument document = new mshtml.HTMLDocument("");
+		private mshtml.HTMLDocument document = null;
 		private ArrayList history = new ArrayList();
 		private int current = -1;
 		private string locationURL = "";
@@ -122,6 +122,9 @@ namespace AxSHDocVw
 		{
 		}
 
+		/// <summary>
+		/// The loaded page; null until a page has loaded.
+		/// </summary>
 		public object Document
 		{
 			get { return this.document; }

@@ -177,6 +177,14 @@ namespace Galvirel.Applications.BlogObjects
 			this.settings["Id"] = id;
 		}
 
+		/// <summary>
+		/// The blog's name, as lists of blogs show it.
+		/// </summary>
+		public override string ToString()
+		{
+			return this.Name;
+		}
+
 		public string Name
 		{
 			get

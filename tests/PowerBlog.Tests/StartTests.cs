@@ -16,40 +16,47 @@ public class StartTests
 {
 	/// <summary>
 	/// Runs the action on a thread with a message loop of its own; every half second the watcher
-	/// is handed the open forms, until it returns true.
+	/// is handed the open forms on that thread, until it returns true. (Mono's forms timers stop
+	/// on other threads once one thread's message loop has ended, so the ticks are posted.)
 	/// </summary>
 	internal static void RunWithWatcher(ThreadStart action, Func<Form[], bool> watcher)
 	{
 		Exception failure = null;
 		Thread t = new Thread(() =>
 		{
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			timer.Interval = 500;
-			timer.Tick += delegate
+			Control poster = new Control();
+			poster.CreateControl();
+			bool done = false, busy = false;
+			System.Threading.Timer ticker = new System.Threading.Timer(delegate
 			{
-				Form[] open = new Form[Application.OpenForms.Count];
-				for (int i = 0; i < open.Length; i++)
+				if (done || busy)
 				{
-					open[i] = Application.OpenForms[i];
+					return;
 				}
-				try
+				busy = true;
+				poster.BeginInvoke(new MethodInvoker(delegate
 				{
-					if (watcher(open))
+					Form[] open = new Form[Application.OpenForms.Count];
+					for (int i = 0; i < open.Length; i++)
 					{
-						timer.Stop();
+						open[i] = Application.OpenForms[i];
 					}
-				}
-				catch (Exception ex)
-				{
-					failure = ex;
-					timer.Stop();
-					foreach (Form f in open)
+					try
 					{
-						f.Close();
+						done = watcher(open);
 					}
-				}
-			};
-			timer.Start();
+					catch (Exception ex)
+					{
+						failure = ex;
+						done = true;
+						foreach (Form f in open)
+						{
+							f.Close();
+						}
+					}
+					busy = false;
+				}));
+			}, null, 500, 500);
 			try
 			{
 				action();
@@ -58,6 +65,7 @@ public class StartTests
 			{
 				failure = failure ?? ex;
 			}
+			ticker.Dispose();
 		});
 		t.SetApartmentState(ApartmentState.STA);
 		t.Start();
@@ -65,6 +73,19 @@ public class StartTests
 		if (failure != null)
 		{
 			throw new Exception("failed: " + failure, failure);
+		}
+	}
+
+	/// <summary>
+	/// Closes a closed main window's log file, which the program leaves to the end of its
+	/// process, so that the next main window of this test process can open it.
+	/// </summary>
+	internal static void ReleaseLogFile(MainForm main)
+	{
+		System.IO.FileStream log = (System.IO.FileStream)typeof(MainForm).GetField("LogFile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+		if (log != null)
+		{
+			log.Close();
 		}
 	}
 
@@ -136,6 +157,7 @@ public class StartTests
 			Assert.NotNull(menu.MenuCommands["&View"].MenuCommands["T&oolbar"].MenuCommands["Icon &Size"].MenuCommands["Large"]);
 			log = main.txtLog.Text;
 			main.Close();
+			ReleaseLogFile(main);
 			return true;
 		});
 		Assert.Empty(unbound);

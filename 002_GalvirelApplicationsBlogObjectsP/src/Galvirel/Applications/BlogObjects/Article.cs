@@ -69,9 +69,9 @@ namespace Galvirel.Applications.BlogObjects
 		internal event EventHandler DeletedStateChanged;
 
 		/// <summary>
-		/// An article of no blog, for display only.
+		/// An article for display only: its blog is a new one that doesn't hold it.
 		/// </summary>
-		public Article() : this(null, new XmlDocument().CreateElement("article"))
+		public Article() : this(new Blog(), new XmlDocument().CreateElement("article"))
 		{
 		}
 

@@ -25,8 +25,21 @@ public class MainWindowTests
 		}
 	}
 
+	/// <summary>
+	/// Closes a closed main window's log file, which the program leaves to the end of its
+	/// process, so that the next main window of this test process can open it.
+	/// </summary>
+	private static void ReleaseLogFile(MainForm main)
+	{
+		System.IO.FileStream log = (System.IO.FileStream)typeof(MainForm).GetField("LogFile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+		if (log != null)
+		{
+			log.Close();
+		}
+	}
+
 	/// <summary>Opens the main window, does the job in it and closes every window.</summary>
-	private static void InMainWindow(Action<MainForm> job)
+	internal static void InMainWindow(Action<MainForm> job)
 	{
 		MainForm main = null;
 		App.StartupArgs = new string[0];
@@ -57,7 +70,7 @@ public class MainWindowTests
 					}
 				}
 				main.Close();
-				StartTests.ReleaseLogFile(main);
+				ReleaseLogFile(main);
 			}
 			return true;
 		});

@@ -76,19 +76,6 @@ public class StartTests
 		}
 	}
 
-	/// <summary>
-	/// Closes a closed main window's log file, which the program leaves to the end of its
-	/// process, so that the next main window of this test process can open it.
-	/// </summary>
-	internal static void ReleaseLogFile(MainForm main)
-	{
-		System.IO.FileStream log = (System.IO.FileStream)typeof(MainForm).GetField("LogFile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
-		if (log != null)
-		{
-			log.Close();
-		}
-	}
-
 	[Fact]
 	public void TheStartShowsTheExpiryMessageAndEnds()
 	{
@@ -120,21 +107,12 @@ public class StartTests
 	[Fact]
 	public void TheMainWindowOpensBehindTheCheckWithItsMenusBound()
 	{
-		MainForm main = null;
+		MainForm window = null;
 		ArrayList unbound = new ArrayList();
 		string log = null;
-		MethodInfo start = typeof(App).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Static);
-		App.StartupArgs = new string[0];
-		RunWithWatcher(() => start.Invoke(null, null), open =>
+		MainWindowTests.InMainWindow(main =>
 		{
-			foreach (Form f in open)
-			{
-				main = main ?? f as MainForm;
-			}
-			if (main == null || !main.Visible)
-			{
-				return false;
-			}
+			window = main;
 			MenuControl menu = (MenuControl)typeof(MainForm).GetField("MainMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
 			ArrayList bound = new ArrayList();
 			foreach (MenuCommand cmd in Commands(null, menu.MenuCommands))
@@ -156,12 +134,9 @@ public class StartTests
 			Assert.NotNull(menu.MenuCommands["&View"].MenuCommands["Log"].MenuCommands["Log &Level"].MenuCommands["DE&BUG"]);
 			Assert.NotNull(menu.MenuCommands["&View"].MenuCommands["T&oolbar"].MenuCommands["Icon &Size"].MenuCommands["Large"]);
 			log = main.txtLog.Text;
-			main.Close();
-			ReleaseLogFile(main);
-			return true;
 		});
 		Assert.Empty(unbound);
-		Assert.True(main.IsDisposed);
+		Assert.True(window.IsDisposed);
 		Assert.DoesNotContain("Error", log);
 	}
 }

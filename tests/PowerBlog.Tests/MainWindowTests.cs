@@ -76,14 +76,56 @@ public class MainWindowTests
 		});
 	}
 
-	private static Blog BlogFile(string folder)
+	/// <summary>
+	/// Answers the first window that opens on the owner's thread and that the filter picks,
+	/// from the loop that shows it (a modal dialog's, say).
+	/// </summary>
+	internal static void Answer(Control owner, Predicate<Form> which, Action<Form> answer)
+	{
+		System.Threading.Timer poll = null;
+		poll = new System.Threading.Timer(delegate
+		{
+			owner.BeginInvoke(new MethodInvoker(delegate
+			{
+				foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+				{
+					if (poll != null && f.Visible && which(f))
+					{
+						poll.Dispose();
+						poll = null;
+						answer(f);
+						return;
+					}
+				}
+			}));
+		}, null, 200, 200);
+	}
+
+	/// <summary>Clicks the button of that text in the window.</summary>
+	internal static void Click(Control window, string text)
+	{
+		foreach (Control c in window.Controls)
+		{
+			if (c is Button && c.Text.Replace("&", "") == text)
+			{
+				((Button)c).PerformClick();
+				return;
+			}
+			Click(c, text);
+		}
+	}
+
+	internal static Blog BlogFile(string folder, params string[] titles)
 	{
 		Blog blog = new Blog();
 		blog.Name = "Jobs";
 		blog.CreateDrop("FileFtpDrop").Settings["destination"] = folder;
-		Article a = blog.CreateArticle("first");
-		a.Title = "First";
-		a.Body = "<p>One</p>";
+		foreach (string title in titles.Length == 0 ? new string[] {"First"} : titles)
+		{
+			Article a = blog.CreateArticle(title.ToLower());
+			a.Title = title;
+			a.Body = "<p>" + title + "</p>";
+		}
 		blog.SaveAs(BlogTests.TempFile(".blog"));
 		return blog;
 	}
@@ -180,5 +222,54 @@ public class MainWindowTests
 		});
 		Assert.Equal(!statusBar, App.UserViewSettings.DisplayStatusBar);
 		App.UserViewSettings.DisplayStatusBar = statusBar;
+	}
+
+	[Fact]
+	public void TheBlogBehindAnotherTabListsEveryArticleAndDeletes()
+	{
+		string first = BlogFile(BlogTests.TempFile(""), "One", "Two", "Three").SourceFile;
+		string second = BlogFile(BlogTests.TempFile(""), "Four", "Five").SourceFile;
+		InMainWindow(main =>
+		{
+			Blog behind = main.OpenBlog(first);
+			main.OpenBlog(second);
+			Wait(1500);
+			Assert.Same(behind, main.OpenBlog(behind));
+			Assert.Equal(3, main.SelectedBlogBrowser.GetVisibleArticles().Length);
+			Article selected = main.SelectedArticle;
+			Answer(main, f => f.Text == "Delete", f => Click(f, "OK"));
+			main.MainMenuArticleDelete_Article_Click(null, null);
+			Assert.True(selected.Deleted);
+			Assert.Equal(2, main.SelectedBlogBrowser.GetVisibleArticles().Length);
+		});
+	}
+
+	[Fact]
+	public void ExitSavesTheChangedBlogsChosenInThePromptAndNoOther()
+	{
+		string alpha = BlogFile(BlogTests.TempFile(""), "Alpha").SourceFile;
+		string beta = BlogFile(BlogTests.TempFile(""), "Beta").SourceFile;
+		DateTime written = File.GetLastWriteTimeUtc(alpha);
+		string listed = null;
+		UserConfig.AutoSaveBlogs = false;
+		InMainWindow(main =>
+		{
+			// File > New Blog clears every blog and closes each one's tab.
+			main.OpenBlog(alpha);
+			main.OpenBlog(beta);
+			Assert.True(main.QueryClearBlogs());
+			Assert.Null(main.SelectedBlogBrowser);
+			main.OpenBlog(alpha);
+			main.OpenBlog(beta).Articles[0].Title = "Changed";
+			Answer(main, f => f is Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Dialogs.SaveItemsDialog, f =>
+			{
+				listed = String.Join("|", (string[])new System.Collections.ArrayList(((CheckedListBox)f.Controls["lstItems"]).Items).ToArray(typeof(string)));
+				Click(f, "Save");
+			});
+		});
+		UserConfig.AutoSaveBlogs = true;
+		Assert.Equal("Blog: \"Jobs\"", listed);
+		Assert.Equal("Changed", new Blog(beta).Articles[0].Title);
+		Assert.Equal(written, File.GetLastWriteTimeUtc(alpha));
 	}
 }

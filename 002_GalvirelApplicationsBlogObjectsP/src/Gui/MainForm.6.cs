@@ -253,10 +253,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 
 					for (int i=0;i<dlg.SelectedIndices.Count;i++)
 					{
-						// SelectedIndices index into the dirty-blog list shown in the dialog, not
-						// into LoadedBlogs, so they only pick the right blog when the dirty blogs
-						// come first in LoadedBlogs.
-						this.LoadedBlogs[dlg.SelectedIndices[i]].Save();
+						// SelectedIndices index into the dirty-blog list shown in the dialog.
+						((Blog)dirty[dlg.SelectedIndices[i]]).Save();
 					}
 				}
 			}
@@ -273,11 +271,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 						{
 							//close doc
 							this.CloseDocListPage(i);
-							// Closing a page shifts the later tabs down, so the scan stops after
-							// the first match instead of indexing into the changed collection; at
-							// most one blog browser is closed per call, while every loaded blog is
-							// still cleared below.
-							i = DocList.TabPages.Count;
+							// Closing a page shifts the later tabs down, so the scan goes on
+							// from the same index.
+							i--;
 							break;
 						}
 					}

@@ -879,8 +879,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 									{
 										StatusTextChange(this, new StatusUpdateEventArgs("Loading, please wait...", LoadProgress));
 									}
-									((mshtml.HTMLDocument)ArticlePreview.Document).parentWindow.execScript("document.all.loadinfo.innerText=\"loading article "+a+" of "+BlogObject.Articles.Count+" ("+LoadProgress+"%)\";", "Javascript");
-									((mshtml.HTMLDocument)ArticlePreview.Document).parentWindow.execScript("document.all.progresstable.style.width=\""+LoadProgress*2+"\";", "Javascript");
+									// A preview that was hidden since the start has no page to update.
+									if(bPreviewInit)
+									{
+										((mshtml.HTMLDocument)ArticlePreview.Document).parentWindow.execScript("document.all.loadinfo.innerText=\"loading article "+a+" of "+BlogObject.Articles.Count+" ("+LoadProgress+"%)\";", "Javascript");
+										((mshtml.HTMLDocument)ArticlePreview.Document).parentWindow.execScript("document.all.progresstable.style.width=\""+LoadProgress*2+"\";", "Javascript");
+									}
 									Application.DoEvents();
 								}
 							}

@@ -329,9 +329,16 @@ namespace AxPBGrid6
 			this.list.Items.RemoveAt(row - 1);
 		}
 
+		/// <summary>The row's cell of that column; for a column the grid lacks, one kept nowhere.</summary>
+		private ListViewItem.ListViewSubItem CellAt(int row, int col)
+		{
+			ListViewItem item = this.list.Items[row - 1];
+			return col >= 1 && col <= item.SubItems.Count ? item.SubItems[col - 1] : new ListViewItem.ListViewSubItem();
+		}
+
 		public PBGrid6.cGridCell get_Cell(int row, int col)
 		{
-			return new PBGrid6.cGridCell(this.list.Items[row - 1].SubItems[col - 1], this.list.BackColor);
+			return new PBGrid6.cGridCell(this.CellAt(row, col), this.list.BackColor);
 		}
 
 		public bool get_CellSelected(int row, int col)
@@ -361,14 +368,14 @@ namespace AxPBGrid6
 
 		public void PB_SetArticleHdrColumn(int row, int col, string text, string fontName, bool bold)
 		{
-			ListViewItem.ListViewSubItem cell = this.list.Items[row - 1].SubItems[col - 1];
+			ListViewItem.ListViewSubItem cell = this.CellAt(row, col);
 			cell.Text = text;
 			cell.Font = new Font(fontName, this.Font.Size, bold ? FontStyle.Bold : FontStyle.Regular);
 		}
 
 		public void PB_SetArticleSigColumn(int row, int col, string significance)
 		{
-			this.list.Items[row - 1].SubItems[col - 1].Text = significance;
+			this.CellAt(row, col).Text = significance;
 		}
 
 		public void PB_SetArticlePubColumn(int row, int col, string publishDate, bool modified, bool deleted)
@@ -378,17 +385,17 @@ namespace AxPBGrid6
 				state = "Deleted";
 			else if (publishDate != "")
 				state = modified ? "Modified" : "Published";
-			this.list.Items[row - 1].SubItems[col - 1].Text = state;
+			this.CellAt(row, col).Text = state;
 		}
 
 		/// <summary>The row's body preview, shown in the body column when show is set.</summary>
 		public void PB_SetArticleBdyColumn(int row, int col, string text, bool show, string fontName, bool bold, bool italic, int win32Color)
 		{
-			ListViewItem.ListViewSubItem cell = this.list.Items[row - 1].SubItems[col - 1];
+			ListViewItem.ListViewSubItem cell = this.CellAt(row, col);
 			cell.Text = show ? text : "";
 			cell.Font = new Font(fontName, this.Font.Size, (bold ? FontStyle.Bold : FontStyle.Regular) | (italic ? FontStyle.Italic : FontStyle.Regular));
 			cell.ForeColor = ColorTranslator.FromWin32(win32Color);
-			if (show && this.list.Columns[col - 1].Width == 0)
+			if (show && col >= 1 && col <= this.list.Columns.Count && this.list.Columns[col - 1].Width == 0)
 				this.list.Columns[col - 1].Width = 300;
 		}
 

@@ -272,4 +272,43 @@ public class MainWindowTests
 		Assert.Equal("Changed", new Blog(beta).Articles[0].Title);
 		Assert.Equal(written, File.GetLastWriteTimeUtc(alpha));
 	}
+
+	private static Control Find(Control window, string name)
+	{
+		return window.Controls.Find(name, true)[0];
+	}
+
+	[Fact]
+	public void FindNextGoesThroughTheMatchesAndReplaceAllChangesTheBlog()
+	{
+		Blog saved = BlogFile(BlogTests.TempFile(""), "A cat", "A dog", "Two cats");
+		string file = saved.SourceFile;
+		string noMatch = null;
+		InMainWindow(main =>
+		{
+			Blog blog = main.OpenBlog(file);
+			Wait(1000);
+			main.MainMenuEditReplace_Click(null, null);
+			Form replace = Array.Find(new System.Collections.ArrayList(Application.OpenForms).ToArray(), f => f is ReplaceDialog) as Form;
+			((RadioButton)Find(replace, "rdoCurrentBlog")).Checked = true;
+			Find(replace, "cboFind").Text = "cat";
+			Find(replace, "cboReplace").Text = "lion";
+			((Button)Find(replace, "cmdFind")).PerformClick();
+			Assert.Same(blog.Articles[0], main.SelectedArticle);
+			((Button)Find(replace, "cmdFind")).PerformClick();
+			Assert.Same(blog.Articles[2], main.SelectedArticle);
+			Find(replace, "cboFind").Text = "zebra";
+			Answer(main, f => f.Text == "No matches found.", f => { noMatch = f.Text; Click(f, "OK"); });
+			((Button)Find(replace, "cmdFind")).PerformClick();
+			Find(replace, "cboFind").Text = "cat";
+			Answer(main, f => f.Text == "Proceed to replace all?", f => Click(f, "OK"));
+			((Button)Find(replace, "cmdReplaceAll")).PerformClick();
+			replace.Close();
+			Assert.True(main.SaveBlog(blog));
+		});
+		Assert.NotNull(noMatch);
+		Blog back = new Blog(file);
+		Assert.Equal("A lion|A dog|Two lions", back.Articles[0].Title + "|" + back.Articles[1].Title + "|" + back.Articles[2].Title);
+		Assert.Equal("<p>Two lions</p>", back.Articles[2].Body);
+	}
 }

@@ -12,10 +12,17 @@ namespace Galvirel.Applications.BlogObjects.Collections
 		{
 		}
 
+		/// <summary>
+		/// The article at that index; null outside the list.
+		/// </summary>
 		public Article this[int index]
 		{
 			get
 			{
+				if (index < 0 || index >= this.Count)
+				{
+					return null;
+				}
 				return (Article)this.List[index];
 			}
 		}

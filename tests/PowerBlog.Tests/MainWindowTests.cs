@@ -74,11 +74,20 @@ public class MainWindowTests
 			}
 			return true;
 		});
+		Exception failure = answerFailure;
+		answerFailure = null;
+		if (failure != null)
+		{
+			throw new Exception("failed: " + failure, failure);
+		}
 	}
+
+	private static Exception answerFailure;
 
 	/// <summary>
 	/// Answers the first window that opens on the owner's thread and that the filter picks,
-	/// from the loop that shows it (a modal dialog's, say).
+	/// from the loop that shows it (a modal dialog's, say). A failed answer closes the window
+	/// and fails the main window's job.
 	/// </summary>
 	internal static void Answer(Control owner, Predicate<Form> which, Action<Form> answer)
 	{
@@ -93,7 +102,15 @@ public class MainWindowTests
 					{
 						poll.Dispose();
 						poll = null;
-						answer(f);
+						try
+						{
+							answer(f);
+						}
+						catch (Exception ex)
+						{
+							answerFailure = answerFailure ?? ex;
+							f.Close();
+						}
 						return;
 					}
 				}
@@ -252,22 +269,28 @@ public class MainWindowTests
 		DateTime written = File.GetLastWriteTimeUtc(alpha);
 		string listed = null;
 		UserConfig.AutoSaveBlogs = false;
-		InMainWindow(main =>
+		try
 		{
-			// File > New Blog clears every blog and closes each one's tab.
-			main.OpenBlog(alpha);
-			main.OpenBlog(beta);
-			Assert.True(main.QueryClearBlogs());
-			Assert.Null(main.SelectedBlogBrowser);
-			main.OpenBlog(alpha);
-			main.OpenBlog(beta).Articles[0].Title = "Changed";
-			Answer(main, f => f is Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Dialogs.SaveItemsDialog, f =>
+			InMainWindow(main =>
 			{
-				listed = String.Join("|", (string[])new System.Collections.ArrayList(((CheckedListBox)f.Controls["lstItems"]).Items).ToArray(typeof(string)));
-				Click(f, "Save");
+				// File > New Blog clears every blog and closes each one's tab.
+				main.OpenBlog(alpha);
+				main.OpenBlog(beta);
+				Assert.True(main.QueryClearBlogs());
+				Assert.Null(main.SelectedBlogBrowser);
+				main.OpenBlog(alpha);
+				main.OpenBlog(beta).Articles[0].Title = "Changed";
+				Answer(main, f => f is Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Dialogs.SaveItemsDialog, f =>
+				{
+					listed = String.Join("|", (string[])new System.Collections.ArrayList(((CheckedListBox)f.Controls["lstItems"]).Items).ToArray(typeof(string)));
+					Click(f, "Save");
+				});
 			});
-		});
-		UserConfig.AutoSaveBlogs = true;
+		}
+		finally
+		{
+			UserConfig.AutoSaveBlogs = true;
+		}
 		Assert.Equal("Blog: \"Jobs\"", listed);
 		Assert.Equal("Changed", new Blog(beta).Articles[0].Title);
 		Assert.Equal(written, File.GetLastWriteTimeUtc(alpha));
@@ -310,5 +333,66 @@ public class MainWindowTests
 		Blog back = new Blog(file);
 		Assert.Equal("A lion|A dog|Two lions", back.Articles[0].Title + "|" + back.Articles[1].Title + "|" + back.Articles[2].Title);
 		Assert.Equal("<p>Two lions</p>", back.Articles[2].Body);
+	}
+
+	/// <summary>In a file dialog, picks the file type (1-based) and types a name, then accepts.</summary>
+	private static void ChooseFile(Form dialog, int type, string name, string accept)
+	{
+		foreach (Control c in dialog.Controls)
+		{
+			if (c.GetType() == typeof(ComboBox))
+			{
+				if (((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDownList)
+				{
+					((ComboBox)c).SelectedIndex = type - 1;
+				}
+				else
+				{
+					c.Text = name;
+				}
+			}
+		}
+		Click(dialog, accept);
+	}
+
+	[Fact]
+	public void AnHtmlFileChosenThroughItsTypeIsImportedAndAnArticleCopySavedAsHtml()
+	{
+		string folder = BlogTests.TempFile("");
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "page.htm"), "<html><head><title>Page</title></head><body><p>Imported</p></body></html>");
+		File.WriteAllText(Path.Combine(folder, "other.html"), "<html></html>");
+		string file = BlogFile(BlogTests.TempFile("")).SourceFile;
+		string listed = "";
+		InMainWindow(main =>
+		{
+			Blog blog = main.OpenBlog(file);
+			Answer(main, f => f.Text == "Import articles to blog?", f => Click(f, "OK"));
+			// The dialog goes to the folder, lists it, then opens the file.
+			Answer(main, f => f.Text == "Open", f =>
+			{
+				ChooseFile(f, 3, folder, "Open");
+				Answer(main, g => g == f, g =>
+				{
+					foreach (Control view in f.Controls)
+					{
+						foreach (ListViewItem item in view is ListView ? ((ListView)view).Items : new ListView().Items)
+						{
+							listed += item.Text + "|";
+						}
+					}
+					ChooseFile(f, 3, "page.htm", "Open");
+				});
+			});
+			Answer(main, f => f.Text == "Import complete", f => Click(f, "OK"));
+			Assert.True(main.ShowImportBlogArticlesDialog());
+			Article page = blog.Articles[1];
+			Assert.Equal("Page", page.Title);
+			Assert.Contains("<p>Imported</p>", page.Body);
+			Answer(main, f => f.Text == "Save article copy", f => ChooseFile(f, 2, Path.Combine(folder, "copy"), "Save"));
+			main.MainMenuFileSave_Article_copy_As__Click(null, null);
+		});
+		Assert.Equal("other.html|page.htm|", listed);
+		Assert.Contains("<title>First</title>", File.ReadAllText(Path.Combine(folder, "copy.htm")));
 	}
 }

@@ -2285,7 +2285,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
             sfd.AddExtension = false;
             sfd.CheckFileExists = false;
             sfd.CheckPathExists = true;
-            sfd.Filter = "Article files (*.ba)|*.ba|HTML files (*.htm, *.html)|*.htm,*.html|All files (*.*)|*.*";
+            sfd.Filter = "Article files (*.ba)|*.ba|HTML files (*.htm, *.html)|*.htm;*.html|All files (*.*)|*.*";
             if (File.Exists(this.Article.OwnerBlog.SourceFile))
             {
                 sfd.InitialDirectory = Galvirel.MiscUtil.GetFileDir(this.Article.OwnerBlog.SourceFile);

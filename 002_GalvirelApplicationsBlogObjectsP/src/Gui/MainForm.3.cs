@@ -483,7 +483,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 				SaveFileDialog sfd = new SaveFileDialog();
 				sfd.Title = "Save article copy";
 				sfd.FileName = article.Title + ".ba";
-				sfd.Filter = "Article files (*.ba)|*.ba|HTML files (*.htm,*.html)|*.htm,*.html";
+				sfd.Filter = "Article files (*.ba)|*.ba|HTML files (*.htm,*.html)|*.htm;*.html";
 
 				// Any result other than Cancel is taken as a confirmation to save.
 				if (sfd.ShowDialog() != DialogResult.Cancel) {

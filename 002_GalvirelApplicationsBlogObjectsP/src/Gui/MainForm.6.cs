@@ -425,7 +425,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 				return false;
 			}
 			OpenFileDialog dlg = new OpenFileDialog();
-			dlg.Filter = "Blog archives (*.blog)|*.blog|Article files (*.ba)|*.ba|HTML files (*.htm, *.html)|*.htm,*.html";
+			dlg.Filter = "Blog archives (*.blog)|*.blog|Article files (*.ba)|*.ba|HTML files (*.htm, *.html)|*.htm;*.html";
 			dlg.Multiselect = true;
 			if (dlg.ShowDialog(this) == DialogResult.Cancel)
 			{

@@ -1696,7 +1696,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 			d.Multiselect = true;
 			d.Filter = "Template file (*.htt)|*.htt|" +
 				"Template Collection file (*.templates)|*.templates|Blog file (*.blog)|*.blog|Drop file (*.drop)|*.drop|" +
-				"HTML file (*.htm, *.html)|*.htm,*.html|All files (*.*)|*.*";
+				"HTML file (*.htm, *.html)|*.htm;*.html|All files (*.*)|*.*";
 
 			if (d.ShowDialog(this) == System.Windows.Forms.DialogResult.Cancel) {
 				return;

@@ -81,6 +81,23 @@ public class PublishingTests
 	}
 
 	[Fact]
+	public void AChangedArticleReachesEveryDropOfTheBlogInOnePublish()
+	{
+		Drop first, second;
+		Blog blog = BlogWithFileDrop(TempDir(), out first);
+		second = blog.CreateDrop("FileFtpDrop");
+		second.Settings["destination"] = TempDir();
+		Assert.True(blog.Publish(Drop.PublishMode.PublishAll).PublishSuccess);
+		blog.Articles["beta"].Body = "<p>changed</p>";
+		Assert.True(blog.Publish(Drop.PublishMode.PublishNewAndUpdated).PublishSuccess);
+		foreach (Drop drop in new Drop[] {first, second})
+		{
+			Assert.Contains("<p>changed</p>", File.ReadAllText(Path.Combine(drop.Settings["destination"], "beta.html")));
+		}
+		Assert.False(blog.Articles["beta"].Modified);
+	}
+
+	[Fact]
 	public void ATemplateRendersEachKindOfTag()
 	{
 		Drop drop;

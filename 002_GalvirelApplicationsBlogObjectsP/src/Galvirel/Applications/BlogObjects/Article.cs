@@ -102,13 +102,17 @@ namespace Galvirel.Applications.BlogObjects
 
 		/// <summary>
 		/// Tells that a part of the article changed; a change of a published article's content
-		/// marks it as modified since it was published.
+		/// marks it as modified since it was published, for itself and for each of its drops.
 		/// </summary>
 		private void OnChanged(string elementName, bool content)
 		{
-			if (content && this.PublishDateString != "" && !this.Modified)
+			if (content && this.PublishDateString != "")
 			{
 				this.settings["modified"] = true.ToString();
+				for (int i = 0; i < this.DropReferences.Count; i++)
+				{
+					this.DropReferences[i].Settings["modified"] = true.ToString();
+				}
 			}
 			if (this.ownerBlog != null)
 			{

@@ -155,7 +155,7 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 					continue;
 				}
 				if ((mode == PublishMode.PublishNew && this.IsPublished(a))
-					|| (mode == PublishMode.PublishNewAndUpdated && this.IsPublished(a) && !a.Modified))
+					|| (mode == PublishMode.PublishNewAndUpdated && this.IsPublished(a) && !MiscUtil.CBln(a.DropReferences.Find(this.Id).Settings["modified"])))
 				{
 					continue;
 				}
@@ -165,17 +165,26 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 		}
 
 		/// <summary>
-		/// Records that the article is published through this drop now.
+		/// Records that the article is published through this drop now; it is unmodified once
+		/// no enabled drop of the blog still has its change to publish.
 		/// </summary>
 		protected void MarkPublished(Article article)
 		{
 			string now = MiscUtil.GetCurrentDateString();
-			article.DropReferences.For(this.Id).Settings["publishDate"] = now;
+			DropReference reference = article.DropReferences.For(this.Id);
+			reference.Settings["publishDate"] = now;
+			reference.Settings["modified"] = false.ToString();
 			if (article.PublishDateString == "")
 			{
 				article.PublishDateString = now;
 			}
-			article.Settings["modified"] = false.ToString();
+			bool modified = false;
+			foreach (Drop drop in this.ownerBlog.Drops)
+			{
+				DropReference r = article.DropReferences.Find(drop.Id);
+				modified = modified || (drop.Publishes && drop.PublishEnabled && r != null && MiscUtil.CBln(r.Settings["modified"]));
+			}
+			article.Settings["modified"] = modified.ToString();
 			article.OnPublishedStateChanged();
 			this.ownerBlog.OnDropArticlePublishedStateChanged(article);
 		}

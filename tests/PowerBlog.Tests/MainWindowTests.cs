@@ -395,4 +395,31 @@ public class MainWindowTests
 		Assert.Equal("other.html|page.htm|", listed);
 		Assert.Contains("<title>First</title>", File.ReadAllText(Path.Combine(folder, "copy.htm")));
 	}
+
+	[Fact]
+	public void AnImportTheBlogServerRefusesIsLoggedAsAnErrorAndEnds()
+	{
+		int port = BlogTests.FreePort();
+		Stubs.BloggerServer server = new Stubs.BloggerServer(port, BlogTests.TempFile(""), "me", "secret");
+		server.Start();
+		Blog saved = new Blog();
+		Drop drop = saved.CreateDrop("BloggerDrop");
+		drop.Settings["server"] = "http://127.0.0.1:" + port + "/";
+		drop.LoginId = "me";
+		drop.Password.DecodedValue = "wrong";
+		saved.SaveAs(BlogTests.TempFile(".blog"));
+		string log = null;
+		InMainWindow(main =>
+		{
+			Blog blog = main.OpenBlog(saved.SourceFile);
+			main.ImportRecentArticles(blog.Drops[0]);
+			main.ImportAllArticles(blog.Drops[0]);
+			main.ImportRemoteTemplates(blog.Drops[0]);
+			log = main.txtLog.Text;
+		});
+		server.Stop();
+		Assert.Equal(3, log.Split(new string[] {"Wrong login or password"}, StringSplitOptions.None).Length - 1);
+		Assert.Equal(3, log.Split(new string[] {"\" failed."}, StringSplitOptions.None).Length - 1);
+		Assert.Contains("Error: Drop", log);
+	}
 }

@@ -727,7 +727,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 			Blog blog = this.SelectedBlog;
 			if (blog != null)
 				if (blog.DefaultDrop != null)
-					blog.DefaultDrop.ImportAllPosts();
+					this.ImportAllArticles(blog.DefaultDrop);
 		}
 
 		public void MainMenuBlogImport_Templates_Click(object sender, System.EventArgs e) {
@@ -752,12 +752,14 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 			drop.ImportProgress += deleteProgress;
 			DescribedEventHandler deleteStopped = new DescribedEventHandler(this.Drop_ImportStopped);
 			drop.ImportStopped += deleteStopped;
+			drop.LogEvent += new Drop.DropLogEventHandler(this.Drop_LogEvent);
 
 			drop.ImportRemoteTemplates();
 
 			drop.ImportStarted -= deleteStarted;
 			drop.ImportProgress -= deleteProgress;
 			drop.ImportStopped -= deleteStopped;
+			drop.LogEvent -= new Drop.DropLogEventHandler(this.Drop_LogEvent);
 		}
 
 		/// <summary>
@@ -912,6 +914,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 				drop.ImportProgress += deleteProgress;
 				DescribedEventHandler deleteStopped = new DescribedEventHandler(this.Drop_ImportStopped);
 				drop.ImportStopped += deleteStopped;
+				drop.LogEvent += new Drop.DropLogEventHandler(this.Drop_LogEvent);
 
 				// Imports up to the drop's own configured maximum number of recent posts.
 				drop.ImportRecentPosts(drop.MaxRecentPosts);
@@ -919,9 +922,25 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 				drop.ImportStarted -= deleteStarted;
 				drop.ImportProgress -= deleteProgress;
 				drop.ImportStopped -= deleteStopped;
+				drop.LogEvent -= new Drop.DropLogEventHandler(this.Drop_LogEvent);
 
 			}
 
+		}
+
+		/// <summary>
+		/// Imports all the drop's posts, shown in the status bar and the log as the recent ones are.
+		/// </summary>
+		public void ImportAllArticles(Drop drop) {
+			drop.ImportStarted += new DescribedEventHandler(this.Drop_ImportStarted);
+			drop.ImportProgress += new StatusUpdateEventHandler(this.Drop_ImportProgress);
+			drop.ImportStopped += new DescribedEventHandler(this.Drop_ImportStopped);
+			drop.LogEvent += new Drop.DropLogEventHandler(this.Drop_LogEvent);
+			drop.ImportAllPosts();
+			drop.ImportStarted -= new DescribedEventHandler(this.Drop_ImportStarted);
+			drop.ImportProgress -= new StatusUpdateEventHandler(this.Drop_ImportProgress);
+			drop.ImportStopped -= new DescribedEventHandler(this.Drop_ImportStopped);
+			drop.LogEvent -= new Drop.DropLogEventHandler(this.Drop_LogEvent);
 		}
 
 		#endregion

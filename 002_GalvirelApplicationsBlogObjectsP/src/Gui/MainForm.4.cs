@@ -49,7 +49,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 				TheDrop = this.SelectedBlog.DefaultDrop;
 			}
 			if (TheDrop != null) {
-				TheDrop.ImportAllPosts();
+				ImportAllArticles(TheDrop);
 			}
 		}
 

@@ -145,17 +145,33 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 		public override void ImportRecentPosts(int count)
 		{
 			this.OnImportStarted("Importing recent posts from drop \"" + this.Name + "\"");
-			string login, password;
-			if (this.Login(out login, out password, null))
+			string login, password, ended = "ended.";
+			try
 			{
-				object[] posts = (object[])this.Call("getRecentPosts", login, password, new object[] {this.Settings["blogId"]}, count);
-				for (int i = 0; i < posts.Length; i++)
+				if (this.Login(out login, out password, null))
 				{
-					this.ImportPost((Hashtable)posts[i]);
-					this.OnImportProgress("Imported post " + (i + 1) + " of " + posts.Length, i + 1, posts.Length);
+					object[] posts = (object[])this.Call("getRecentPosts", login, password, new object[] {this.Settings["blogId"]}, count);
+					for (int i = 0; i < posts.Length; i++)
+					{
+						this.ImportPost((Hashtable)posts[i]);
+						this.OnImportProgress("Imported post " + (i + 1) + " of " + posts.Length, i + 1, posts.Length);
+					}
 				}
 			}
-			this.OnImportStopped("Import from drop \"" + this.Name + "\" ended.");
+			catch (Exception ex)
+			{
+				ended = this.ImportFailed(ex);
+			}
+			this.OnImportStopped("Import from drop \"" + this.Name + "\" " + ended);
+		}
+
+		/// <summary>
+		/// Logs why an import failed, as publishing does; the words that end the import.
+		/// </summary>
+		private string ImportFailed(Exception ex)
+		{
+			this.Log(ex.Message, Utilities.Util.LogLevel.BASIC, Utilities.Util.LogEventSeverity.Error);
+			return "failed.";
 		}
 
 		public override void ImportAllPosts()
@@ -197,12 +213,20 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 		public override void ImportRemoteTemplates()
 		{
 			this.OnImportStarted("Importing templates from drop \"" + this.Name + "\"");
-			for (int i = 0; i < TemplateTypes.Length; i++)
+			string ended = "ended.";
+			try
 			{
-				this.Templates.AddOrUpdate(this.GetRemoteTemplate(TemplateTypes[i]));
-				this.OnImportProgress("Imported template " + TemplateTypes[i], i + 1, TemplateTypes.Length);
+				for (int i = 0; i < TemplateTypes.Length; i++)
+				{
+					this.Templates.AddOrUpdate(this.GetRemoteTemplate(TemplateTypes[i]));
+					this.OnImportProgress("Imported template " + TemplateTypes[i], i + 1, TemplateTypes.Length);
+				}
 			}
-			this.OnImportStopped("Import from drop \"" + this.Name + "\" ended.");
+			catch (Exception ex)
+			{
+				ended = this.ImportFailed(ex);
+			}
+			this.OnImportStopped("Import from drop \"" + this.Name + "\" " + ended);
 		}
 
 		/// <summary>

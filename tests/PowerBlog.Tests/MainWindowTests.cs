@@ -15,7 +15,7 @@ using Xunit;
 public class MainWindowTests
 {
 	/// <summary>Pumps the window's messages for a while, as the program does while it waits.</summary>
-	private static void Wait(int ms)
+	internal static void Wait(int ms)
 	{
 		DateTime end = DateTime.Now.AddMilliseconds(ms);
 		while (DateTime.Now < end)

@@ -18,7 +18,7 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 		{
 			get
 			{
-				return new string[] {"CustomTemplates", "PostArticle"};
+				return new string[] {"CustomTemplates", "CustomScripts", "PostArticle"};
 			}
 		}
 

@@ -220,17 +220,37 @@ namespace Galvirel.Applications.BlogObjects.Publishing
 			{
 				text = IfBlock.Replace(text, delegate(Match m)
 				{
-					return Jint.Runtime.TypeConverter.ToBoolean(ScriptHost.Eval(m.Groups[1].Value, scope)) ? m.Groups[2].Value : "";
+					return Jint.Runtime.TypeConverter.ToBoolean(ScriptHost.Eval(DropScripts(scope) + m.Groups[1].Value, scope)) ? m.Groups[2].Value : "";
 				});
 			}
 			text = EvalTag.Replace(text, delegate(Match m)
 			{
-				return ScriptHost.Eval(m.Groups[1].Value, scope).ToString();
+				return ScriptHost.Eval(DropScripts(scope) + m.Groups[1].Value, scope).ToString();
 			});
 			return Tag.Replace(text, delegate(Match m)
 			{
 				return TagValue(m.Groups[1].Value, scope, m.Value);
 			});
+		}
+
+		/// <summary>
+		/// The drop's JScript scripts, each as a function named by its id, so that a template's
+		/// expressions run them ({$eval(Id())$}).
+		/// </summary>
+		private static string DropScripts(Hashtable scope)
+		{
+			Drop drop = scope["Drop"] as Drop;
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			for (int i = 0; drop != null && i < drop.Scripts.Count; i++)
+			{
+				Script script = drop.Scripts[i];
+				string language = script.Language.ToLower();
+				if (language == "" || language == "jscript" || language == "javascript")
+				{
+					sb.Append("function " + script.Id + "() {\n" + script.Value + "\n}\n");
+				}
+			}
+			return sb.ToString();
 		}
 
 		private static string TagValue(string tag, Hashtable scope, string unknown)

@@ -200,28 +200,115 @@ public class MainWindowTests
 	}
 
 	[Fact]
-	public void FeedsNewsgroupsAndWebSitesAreSubscribed()
+	public void AFeedIsSubscribedAndReadAsABlog()
 	{
 		string feed = BlogTests.TempFile(".xml");
 		File.WriteAllText(feed, "<rss version=\"2.0\"><channel><title>Feed</title><item><title>Item</title><guid>1</guid></item></channel></rss>");
+		InMainWindow(main =>
+		{
+			Blog rss = main.OpenRssBlog(feed, false, true);
+			Assert.Same(rss, main.RssBlogs[rss.Id]);
+			Assert.Equal("Item", rss.Articles[0].Title);
+		});
+	}
+
+	/// <summary>Answers the next URL dialog with that URL.</summary>
+	private static void AnswerUrl(MainForm main, string url)
+	{
+		Answer(main, f => f is UrlDialog, f =>
+		{
+			Find(f, "txtNetUrl").Text = url;
+			Click(f, "OK");
+		});
+	}
+
+	/// <summary>Runs the handler of a pane's context menu item on the node of that text or tag.</summary>
+	private static void OnNode(MainForm main, string tree, string node, string handler)
+	{
+		TreeView view = (TreeView)DropTests.Field(main, tree);
+		foreach (TreeNode n in view.Nodes)
+		{
+			if (n.Text == node || node.Equals(n.Tag))
+			{
+				view.SelectedNode = n;
+			}
+		}
+		typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] {null, EventArgs.Empty});
+	}
+
+	[Fact]
+	public void ANewsgroupIsSubscribedByItsNewsUrlSynchronizedAndRemoved()
+	{
 		string news = BlogTests.TempFile("");
 		Directory.CreateDirectory(Path.Combine(news, "local.group"));
 		File.WriteAllText(Path.Combine(news, "local.group", "1"), "From: a@b\r\nSubject: Hello\r\nMessage-ID: <1@b>\r\n\r\nText\r\n");
 		int port = BlogTests.FreePort();
 		Stubs.NntpServer server = new Stubs.NntpServer(port, news);
 		server.Start();
+		string refused = null;
 		InMainWindow(main =>
 		{
-			Blog rss = main.OpenRssBlog(feed, false, true);
-			Assert.Same(rss, main.RssBlogs[rss.Id]);
-			Assert.Equal("Item", rss.Articles[0].Title);
-			Blog group = main.OpenNntpBlog("news://127.0.0.1:" + port + "/local.group", false, true);
-			Assert.Same(group, main.NntpBlogs[group.Id]);
-			Assert.Equal("Hello", group.Articles[0].Title);
-			Assert.True(main.AddWebSite("about:blank", "Blank", true));
-			Assert.Equal("Blank", main.WebSites["about:blank"]);
+			AnswerUrl(main, "news://127.0.0.1:" + port + "/");
+			Answer(main, f => f.Text == "Invalid URL", f => { refused = f.Text; Click(f, "OK"); });
+			Assert.False(main.ShowAddNewsgroupDialog());
+			AnswerUrl(main, "news://127.0.0.1:" + port + "/local.group");
+			Answer(main, f => f.Text.StartsWith("Drop settings: "), f => Click(f, "OK"));
+			Assert.True(main.ShowAddNewsgroupDialog());
+			Blog group = main.NntpBlogs[main.NntpBlogs.Count - 1];
+			Assert.Equal("local.group", group.Name);
+			Assert.Same(group, main.SelectedBlog);
+			File.WriteAllText(Path.Combine(news, "local.group", "2"), "From: c@d\r\nSubject: Again\r\nMessage-ID: <2@d>\r\n\r\nMore\r\n");
+			main.SynchronizeBlog(group);
+			Assert.Equal("Hello|Again", group.Articles[0].Title + "|" + group.Articles[1].Title);
+			Answer(main, f => f.Text == "Remove?", f => Click(f, "OK"));
+			OnNode(main, "NntpTree", group.Id, "NewsgroupContextMenu_Remove_Click");
+			Assert.Null(main.NntpBlogs[group.Id]);
 		});
 		server.Stop();
+		Assert.Equal("Invalid URL", refused);
+	}
+
+	[Fact]
+	public void ARemovedWebSiteLeavesTheListAndTheListIsKeptForTheNextStart()
+	{
+		string[] pages = {BlogTests.TempFile(".html"), BlogTests.TempFile(".html"), BlogTests.TempFile(".html")};
+		foreach (string page in pages)
+		{
+			File.WriteAllText(page, "<html><head><title>Page</title></head></html>");
+		}
+		string listed = "", relisted = "";
+		InMainWindow(main =>
+		{
+			main.AddWebSite(pages[0]);
+			main.AddWebSite(pages[1]);
+			OnNode(main, "WebTree", pages[0], "WebsContextMenu_Remove_Click");
+			main.AddWebSite(pages[2]);
+			listed = Sites(main, pages);
+		});
+		InMainWindow(main =>
+		{
+			relisted = Sites(main, pages);
+			OnNode(main, "WebTree", pages[1], "WebsContextMenu_Remove_Click");
+			OnNode(main, "WebTree", pages[2], "WebsContextMenu_Remove_Click");
+		});
+		Assert.Equal("0- 1+ 1+ ", listed);
+		Assert.Equal(listed, relisted);
+	}
+
+	/// <summary>For each page, how often the pane's tree and the site list hold it.</summary>
+	private static string Sites(MainForm main, string[] pages)
+	{
+		string counts = "";
+		foreach (string page in pages)
+		{
+			int nodes = 0;
+			foreach (TreeNode n in ((TreeView)DropTests.Field(main, "WebTree")).Nodes)
+			{
+				nodes += n.Text == page ? 1 : 0;
+			}
+			counts += nodes + (main.WebSites[page] == null ? "- " : "+ ");
+		}
+		return counts;
 	}
 
 	[Fact]

@@ -364,7 +364,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 
 			try
 			{
-				uri = new Uri(url);
+				uri = NewsgroupUri(url);
 				string host = uri.Host;
 				int port = uri.Port;
 				string group = uri.AbsolutePath.Replace("/", "");

@@ -82,6 +82,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 				string url = (string)webs.GetValue(loop);
 				TreeNode node = this.CreateWebSiteNode(url,url);
 				node.Tag = url;
+				this.WebSites.Add(url, url);
 				this.WebTree.Nodes.Add(node);
 			}
 
@@ -539,13 +540,22 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			return blog;
 		}
 
+		/// <summary>
+		/// A newsgroup's URL (news://host[:port]/group) read as an nntp:// one, as Uri reads
+		/// no host or port in a news: URL.
+		/// </summary>
+		private static Uri NewsgroupUri(string url)
+		{
+			return new Uri("nntp" + url.Substring(url.IndexOf(":")));
+		}
+
 		public Blog OpenNntpBlog(string url, bool showConfig, bool display)
 		{
 			this.NewsgroupsTab.Selected = true;
 
 			Blog blog = new Blog();
 
-			blog.Name = new Uri(url).AbsolutePath.Replace("/","");
+			blog.Name = NewsgroupUri(url).AbsolutePath.Replace("/","");
 			
 			int found = -1; 
 		
@@ -555,7 +565,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 				{
 					if (this.NntpBlogs[loop].Drops[loop2].Type == "NntpSubscription")
 					{
-						string loopStr = new Uri(this.NntpBlogs[loop].Drops[loop2].Url).AbsolutePath.Replace("/","");
+						string loopStr = NewsgroupUri(this.NntpBlogs[loop].Drops[loop2].Url).AbsolutePath.Replace("/","");
 						if (loopStr == blog.Name)
 						{
 							found = loop;

@@ -510,6 +510,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
         }
 
         private void WebsContextMenu_Remove_Click(object sender, System.EventArgs e) {
+            // The tree is built from WebSites by position, so the site leaves both.
+            WebSites.Remove(WebTree.SelectedNode.Text);
             WebTree.SelectedNode.Remove();
         }
 

@@ -121,8 +121,15 @@ namespace Crownwood.Magic.Collections
 			this.Pages.Insert(Math.Min(index, this.Pages.Count), page);
 		}
 
+		/// <summary>
+		/// Removes the page; when it is the selected one, its neighbour is selected first, as Mono's
+		/// tab control would go on pointing at the removed page.
+		/// </summary>
 		public void Remove(Crownwood.Magic.Controls.TabPage page)
 		{
+			int index = this.Pages.IndexOf(page);
+			if (index >= 0 && index == this.owner.SelectedIndex)
+				this.owner.SelectedIndex = index > 0 ? index - 1 : (this.Pages.Count > 1 ? 1 : -1);
 			this.Pages.Remove(page);
 		}
 

@@ -311,21 +311,60 @@ public class MainWindowTests
 		return counts;
 	}
 
-	[Fact]
-	public void ViewChoicesAreKeptAndTheLogFollowsItsLevel()
+	/// <summary>The status bar, the toolbar's captions and icon size, and the menu's checks.</summary>
+	private static string View(MainForm main)
 	{
-		bool statusBar = App.UserViewSettings.DisplayStatusBar;
+		ToolBar toolbar = (ToolBar)DropTests.Field(main, "MainToolbar");
+		Crownwood.Magic.Menus.MenuCommand menu = ((Crownwood.Magic.Menus.MenuControl)DropTests.Field(main, "MainMenu")).MenuCommands["&View"].MenuCommands["T&oolbar"];
+		return App.UserViewSettings.DisplayStatusBar + " " + (toolbar.Buttons[0].Text != "") + menu.MenuCommands["Show &Captions"].Checked
+			+ " " + toolbar.ImageSize.Width + menu.MenuCommands["Icon &Size"].MenuCommands["Large"].Checked;
+	}
+
+	[Fact]
+	public void ViewChoicesAreKeptForTheNextStart()
+	{
+		string before = null, changed = null, kept = null;
 		InMainWindow(main =>
 		{
+			before = View(main);
 			main.ToggleStatusBarVisibility();
+			main.MainMenuViewToolbarShow_Captions_Click(null, null);
+			main.MainMenuViewToolbarIcon_SizeLarge_Click(null, null);
+			changed = View(main);
+		});
+		InMainWindow(main =>
+		{
+			kept = View(main);
+			main.ToggleStatusBarVisibility();
+			main.MainMenuViewToolbarShow_Captions_Click(null, null);
+			main.MainMenuViewToolbarIcon_SizeSmall_Click(null, null);
+		});
+		Assert.Equal("True TrueTrue 16False", before);
+		Assert.Equal("False FalseFalse 32True", changed);
+		Assert.Equal(changed, kept);
+	}
+
+	[Fact]
+	public void TheLogFollowsItsLevelAndIsHiddenAndShownAgain()
+	{
+		App.UserViewSettings.DisplayLog = true;
+		InMainWindow(main =>
+		{
 			main.LogLevel = Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Util.LogLevel.BASIC;
 			main.Log("shown", Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Util.LogLevel.BASIC, Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Util.LogEventSeverity.Error);
 			main.Log("hidden", Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Util.LogLevel.DEBUG, Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Util.LogEventSeverity.Normal);
 			Assert.Contains("Error: shown", main.txtLog.Text);
 			Assert.DoesNotContain("hidden", main.txtLog.Text);
+			Control tab = (Control)DropTests.Field(main, "LogTab");
+			bool shown = true;
+			for (int i = 0; i < 4; i++)
+			{
+				main.ToggleLogView();
+				Wait(300);
+				Assert.Equal(shown = !shown, tab.Parent != null && tab.Parent.Visible);
+			}
+			Assert.Contains("Error: shown", main.txtLog.Text);
 		});
-		Assert.Equal(!statusBar, App.UserViewSettings.DisplayStatusBar);
-		App.UserViewSettings.DisplayStatusBar = statusBar;
 	}
 
 	[Fact]

@@ -533,6 +533,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 
 			RaiseLoadStatusUpdate("Loading", 60);
 
+			// The toolbar's own look is set first; the menu then applies the stored view to it.
+			ConfigToolbar();
 			ConfigMenu();
 			AddMouseMoveEventHandlers();
 
@@ -546,7 +548,6 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			this.MainToolbar_Resize(this, new EventArgs());
 			this.DocList.Appearance = Crownwood.Magic.Controls.TabControl.VisualAppearance.MultiDocument;
 
-			ConfigToolbar();
 			Log(System.Windows.Forms.Application.ProductName + "\r\nThe Essential Weblog Publishing Client\r\n");
 
 			OpenDialog.InitialDirectory = App.UserDir;

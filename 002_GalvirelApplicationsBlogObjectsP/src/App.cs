@@ -188,16 +188,18 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 				if (PublishQueue.UnfinishedCount > 0) {
 					PublishQueue.RequestExit += PublishQueue_RequestExit;
 					PublishQueue.RaiseRequestExitOnZeroCount = true;
-					((PublishQueue)PublishQueue).Show();
-					((PublishQueue)PublishQueue).Focus();
+					PublishQueue queue = (PublishQueue)PublishQueue;
+					queue.Show();
+					queue.Focus();
 					// Blocks by pumping messages until PublishQueue_RequestExit sets PublishQueue
 					// to null, which happens once the queue's unfinished count falls to zero.
 					// Without the DoEvents call the queue window would never process work and the
-					// loop would never end.
+					// loop would never end. The window is then closed here, on its own thread.
 					while (PublishQueue != null) {
 						System.Windows.Forms.Application.DoEvents();
 						System.Threading.Thread.Sleep(5);
 					}
+					queue.Close();
 				}
 			}
             // Cleared only at the very end, so the first-run checks above still see true on the
@@ -242,10 +244,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 				bool success = files.Length > 0;
 				foreach (string fileQueueItem in files) {
 					bool remove = false;
-					// The path is lower-cased before use. Load and Delete still find the file
-					// because Windows paths are case-insensitive.
-					string filePath = fileQueueItem.ToLower();
-						switch (MiscUtil.GetFileExtension(filePath, true)) {
+					// The path is kept as found; only the extension is compared without case.
+					string filePath = fileQueueItem;
+						switch (MiscUtil.GetFileExtension(filePath, true).ToLower()) {
 							case "rssitem":
 								doc = new XmlDocument();
 								try {
@@ -335,8 +336,10 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 			}
 		}
 
+		/// <summary>
+		/// Raised on the queue's worker thread, so the window is left to Start to close.
+		/// </summary>
 		private static void PublishQueue_RequestExit(object sender, EventArgs e) {
-			PublishQueue.Close();
 			PublishQueue = null;
 		}
 

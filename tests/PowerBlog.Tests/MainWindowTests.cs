@@ -29,7 +29,7 @@ public class MainWindowTests
 	/// Closes a closed main window's log file, which the program leaves to the end of its
 	/// process, so that the next main window of this test process can open it.
 	/// </summary>
-	private static void ReleaseLogFile(MainForm main)
+	internal static void ReleaseLogFile(MainForm main)
 	{
 		System.IO.FileStream log = (System.IO.FileStream)typeof(MainForm).GetField("LogFile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
 		if (log != null)

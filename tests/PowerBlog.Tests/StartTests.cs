@@ -1,9 +1,12 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Crownwood.Magic.Menus;
+using Galvirel.Applications.BlogObjects;
+using Galvirel.Applications.BlogObjects.Publishing;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui;
 using Xunit;
@@ -138,5 +141,74 @@ public class StartTests
 		Assert.Empty(unbound);
 		Assert.True(window.IsDisposed);
 		Assert.DoesNotContain("Error", log);
+	}
+
+	[Fact]
+	public void TheSilentStartPostsTheQueueFolderToThePrimaryBlogAndEnds()
+	{
+		string folder = BlogTests.TempFile("");
+		Blog primary = MainWindowTests.BlogFile(folder);
+		string queue = Path.Combine(Application.StartupPath, "PowerBlogQueue");
+		Directory.CreateDirectory(queue);
+		Article one = new Blog().CreateArticle("one");
+		one.Title = "One";
+		File.WriteAllText(Path.Combine(queue, "One.ba"), one.ArticleNode.OuterXml);
+		File.WriteAllText(Path.Combine(queue, "Two.rssitem"), "<rss version=\"2.0\"><channel><title>Feed</title><item><title>Two</title><guid>two</guid></item></channel></rss>");
+		string[] blogs = App.UserConfig.DefaultBlogs;
+		string primaryId = App.UserConfig.PrimaryDefaultBlog;
+		App.UserConfig.DefaultBlogs = new string[] {primary.SourceFile};
+		App.UserConfig.PrimaryDefaultBlog = primary.Id;
+		App.StartupArgs = new string[] {"-q"};
+		App.PublishQueue = new PublishQueue();
+		bool shown = false;
+		((Form)App.PublishQueue).Shown += delegate { shown = true; };
+		try
+		{
+			RunWithWatcher(() => typeof(App).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null), open => false);
+		}
+		finally
+		{
+			App.StartupArgs = new string[0];
+			App.UserConfig.DefaultBlogs = blogs;
+			App.UserConfig.PrimaryDefaultBlog = primaryId;
+		}
+		Assert.True(shown);
+		Assert.Contains("<h1>One</h1>", File.ReadAllText(Path.Combine(folder, "one.html")));
+		Assert.Single(Directory.GetFiles(folder, "ARTICLE*.html"), page => File.ReadAllText(page).Contains("<h1>Two</h1>"));
+		Assert.False(Directory.Exists(queue));
+	}
+
+	/// <summary>A queued piece of work that ends while its queue's window is being shown.</summary>
+	public static void UntilShown(Form queue)
+	{
+		while (!queue.IsHandleCreated)
+		{
+			Thread.Sleep(1);
+		}
+	}
+
+	[Fact]
+	public void AnExitWithAnUnfinishedPublishShowsTheQueueUntilItIsDoneAndEnds()
+	{
+		App.StartupArgs = new string[0];
+		App.PublishQueue = new PublishQueue();
+		Form queue = (Form)App.PublishQueue;
+		bool closed = false;
+		RunWithWatcher(() => typeof(App).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null), open =>
+		{
+			foreach (Form f in open)
+			{
+				if (f is MainForm && f.Visible && !closed)
+				{
+					App.PublishQueue.AddQueueItem(typeof(StartTests).GetMethod("UntilShown"), true, null, QueueItemClass.Drop, QueueItemAction.Post, "item", queue);
+					f.Close();
+					MainWindowTests.ReleaseLogFile((MainForm)f);
+					closed = true;
+				}
+			}
+			return false;
+		});
+		Assert.Null(App.PublishQueue);
+		Assert.True(queue.IsDisposed);
 	}
 }

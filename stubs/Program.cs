@@ -21,8 +21,15 @@ namespace Stubs
 				Console.WriteLine("News server on 127.0.0.1:" + args[1] + " (Ctrl+C stops it)");
 				Thread.Sleep(Timeout.Infinite);
 			}
+			if (args.Length == 4 && args[0] == "services")
+			{
+				new ServicesServer(int.Parse(args[1]), args[2], args[3]).Start();
+				Console.WriteLine("Web services proxy on http://127.0.0.1:" + args[1] + "/ (Ctrl+C stops it)");
+				Thread.Sleep(Timeout.Infinite);
+			}
 			Console.WriteLine("usage: Stubs.exe blogger <port> <folder> <login> <password>");
 			Console.WriteLine("       Stubs.exe nntp <port> <folder>");
+			Console.WriteLine("       Stubs.exe services <port> <packages file> <folder>");
 		}
 	}
 }

@@ -39,10 +39,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog
                 XmlDocument xmlDoc = (((XmlDocument)rssFragment));
                 RssDocument rss = new RssDocument(xmlDoc);
                 Blog b = rss.ToBlog();
-                // Only the first article of the fragment is queued. An empty fragment throws
-                // ArgumentOutOfRangeException.
+                // Only the first article of the fragment is queued, as the copy the primary blog
+                // holds after the import, which posts through its drops. An empty fragment has no
+                // article, and queueing it throws.
                 Article article = b.Articles[0];
                 this.Blog.ImportArticles(false, Blog.ImportDuplicateIdOption.CreateNewId, b);
+                article = this.Blog.Articles[this.Blog.Articles.Count - b.Articles.Count];
                 // Post(bool) is found by reflection. The queue calls it later with true on the
                 // article instead of posting now.
                 App.PublishQueue.AddQueueItem(article.GetType().GetMethod("Post", new Type[] { typeof(bool) }), true, article, QueueItemClass.Article, QueueItemAction.Post, article, true);

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Xml;
+using Galvirel.Applications.BlogObjects;
+using Galvirel.Applications.BlogObjects.Publishing;
+using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2;
+using Syndication.Extensibility;
+using Xunit;
+
+public class PluginTests
+{
+	/// <summary>The README's host part: a feed reader hands an item to the plug-in.</summary>
+	private static void BlogThis(IBlogExtension plugin, string title)
+	{
+		XmlDocument item = new XmlDocument();
+		item.LoadXml("<rss version=\"2.0\"><channel><title>News</title><item><title>" + title + "</title>"
+			+ "<description>From the reader</description></item></channel></rss>");
+		plugin.BlogItem(item, false);
+	}
+
+	[Fact]
+	public void AnItemHandedToThePluginIsPostedThroughThePrimaryBlogsDrop()
+	{
+		string folder = BlogTests.TempFile("");
+		Blog primary = MainWindowTests.BlogFile(folder);
+		string[] blogs = App.UserConfig.DefaultBlogs;
+		string primaryId = App.UserConfig.PrimaryDefaultBlog;
+		App.UserConfig.DefaultBlogs = new string[] {primary.SourceFile};
+		App.UserConfig.PrimaryDefaultBlog = primary.Id;
+		App.PublishQueue = new PublishQueue();
+		try
+		{
+			IBlogExtension plugin = new Galvirel.Applications.BlogObjects.PowerBlog.NewsGatorPluginIface();
+			BlogThis(plugin, "Hello");
+			BlogThis(plugin, "Again");
+			XmlDocument empty = new XmlDocument();
+			empty.LoadXml("<rss version=\"2.0\"><channel><title>News</title></channel></rss>");
+			Assert.ThrowsAny<Exception>(() => plugin.BlogItem(empty, false));
+			for (int i = 0; i < 100 && App.PublishQueue.UnfinishedCount > 0; i++)
+			{
+				Thread.Sleep(100);
+			}
+		}
+		finally
+		{
+			App.UserConfig.DefaultBlogs = blogs;
+			App.UserConfig.PrimaryDefaultBlog = primaryId;
+		}
+		string index = File.ReadAllText(Path.Combine(folder, "index.html"));
+		Assert.Contains(">Hello</a>", index);
+		Assert.Contains(">Again</a>", index);
+		Assert.Equal(2, Directory.GetFiles(folder, "ARTICLE*.html").Length);
+	}
+}

@@ -123,14 +123,17 @@ namespace Crownwood.Magic.Collections
 
 		/// <summary>
 		/// Removes the page; when it is the selected one, its neighbour is selected first, as Mono's
-		/// tab control would go on pointing at the removed page.
+		/// tab control would go on pointing at the removed page, and the change is told once it is gone.
 		/// </summary>
 		public void Remove(Crownwood.Magic.Controls.TabPage page)
 		{
 			int index = this.Pages.IndexOf(page);
-			if (index >= 0 && index == this.owner.SelectedIndex)
-				this.owner.SelectedIndex = index > 0 ? index - 1 : (this.Pages.Count > 1 ? 1 : -1);
+			bool selected = index >= 0 && index == this.owner.SelectedIndex;
+			if (selected)
+				this.owner.SelectQuietly(index > 0 ? index - 1 : (this.Pages.Count > 1 ? 1 : -1));
 			this.Pages.Remove(page);
+			if (selected)
+				this.owner.OnSelectionChanged();
 		}
 
 		public void RemoveAt(int index)
@@ -486,11 +489,26 @@ namespace Crownwood.Magic.Controls
 			page.ImageIndex = this.ImageList.Images.Count - 1;
 		}
 
+		private bool quiet = false;
+
+		internal void SelectQuietly(int index)
+		{
+			this.quiet = true;
+			this.SelectedIndex = index;
+			this.quiet = false;
+		}
+
 		protected override void OnSelectedIndexChanged(EventArgs e)
 		{
 			base.OnSelectedIndexChanged(e);
+			if (!this.quiet)
+				this.OnSelectionChanged();
+		}
+
+		internal void OnSelectionChanged()
+		{
 			if (this.SelectionChanged != null)
-				this.SelectionChanged(this, e);
+				this.SelectionChanged(this, EventArgs.Empty);
 		}
 
 		private Rectangle CloseBox(int index)

@@ -179,7 +179,7 @@ public class StartTests
 	}
 
 	/// <summary>A queued piece of work that ends while its queue's window is being shown.</summary>
-	public static void UntilShown(Form queue)
+	internal static void UntilShown(Form queue)
 	{
 		while (!queue.IsHandleCreated)
 		{
@@ -200,7 +200,7 @@ public class StartTests
 			{
 				if (f is MainForm && f.Visible && !closed)
 				{
-					App.PublishQueue.AddQueueItem(typeof(StartTests).GetMethod("UntilShown"), true, null, QueueItemClass.Drop, QueueItemAction.Post, "item", queue);
+					App.PublishQueue.AddQueueItem(typeof(StartTests).GetMethod("UntilShown", BindingFlags.NonPublic | BindingFlags.Static), true, null, QueueItemClass.Drop, QueueItemAction.Post, "item", queue);
 					f.Close();
 					MainWindowTests.ReleaseLogFile((MainForm)f);
 					closed = true;

@@ -24,7 +24,6 @@ public class PluginTests
 	{
 		string folder = BlogTests.TempFile("");
 		Blog primary = MainWindowTests.BlogFile(folder);
-		string[] blogs = App.UserConfig.DefaultBlogs;
 		string primaryId = App.UserConfig.PrimaryDefaultBlog;
 		App.UserConfig.DefaultBlogs = new string[] {primary.SourceFile};
 		App.UserConfig.PrimaryDefaultBlog = primary.Id;
@@ -44,7 +43,8 @@ public class PluginTests
 		}
 		finally
 		{
-			App.UserConfig.DefaultBlogs = blogs;
+			// The getter's file URLs are no paths to set back; the next start loads no blog.
+			App.UserConfig.DefaultBlogs = new string[0];
 			App.UserConfig.PrimaryDefaultBlog = primaryId;
 		}
 		string index = File.ReadAllText(Path.Combine(folder, "index.html"));

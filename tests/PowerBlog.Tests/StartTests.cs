@@ -154,7 +154,6 @@ public class StartTests
 		one.Title = "One";
 		File.WriteAllText(Path.Combine(queue, "One.ba"), one.ArticleNode.OuterXml);
 		File.WriteAllText(Path.Combine(queue, "Two.rssitem"), "<rss version=\"2.0\"><channel><title>Feed</title><item><title>Two</title><guid>two</guid></item></channel></rss>");
-		string[] blogs = App.UserConfig.DefaultBlogs;
 		string primaryId = App.UserConfig.PrimaryDefaultBlog;
 		App.UserConfig.DefaultBlogs = new string[] {primary.SourceFile};
 		App.UserConfig.PrimaryDefaultBlog = primary.Id;
@@ -169,7 +168,8 @@ public class StartTests
 		finally
 		{
 			App.StartupArgs = new string[0];
-			App.UserConfig.DefaultBlogs = blogs;
+			// The getter's file URLs are no paths to set back; the next start loads no blog.
+			App.UserConfig.DefaultBlogs = new string[0];
 			App.UserConfig.PrimaryDefaultBlog = primaryId;
 		}
 		Assert.True(shown);

@@ -73,4 +73,131 @@ public class DropTests
 		Assert.Equal("return 'Hello from ' + Blog.Name;", new Blog(saved.SourceFile).Drops[0].Scripts["Greeting"].Value);
 		Assert.Equal("<p>Hello from Jobs</p>", File.ReadAllText(Path.Combine(folder, "first.html")));
 	}
+
+	/// <summary>The node of that text under the drop's node in the main window's tree.</summary>
+	private static TreeNode DropChild(MainForm main, Drop drop, string text)
+	{
+		System.Collections.ArrayList nodes = new System.Collections.ArrayList(((BlogTreeView)Field(main, "BlogTree")).FindDropNode(drop).Nodes);
+		for (int i = 0; i < nodes.Count; i++)
+		{
+			TreeNode node = (TreeNode)nodes[i];
+			if (node.Text == text)
+			{
+				return node;
+			}
+			nodes.AddRange(node.Nodes);
+		}
+		return null;
+	}
+
+	[Fact]
+	public void ANewTemplateIsPreviewedSavedWithTheBlogAndDeleted()
+	{
+		Blog saved = MainWindowTests.BlogFile(BlogTests.TempFile(""), "Alpha", "Beta");
+		string shown = null;
+		MainWindowTests.InMainWindow(main =>
+		{
+			Blog blog = main.OpenBlog(saved.SourceFile);
+			SelectDrop(main, blog.Drops[0]);
+			MainWindowTests.Answer(main, f => f is InputBox, f =>
+			{
+				((InputBox)f).Value = "Teaser";
+				MainWindowTests.Click(f, "OK");
+			});
+			main.MainMenuDropTemplatesNew_Template_Click(null, null);
+			TemplateEditor editor = Open<TemplateEditor>();
+			((Control)Field(editor, "Editor")).Text = "<BlogArticles><b>{$Article.Title$}</b></BlogArticles>";
+			MainWindowTests.Answer(main, f => f is TemplatePreview, f =>
+			{
+				shown = ((mshtml.HTMLDocument)((AxSHDocVw.AxWebBrowser)Field(f, "OutputBrowser")).Document).body.innerHTML;
+				f.Close();
+			});
+			((Button)Field(editor, "cmdPreview")).PerformClick();
+			((Button)Field(editor, "cmdSave")).PerformClick();
+			editor.Close();
+			Assert.True(main.SaveBlog(blog));
+			Assert.Equal("<BlogArticles><b>{$Article.Title$}</b></BlogArticles>", new Blog(saved.SourceFile).Drops[0].Templates["Teaser"].Value);
+			((BlogTreeView)Field(main, "BlogTree")).SelectedNode = DropChild(main, blog.Drops[0], "Teaser");
+			MainWindowTests.Answer(main, f => f.Text == "Delete?", f => MainWindowTests.Click(f, "OK"));
+			main.MainMenuDropTemplatesDelete_Template_Click(null, null);
+			Assert.Null(blog.Drops[0].Templates["Teaser"]);
+		});
+		Assert.Contains("<b>Alpha</b>", shown);
+		Assert.Contains("<b>Beta</b>", shown);
+	}
+
+	/// <summary>Answers the drop type selector with the File/FTP drop, and that drop's description and settings.</summary>
+	internal static void AnswerNewFileDrop(MainForm main, string name, string folder)
+	{
+		MainWindowTests.Answer(main, f => f is AddDropDialog, f =>
+		{
+			CheckedListBox types = (CheckedListBox)f.Controls.Find("DropTypes", true)[0];
+			types.SetItemChecked(types.FindString("File / FTP"), true);
+			MainWindowTests.Click(f, "OK");
+		});
+		MainWindowTests.Answer(main, f => f.Text == "Drop Description", f =>
+		{
+			f.Controls.Find("txtName", true)[0].Text = name;
+			MainWindowTests.Click(f, "OK");
+		});
+		MainWindowTests.Answer(main, f => f.Text == "Drop settings: " + name, f =>
+		{
+			System.Collections.ArrayList boxes = new System.Collections.ArrayList();
+			foreach (Control c in f.Controls[0].Controls)
+			{
+				if (c is TextBox)
+				{
+					boxes.Add(c);
+				}
+			}
+			((TextBox)boxes[2]).Text = folder;
+			MainWindowTests.Click(f, "OK");
+		});
+	}
+
+	[Fact]
+	public void ADropIsAddedRenamedDescribedDisabledRemovedAndImported()
+	{
+		Blog saved = MainWindowTests.BlogFile(BlogTests.TempFile(""));
+		string dropFile = BlogTests.TempFile(".drop");
+		MainWindowTests.InMainWindow(main =>
+		{
+			Blog blog = main.OpenBlog(saved.SourceFile);
+			AnswerNewFileDrop(main, "Mirror", "/tmp/mirror");
+			main.ShowNewDropDialog(blog);
+			Drop added = blog.Drops[1];
+			Assert.Equal("Mirror|/tmp/mirror", added.Name + "|" + added.Settings["destination"]);
+			SelectDrop(main, added);
+			MainWindowTests.Answer(main, f => f.Text == "Rename Drop", f =>
+			{
+				((InputBox)f).Value = "Copy";
+				MainWindowTests.Click(f, "OK");
+			});
+			main.MainMenuDropRename_Click(null, null);
+			MainWindowTests.Answer(main, f => f.Text == "Drop Description", f =>
+			{
+				f.Controls.Find("txtDescription", true)[0].Text = "A second site";
+				MainWindowTests.Click(f, "OK");
+			});
+			main.MainMenuDropDescription_Click(null, null);
+			Assert.Equal("Copy|A second site", added.Name + "|" + added.Description);
+			main.MainMenuDropDisable_Click(null, null);
+			Assert.False(added.PublishEnabled);
+			Assert.NotNull(((MenuControl)Field(main, "MainMenu")).MenuCommands["&Drop"].MenuCommands["Enable"]);
+			main.MainMenuDropDisable_Click(null, null);
+			Assert.True(added.PublishEnabled);
+			Assert.True(main.ExportDrop(added, dropFile));
+			MainWindowTests.Answer(main, f => f.Text == "Remove Drop?", f => MainWindowTests.Click(f, "OK"));
+			main.MainMenuDropRemove_Drop_Click(null, null);
+			Assert.Single(blog.Drops);
+			MainWindowTests.Answer(main, f => f is Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Dialogs.DropImportMethodDialog, f =>
+			{
+				((RadioButton)f.Controls.Find("rdoToBlog", true)[0]).Checked = true;
+				((ComboBox)f.Controls.Find("cboBlogs", true)[0]).SelectedIndex = ((System.Collections.IList)main.LoadedBlogs).IndexOf(blog);
+				MainWindowTests.Click(f, "OK");
+			});
+			main.ShowImportDropDialog(dropFile);
+			Assert.Equal("Copy", blog.Drops[1].Name);
+		});
+	}
 }

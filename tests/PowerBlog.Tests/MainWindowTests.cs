@@ -182,24 +182,6 @@ public class MainWindowTests
 	}
 
 	[Fact]
-	public void ADropIsExportedToADropFile()
-	{
-		string file = BlogFile(BlogTests.TempFile("")).SourceFile;
-		string dropFile = BlogTests.TempFile(".drop");
-		InMainWindow(main =>
-		{
-			Blog blog = main.OpenBlog(file);
-			Assert.True(main.ExportDrop(blog.Drops[0], dropFile));
-		});
-		System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-		doc.Load(dropFile);
-		Assert.Equal("FileFtpDrop", doc.DocumentElement.GetAttribute("dropType"));
-		Blog other = new Blog();
-		other.ImportDrop(doc.DocumentElement);
-		Assert.Equal("FileFtpDrop", other.Drops[0].GetType().Name);
-	}
-
-	[Fact]
 	public void AFeedIsSubscribedAndReadAsABlog()
 	{
 		string feed = BlogTests.TempFile(".xml");
@@ -547,5 +529,105 @@ public class MainWindowTests
 		Assert.Equal(3, log.Split(new string[] {"Wrong login or password"}, StringSplitOptions.None).Length - 1);
 		Assert.Equal(3, log.Split(new string[] {"\" failed."}, StringSplitOptions.None).Length - 1);
 		Assert.Contains("Error: Drop", log);
+	}
+
+	[Fact]
+	public void ANewBlogIsMadeFromThePaneWithItsFileAndDrop()
+	{
+		string file = BlogTests.TempFile(".blog");
+		bool listed = false;
+		InMainWindow(main =>
+		{
+			Answer(main, f => f is Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Dialogs.NewOrOpenBlogDialog, f => Click(f, "OK"));
+			Answer(main, f => f.Text == "Blog Description", f =>
+			{
+				Find(f, "txtName").Text = "Travels";
+				Click(f, "OK");
+			});
+			Answer(main, f => f.Text == "Save Travels", f => ChooseFile(f, 1, file, "Save"));
+			DropTests.AnswerNewFileDrop(main, "Site", "/tmp/site");
+			typeof(MainForm).GetMethod("ViewDescAddButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] {null, EventArgs.Empty});
+			foreach (Blog b in main.LoadedBlogs)
+			{
+				listed = listed || b.Name == "Travels";
+			}
+		});
+		Assert.True(listed);
+		Blog saved = new Blog(file);
+		Assert.Equal("Travels", saved.Name);
+		Assert.Equal("FileFtpDrop|Site|/tmp/site", saved.Drops[0].Type + "|" + saved.Drops[0].Name + "|" + saved.Drops[0].Settings["destination"]);
+	}
+
+	[Fact]
+	public void AnExistingBlogIsAddedAndAFileThatIsNoBlogIsRefused()
+	{
+		string file = BlogFile(BlogTests.TempFile("")).SourceFile;
+		string other = BlogTests.TempFile(".blog");
+		File.WriteAllText(other, "<rss version=\"2.0\"><channel /></rss>");
+		string refused = null;
+		InMainWindow(main =>
+		{
+			Answer(main, f => f.Text == "Open", f => ChooseFile(f, 1, file, "Open"));
+			main.MainMenuFileAdd_Blog_Click(null, null);
+			Assert.Equal(file, main.SelectedBlogBrowser.Blog.SourceFile);
+			Answer(main, f => f.Text == "Open", f => ChooseFile(f, 1, other, "Open"));
+			Answer(main, f => f.Text == "Error while opening file", f =>
+			{
+				refused = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+				Click(f, "OK");
+			});
+			main.MainMenuFileOpen_Blog_Click(null, null);
+			foreach (Blog b in main.LoadedBlogs)
+			{
+				Assert.NotEqual(other, b.SourceFile);
+			}
+		});
+		Assert.Contains(other, refused);
+	}
+
+	[Fact]
+	public void TheOptionsAreStoredOnOkAndNotOnCancel()
+	{
+		string startup = UserConfig.StartupUrl, shown = null;
+		try
+		{
+			InMainWindow(main =>
+			{
+				Answer(main, f => f is OptionsDialog, f =>
+				{
+					Find(f, "txtStartupUrl").Text = "http://start.example/";
+					Click(f, "OK");
+				});
+				Assert.True(main.ShowOptionsDialog());
+				Answer(main, f => f is OptionsDialog, f =>
+				{
+					shown = Find(f, "txtStartupUrl").Text;
+					Find(f, "txtStartupUrl").Text = "http://other.example/";
+					Click(f, "Cancel");
+				});
+				Assert.False(main.ShowOptionsDialog());
+			});
+			Assert.Equal("http://start.example/", shown);
+			Assert.Equal("http://start.example/", UserConfig.StartupUrl);
+		}
+		finally
+		{
+			UserConfig.StartupUrl = startup;
+		}
+	}
+
+	[Fact]
+	public void TheAboutBoxShowsTheProductAndItsVersion()
+	{
+		string about = null;
+		InMainWindow(main =>
+		{
+			main.MainMenuHelpAbout_Click(null, null);
+			Form box = Array.Find(new System.Collections.ArrayList(Application.OpenForms).ToArray(), f => f is SplashScreen) as Form;
+			about = box.Text + "|" + Find(box, "lblVersion").Text;
+			Click(box, "OK");
+			Assert.True(box.IsDisposed);
+		});
+		Assert.Equal("About " + Application.ProductName + "|Version " + Application.ProductVersion, about);
 	}
 }

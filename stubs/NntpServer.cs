@@ -3,61 +3,21 @@
 // number. It answers MODE READER, GROUP, ARTICLE and QUIT.
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace Stubs
 {
-	public class NntpServer
+	public class NntpServer : TcpServer
 	{
-		private TcpListener listener;
 		private string folder;
 
-		public NntpServer(int port, string folder)
+		public NntpServer(int port, string folder) : base(port)
 		{
 			this.folder = folder;
-			this.listener = new TcpListener(IPAddress.Loopback, port);
 		}
 
-		public void Start()
-		{
-			this.listener.Start();
-			Thread t = new Thread(this.Serve);
-			t.IsBackground = true;
-			t.Start();
-		}
-
-		public void Stop()
-		{
-			this.listener.Stop();
-		}
-
-		private void Serve()
-		{
-			while (true)
-			{
-				TcpClient client;
-				try
-				{
-					client = this.listener.AcceptTcpClient();
-				}
-				catch (SocketException)
-				{
-					return;
-				}
-				catch (ObjectDisposedException)
-				{
-					return;
-				}
-				Thread t = new Thread(() => this.Talk(client));
-				t.IsBackground = true;
-				t.Start();
-			}
-		}
-
-		private void Talk(TcpClient client)
+		protected override void Talk(TcpClient client)
 		{
 			using (client)
 			{

@@ -7,68 +7,35 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Security;
 using System.Text;
-using System.Threading;
 using System.Xml;
 
 namespace Stubs
 {
-	public class ServicesServer
+	public class ServicesServer : TcpServer
 	{
-		private TcpListener listener;
 		private string packages;
 		private string folder;
 
-		public ServicesServer(int port, string packages, string folder)
+		public ServicesServer(int port, string packages, string folder) : base(port)
 		{
 			this.packages = packages;
 			this.folder = folder;
 			Directory.CreateDirectory(folder);
-			this.listener = new TcpListener(IPAddress.Loopback, port);
 		}
 
-		public void Start()
+		protected override void Talk(TcpClient client)
 		{
-			this.listener.Start();
-			Thread t = new Thread(this.Serve);
-			t.IsBackground = true;
-			t.Start();
-		}
-
-		public void Stop()
-		{
-			this.listener.Stop();
-		}
-
-		private void Serve()
-		{
-			while (true)
+			using (client)
 			{
-				TcpClient client;
 				try
 				{
-					client = this.listener.AcceptTcpClient();
+					this.Answer(client.GetStream());
 				}
-				catch (SocketException)
+				catch (IOException)
 				{
-					return;
-				}
-				catch (ObjectDisposedException)
-				{
-					return;
-				}
-				using (client)
-				{
-					try
-					{
-						this.Answer(client.GetStream());
-					}
-					catch (IOException)
-					{
-					}
 				}
 			}
 		}

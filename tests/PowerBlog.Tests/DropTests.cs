@@ -14,24 +14,19 @@ using Xunit;
 /// </summary>
 public class DropTests
 {
-	internal static object Field(object o, string name)
-	{
-		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-	}
-
 	/// <summary>Selects the drop in the main window's tree, as a click on it does.</summary>
 	private static void SelectDrop(MainForm main, Drop drop)
 	{
-		BlogTreeView tree = (BlogTreeView)Field(main, "BlogTree");
+		BlogTreeView tree = (BlogTreeView)EditorTests.Field(main, "BlogTree");
 		tree.SelectedNode = tree.FindDropNode(drop);
 	}
 
 	private static MenuCommand DropMenu(MainForm main, string sub, string item)
 	{
-		return ((MenuControl)Field(main, "MainMenu")).MenuCommands["&Drop"].MenuCommands[sub].MenuCommands[item];
+		return ((MenuControl)EditorTests.Field(main, "MainMenu")).MenuCommands["&Drop"].MenuCommands[sub].MenuCommands[item];
 	}
 
-	private static T Open<T>() where T : Form
+	internal static T Open<T>() where T : Form
 	{
 		foreach (Form f in Application.OpenForms)
 		{
@@ -62,9 +57,9 @@ public class DropTests
 			});
 			main.MainMenuDropScriptsNew_Script_Click(null, null);
 			ScriptEditor editor = Open<ScriptEditor>();
-			Assert.True(((Button)Field(editor, "cmdAddCustom")).Enabled);
-			((Control)Field(editor, "Editor")).Text = "return 'Hello from ' + Blog.Name;";
-			((Button)Field(editor, "cmdSave")).PerformClick();
+			Assert.True(((Button)EditorTests.Field(editor, "cmdAddCustom")).Enabled);
+			((Control)EditorTests.Field(editor, "Editor")).Text = "return 'Hello from ' + Blog.Name;";
+			((Button)EditorTests.Field(editor, "cmdSave")).PerformClick();
 			editor.Close();
 			Assert.True(main.SaveBlog(blog));
 			main.PublishBlog(blog, Drop.PublishMode.PublishAll);
@@ -77,7 +72,7 @@ public class DropTests
 	/// <summary>The node of that text under the drop's node in the main window's tree.</summary>
 	private static TreeNode DropChild(MainForm main, Drop drop, string text)
 	{
-		System.Collections.ArrayList nodes = new System.Collections.ArrayList(((BlogTreeView)Field(main, "BlogTree")).FindDropNode(drop).Nodes);
+		System.Collections.ArrayList nodes = new System.Collections.ArrayList(((BlogTreeView)EditorTests.Field(main, "BlogTree")).FindDropNode(drop).Nodes);
 		for (int i = 0; i < nodes.Count; i++)
 		{
 			TreeNode node = (TreeNode)nodes[i];
@@ -106,18 +101,18 @@ public class DropTests
 			});
 			main.MainMenuDropTemplatesNew_Template_Click(null, null);
 			TemplateEditor editor = Open<TemplateEditor>();
-			((Control)Field(editor, "Editor")).Text = "<BlogArticles><b>{$Article.Title$}</b></BlogArticles>";
+			((Control)EditorTests.Field(editor, "Editor")).Text = "<BlogArticles><b>{$Article.Title$}</b></BlogArticles>";
 			MainWindowTests.Answer(main, f => f is TemplatePreview, f =>
 			{
-				shown = ((mshtml.HTMLDocument)((AxSHDocVw.AxWebBrowser)Field(f, "OutputBrowser")).Document).body.innerHTML;
+				shown = ((mshtml.HTMLDocument)((AxSHDocVw.AxWebBrowser)EditorTests.Field(f, "OutputBrowser")).Document).body.innerHTML;
 				f.Close();
 			});
-			((Button)Field(editor, "cmdPreview")).PerformClick();
-			((Button)Field(editor, "cmdSave")).PerformClick();
+			((Button)EditorTests.Field(editor, "cmdPreview")).PerformClick();
+			((Button)EditorTests.Field(editor, "cmdSave")).PerformClick();
 			editor.Close();
 			Assert.True(main.SaveBlog(blog));
 			Assert.Equal("<BlogArticles><b>{$Article.Title$}</b></BlogArticles>", new Blog(saved.SourceFile).Drops[0].Templates["Teaser"].Value);
-			((BlogTreeView)Field(main, "BlogTree")).SelectedNode = DropChild(main, blog.Drops[0], "Teaser");
+			((BlogTreeView)EditorTests.Field(main, "BlogTree")).SelectedNode = DropChild(main, blog.Drops[0], "Teaser");
 			MainWindowTests.Answer(main, f => f.Text == "Delete?", f => MainWindowTests.Click(f, "OK"));
 			main.MainMenuDropTemplatesDelete_Template_Click(null, null);
 			Assert.Null(blog.Drops[0].Templates["Teaser"]);
@@ -131,13 +126,13 @@ public class DropTests
 	{
 		MainWindowTests.Answer(main, f => f is AddDropDialog, f =>
 		{
-			CheckedListBox types = (CheckedListBox)f.Controls.Find("DropTypes", true)[0];
+			CheckedListBox types = (CheckedListBox)MainWindowTests.Find(f, "DropTypes");
 			types.SetItemChecked(types.FindString("File / FTP"), true);
 			MainWindowTests.Click(f, "OK");
 		});
 		MainWindowTests.Answer(main, f => f.Text == "Drop Description", f =>
 		{
-			f.Controls.Find("txtName", true)[0].Text = name;
+			MainWindowTests.Find(f, "txtName").Text = name;
 			MainWindowTests.Click(f, "OK");
 		});
 		MainWindowTests.Answer(main, f => f.Text == "Drop settings: " + name, f =>
@@ -176,14 +171,14 @@ public class DropTests
 			main.MainMenuDropRename_Click(null, null);
 			MainWindowTests.Answer(main, f => f.Text == "Drop Description", f =>
 			{
-				f.Controls.Find("txtDescription", true)[0].Text = "A second site";
+				MainWindowTests.Find(f, "txtDescription").Text = "A second site";
 				MainWindowTests.Click(f, "OK");
 			});
 			main.MainMenuDropDescription_Click(null, null);
 			Assert.Equal("Copy|A second site", added.Name + "|" + added.Description);
 			main.MainMenuDropDisable_Click(null, null);
 			Assert.False(added.PublishEnabled);
-			Assert.NotNull(((MenuControl)Field(main, "MainMenu")).MenuCommands["&Drop"].MenuCommands["Enable"]);
+			Assert.NotNull(((MenuControl)EditorTests.Field(main, "MainMenu")).MenuCommands["&Drop"].MenuCommands["Enable"]);
 			main.MainMenuDropDisable_Click(null, null);
 			Assert.True(added.PublishEnabled);
 			Assert.True(main.ExportDrop(added, dropFile));
@@ -192,8 +187,8 @@ public class DropTests
 			Assert.Single(blog.Drops);
 			MainWindowTests.Answer(main, f => f is Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Dialogs.DropImportMethodDialog, f =>
 			{
-				((RadioButton)f.Controls.Find("rdoToBlog", true)[0]).Checked = true;
-				((ComboBox)f.Controls.Find("cboBlogs", true)[0]).SelectedIndex = ((System.Collections.IList)main.LoadedBlogs).IndexOf(blog);
+				((RadioButton)MainWindowTests.Find(f, "rdoToBlog")).Checked = true;
+				((ComboBox)MainWindowTests.Find(f, "cboBlogs")).SelectedIndex = ((System.Collections.IList)main.LoadedBlogs).IndexOf(blog);
 				MainWindowTests.Click(f, "OK");
 			});
 			main.ShowImportDropDialog(dropFile);

@@ -9,7 +9,7 @@ using Xunit;
 
 public class EditorTests
 {
-	private static object Field(object o, string name)
+	internal static object Field(object o, string name)
 	{
 		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 	}

@@ -45,8 +45,7 @@ public class MainWindowTests
 		App.StartupArgs = new string[0];
 		// A new process has a new queue; the last window's handlers stay on the old one.
 		App.PublishQueue = new PublishQueue();
-		MethodInfo start = typeof(App).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Static);
-		StartTests.RunWithWatcher(() => start.Invoke(null, null), open =>
+		StartTests.RunWithWatcher(StartTests.Start, open =>
 		{
 			foreach (Form f in open)
 			{
@@ -116,6 +115,12 @@ public class MainWindowTests
 				}
 			}));
 		}, null, 200, 200);
+	}
+
+	/// <summary>The text of a message box.</summary>
+	internal static string MessageText(Form box)
+	{
+		return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
 	}
 
 	/// <summary>Clicks the button of that text in the window.</summary>
@@ -207,7 +212,7 @@ public class MainWindowTests
 	/// <summary>Runs the handler of a pane's context menu item on the node of that text or tag.</summary>
 	private static void OnNode(MainForm main, string tree, string node, string handler)
 	{
-		TreeView view = (TreeView)DropTests.Field(main, tree);
+		TreeView view = (TreeView)EditorTests.Field(main, tree);
 		foreach (TreeNode n in view.Nodes)
 		{
 			if (n.Text == node || node.Equals(n.Tag))
@@ -284,7 +289,7 @@ public class MainWindowTests
 		foreach (string page in pages)
 		{
 			int nodes = 0;
-			foreach (TreeNode n in ((TreeView)DropTests.Field(main, "WebTree")).Nodes)
+			foreach (TreeNode n in ((TreeView)EditorTests.Field(main, "WebTree")).Nodes)
 			{
 				nodes += n.Text == page ? 1 : 0;
 			}
@@ -296,8 +301,8 @@ public class MainWindowTests
 	/// <summary>The status bar, the toolbar's captions and icon size, and the menu's checks.</summary>
 	private static string View(MainForm main)
 	{
-		ToolBar toolbar = (ToolBar)DropTests.Field(main, "MainToolbar");
-		Crownwood.Magic.Menus.MenuCommand menu = ((Crownwood.Magic.Menus.MenuControl)DropTests.Field(main, "MainMenu")).MenuCommands["&View"].MenuCommands["T&oolbar"];
+		ToolBar toolbar = (ToolBar)EditorTests.Field(main, "MainToolbar");
+		Crownwood.Magic.Menus.MenuCommand menu = ((Crownwood.Magic.Menus.MenuControl)EditorTests.Field(main, "MainMenu")).MenuCommands["&View"].MenuCommands["T&oolbar"];
 		return App.UserViewSettings.DisplayStatusBar + " " + (toolbar.Buttons[0].Text != "") + menu.MenuCommands["Show &Captions"].Checked
 			+ " " + toolbar.ImageSize.Width + menu.MenuCommands["Icon &Size"].MenuCommands["Large"].Checked;
 	}
@@ -337,7 +342,7 @@ public class MainWindowTests
 			main.Log("hidden", Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Util.LogLevel.DEBUG, Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Util.LogEventSeverity.Normal);
 			Assert.Contains("Error: shown", main.txtLog.Text);
 			Assert.DoesNotContain("hidden", main.txtLog.Text);
-			Control tab = (Control)DropTests.Field(main, "LogTab");
+			Control tab = (Control)EditorTests.Field(main, "LogTab");
 			bool shown = true;
 			for (int i = 0; i < 4; i++)
 			{
@@ -404,7 +409,7 @@ public class MainWindowTests
 		Assert.Equal(written, File.GetLastWriteTimeUtc(alpha));
 	}
 
-	private static Control Find(Control window, string name)
+	internal static Control Find(Control window, string name)
 	{
 		return window.Controls.Find(name, true)[0];
 	}
@@ -420,7 +425,7 @@ public class MainWindowTests
 			Blog blog = main.OpenBlog(file);
 			Wait(1000);
 			main.MainMenuEditReplace_Click(null, null);
-			Form replace = Array.Find(new System.Collections.ArrayList(Application.OpenForms).ToArray(), f => f is ReplaceDialog) as Form;
+			Form replace = DropTests.Open<ReplaceDialog>();
 			((RadioButton)Find(replace, "rdoCurrentBlog")).Checked = true;
 			Find(replace, "cboFind").Text = "cat";
 			Find(replace, "cboReplace").Text = "lion";
@@ -573,7 +578,7 @@ public class MainWindowTests
 			Answer(main, f => f.Text == "Open", f => ChooseFile(f, 1, other, "Open"));
 			Answer(main, f => f.Text == "Error while opening file", f =>
 			{
-				refused = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+				refused = MessageText(f);
 				Click(f, "OK");
 			});
 			main.MainMenuFileOpen_Blog_Click(null, null);
@@ -623,7 +628,7 @@ public class MainWindowTests
 		InMainWindow(main =>
 		{
 			main.MainMenuHelpAbout_Click(null, null);
-			Form box = Array.Find(new System.Collections.ArrayList(Application.OpenForms).ToArray(), f => f is SplashScreen) as Form;
+			Form box = DropTests.Open<SplashScreen>();
 			about = box.Text + "|" + Find(box, "lblVersion").Text;
 			Click(box, "OK");
 			Assert.True(box.IsDisposed);

@@ -40,7 +40,7 @@ public class ServicesTests
 		string prompt = null;
 		App.StartupArgs = new string[0];
 		App.PublishQueue = new Galvirel.Applications.BlogObjects.Publishing.PublishQueue();
-		StartTests.RunWithWatcher(() => typeof(App).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null), open =>
+		StartTests.RunWithWatcher(StartTests.Start, open =>
 		{
 			foreach (Form f in open)
 			{
@@ -51,7 +51,7 @@ public class ServicesTests
 					{
 						if (owned.Text == "Update Available" && owned.Visible)
 						{
-							prompt = (string)owned.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owned);
+							prompt = MainWindowTests.MessageText(owned);
 							MainWindowTests.Click(owned, "No");
 							return false;
 						}
@@ -94,8 +94,8 @@ public class ServicesTests
 		{
 			MainWindowTests.Answer(main, f => f is BugReport, f =>
 			{
-				f.Controls.Find("txtShort", true)[0].Text = "The log is empty";
-				f.Controls.Find("txtEmail", true)[0].Text = "me@example.org";
+				MainWindowTests.Find(f, "txtShort").Text = "The log is empty";
+				MainWindowTests.Find(f, "txtEmail").Text = "me@example.org";
 				MainWindowTests.Click(f, "Send");
 			});
 			sent = main.ShowBugReport();
@@ -122,7 +122,7 @@ public class ServicesTests
 				}
 				else if (f.Text == "PowerBlog Error Report")
 				{
-					thanks = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+					thanks = MainWindowTests.MessageText(f);
 					MainWindowTests.Click(f, "OK");
 				}
 			}

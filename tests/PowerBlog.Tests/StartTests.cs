@@ -79,6 +79,12 @@ public class StartTests
 		}
 	}
 
+	/// <summary>The start-up that Main runs behind the expiry check.</summary>
+	internal static void Start()
+	{
+		typeof(App).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+	}
+
 	[Fact]
 	public void TheStartShowsTheExpiryMessageAndEnds()
 	{
@@ -163,7 +169,7 @@ public class StartTests
 		((Form)App.PublishQueue).Shown += delegate { shown = true; };
 		try
 		{
-			RunWithWatcher(() => typeof(App).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null), open => false);
+			RunWithWatcher(Start, open => false);
 		}
 		finally
 		{
@@ -194,7 +200,7 @@ public class StartTests
 		App.PublishQueue = new PublishQueue();
 		Form queue = (Form)App.PublishQueue;
 		bool closed = false;
-		RunWithWatcher(() => typeof(App).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null), open =>
+		RunWithWatcher(Start, open =>
 		{
 			foreach (Form f in open)
 			{

@@ -428,7 +428,7 @@ public class MainWindowTests
 			Form replace = DropTests.Open<ReplaceDialog>();
 			((RadioButton)Find(replace, "rdoCurrentBlog")).Checked = true;
 			Find(replace, "cboFind").Text = "cat";
-			Find(replace, "cboReplace").Text = "lion";
+			Find(replace, "cboReplace").Text = "wildcat";
 			((Button)Find(replace, "cmdFind")).PerformClick();
 			Assert.Same(blog.Articles[0], main.SelectedArticle);
 			((Button)Find(replace, "cmdFind")).PerformClick();
@@ -444,8 +444,8 @@ public class MainWindowTests
 		});
 		Assert.NotNull(noMatch);
 		Blog back = new Blog(file);
-		Assert.Equal("A lion|A dog|Two lions", back.Articles[0].Title + "|" + back.Articles[1].Title + "|" + back.Articles[2].Title);
-		Assert.Equal("<p>Two lions</p>", back.Articles[2].Body);
+		Assert.Equal("A wildcat|A dog|Two wildcats", back.Articles[0].Title + "|" + back.Articles[1].Title + "|" + back.Articles[2].Title);
+		Assert.Equal("<p>Two wildcats</p>", back.Articles[2].Body);
 	}
 
 	/// <summary>In a file dialog, picks the file type (1-based) and types a name, then accepts.</summary>

@@ -693,13 +693,17 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 
 
 			Article SearchResult;
-			// The loop relies on FindNext eventually returning null. Each call resumes after the
-			// article it last returned.
+			System.Collections.ArrayList Replaced = new System.Collections.ArrayList();
+			// FindNext goes round the list, so the loop ends when it returns null or comes back
+			// to an article already replaced. Each call resumes after the article it last returned.
 			do 
 			{
 				SearchResult	=	FindNext();
+				if(SearchResult != null && Replaced.Contains(SearchResult))
+					SearchResult = null;
 				if(SearchResult != null)
 				{
+					Replaced.Add(SearchResult);
 					// Each article that gets replaced is also added as a row to ArticleList.
 					ArticleList.AddArticleListRow(SearchResult);
 					ReplaceText(SearchResult, this.cboFind.Text, this.cboReplace.Text);

@@ -311,9 +311,14 @@ public class MainWindowTests
 	public void ViewChoicesAreKeptForTheNextStart()
 	{
 		string before = null, changed = null, kept = null;
+		bool captionsAfterToolbarShown = false;
 		InMainWindow(main =>
 		{
 			before = View(main);
+			main.MainMenuViewToolbarShow_Toolbar_Click(null, null);
+			Wait(300);
+			main.MainMenuViewToolbarShow_Toolbar_Click(null, null);
+			captionsAfterToolbarShown = ((Crownwood.Magic.Menus.MenuControl)EditorTests.Field(main, "MainMenu")).MenuCommands["&View"].MenuCommands["T&oolbar"].MenuCommands["Show &Captions"].Enabled;
 			main.ToggleStatusBarVisibility();
 			main.MainMenuViewToolbarShow_Captions_Click(null, null);
 			main.MainMenuViewToolbarIcon_SizeLarge_Click(null, null);
@@ -329,6 +334,7 @@ public class MainWindowTests
 		Assert.Equal("True TrueTrue 16False", before);
 		Assert.Equal("False FalseFalse 32True", changed);
 		Assert.Equal(changed, kept);
+		Assert.True(captionsAfterToolbarShown);
 	}
 
 	[Fact]

@@ -52,6 +52,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			menu.Checked = MainToolbar.Visible;
 			SizeMainToolbar();
 			App.UserViewSettings.DisplayMainToolbar = menu.Checked;
+			UpdateView();
 		}
 
 		#region Public blog/article methods

@@ -82,6 +82,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 		public static bool DebugMode = false;
 		internal static MainForm fMainForm = null;
 		private static SplashScreen fSplash = null;
+		private static Blog primaryBlog = null;
         private static ArticleEditorCollection EditorWin = null;
         private static ViewConfig viewsettings = new ViewConfig();
 
@@ -956,14 +957,17 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 		}
 
 		/// <summary>
-		/// Before the main form exists, builds a fresh collection from the DefaultBlogs list on
-		/// every call. Entries starting with "file:" are decoded to paths first. A source shorter
-		/// than 5 characters makes Substring throw, and that error is logged.
+		/// Without the main form, the first call builds a collection from the DefaultBlogs list,
+		/// and the primary blog it finds is kept, saving itself as the main form's blogs do, for
+		/// the rest of the run. Entries starting with "file:" are decoded to paths first. A source
+		/// shorter than 5 characters makes Substring throw, and that error is logged.
 		/// </summary>
 		public static Blog PrimaryBlog {
 			get {
 				if (fMainForm != null) {
 					return fMainForm.LoadedBlogs.PrimaryBlog;
+				} else if (primaryBlog != null) {
+					return primaryBlog;
 				} else {
 					BlogCollection loadedBlogs = new BlogCollection();
 					int c;
@@ -1001,7 +1005,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 							break;
 						}
 					}
-					return loadedBlogs.PrimaryBlog;
+					primaryBlog = loadedBlogs.PrimaryBlog;
+					if (primaryBlog != null) {
+						primaryBlog.AutoSave = UserConfig.AutoSaveBlogs;
+					}
+					return primaryBlog;
 				}
 			}
 		}

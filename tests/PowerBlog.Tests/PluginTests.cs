@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Xml;
 using Galvirel.Applications.BlogObjects;
@@ -46,10 +47,14 @@ public class PluginTests
 			// The getter's file URLs are no paths to set back; the next start loads no blog.
 			App.UserConfig.DefaultBlogs = new string[0];
 			App.UserConfig.PrimaryDefaultBlog = primaryId;
+			typeof(App).GetField("primaryBlog", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 		string index = File.ReadAllText(Path.Combine(folder, "index.html"));
 		Assert.Contains(">Hello</a>", index);
 		Assert.Contains(">Again</a>", index);
 		Assert.Equal(2, Directory.GetFiles(folder, "ARTICLE*.html").Length);
+		// The next start reads both items from the blog's file.
+		Blog back = new Blog(primary.SourceFile);
+		Assert.Equal("First|Hello|Again", string.Join("|", Array.ConvertAll(back.Articles.ToArray(), a => a.Title)));
 	}
 }

@@ -177,11 +177,16 @@ public class StartTests
 			// The getter's file URLs are no paths to set back; the next start loads no blog.
 			App.UserConfig.DefaultBlogs = new string[0];
 			App.UserConfig.PrimaryDefaultBlog = primaryId;
+			typeof(App).GetField("primaryBlog", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 		Assert.True(shown);
 		Assert.Contains("<h1>One</h1>", File.ReadAllText(Path.Combine(folder, "one.html")));
 		Assert.Single(Directory.GetFiles(folder, "ARTICLE*.html"), page => File.ReadAllText(page).Contains("<h1>Two</h1>"));
 		Assert.False(Directory.Exists(queue));
+		string index = File.ReadAllText(Path.Combine(folder, "index.html"));
+		Assert.Contains(">One</a>", index);
+		Assert.Contains(">Two</a>", index);
+		Assert.Equal(3, new Blog(primary.SourceFile).Articles.Count);
 	}
 
 	/// <summary>A queued piece of work that ends while its queue's window is being shown.</summary>

@@ -199,27 +199,42 @@ public class StartTests
 	}
 
 	[Fact]
-	public void AnExitWithAnUnfinishedPublishShowsTheQueueUntilItIsDoneAndEnds()
+	public void AnExitWithUnfinishedPublishesShowsTheQueueUntilTheyAreDoneAndEnds()
 	{
+		string folder = BlogTests.TempFile("");
+		string file = MainWindowTests.BlogFile(folder).SourceFile;
 		App.StartupArgs = new string[0];
 		App.PublishQueue = new PublishQueue();
 		Form queue = (Form)App.PublishQueue;
-		bool closed = false;
+		Hashtable items = null;
 		RunWithWatcher(Start, open =>
 		{
 			foreach (Form f in open)
 			{
-				if (f is MainForm && f.Visible && !closed)
+				if (f is MainForm && f.Visible && items == null)
 				{
+					MainForm main = (MainForm)f;
+					// Held until the queue's window shows at exit, so the publishes run after the close.
 					App.PublishQueue.AddQueueItem(typeof(StartTests).GetMethod("UntilShown", BindingFlags.NonPublic | BindingFlags.Static), true, null, QueueItemClass.Drop, QueueItemAction.Post, "item", queue);
+					Blog blog = main.OpenBlog(file);
+					main.PublishBlog(blog, Drop.PublishMode.PublishAll);
+					Article second = blog.CreateArticle("second");
+					second.Title = "Second";
+					main.PostArticle(second, true);
+					items = (Hashtable)EditorTests.Field(main, "QueueItems");
 					f.Close();
-					MainWindowTests.ReleaseLogFile((MainForm)f);
-					closed = true;
+					MainWindowTests.ReleaseLogFile(main);
 				}
 			}
 			return false;
 		});
 		Assert.Null(App.PublishQueue);
 		Assert.True(queue.IsDisposed);
+		foreach (PublishQueueItem item in items.Values)
+		{
+			Assert.Equal("Done", EditorTests.Field(item, "Status"));
+		}
+		Assert.Contains(">First</a>", File.ReadAllText(Path.Combine(folder, "index.html")));
+		Assert.Contains("<h1>Second</h1>", File.ReadAllText(Path.Combine(folder, "second.html")));
 	}
 }

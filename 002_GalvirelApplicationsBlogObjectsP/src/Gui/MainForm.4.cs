@@ -380,8 +380,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		public void Log(string Text, Util.LogLevel Level, Util.LogEventSeverity Severity)
 		{
 			// Invoke marshals the call onto the form's thread and blocks until __Log finishes, so
-			// Log can be called from background sync and publish work; it needs the form's handle
-			// to exist.
+			// Log can be called from background sync and publish work; without the form's window
+			// there is nowhere to log, and nothing is done.
+			if (!this.IsHandleCreated) { return; }
 			Delegate TheDel = Log_Delegate;
 			this.Invoke(TheDel, new object[] {Text, Level, Severity});
 		}
@@ -774,6 +775,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		private void PublishQueue_StartingQueueItem(object sender, PublishQueue.QueueEventArgs e)
 		{
 			PublishQueueItem TheItem = e.Item;
+			RunningQueueItem = TheItem;
 			// Only drop and blog publishing and article post or edit items get event wiring; other
 			// classes and actions are ignored.
 			switch (TheItem.Class) {

@@ -847,6 +847,16 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		private void MainForm_Closed(System.Object sender, System.EventArgs e)
 		{
 			new TimerWindow();
+
+			// The queue goes on without this window: it leaves the queue's events, and the item
+			// running now is unwired as its stop would do (a second unwire does nothing).
+			App.PublishQueue.RequestExit -= new EventHandler(PublishQueue_RequestExit);
+			App.PublishQueue.StartingQueueItem -= new PublishQueue.QueueEventHandler(PublishQueue_StartingQueueItem);
+			App.PublishQueue.StoppedQueueItem -= new PublishQueue.QueueEventHandler(PublishQueue_StoppedQueueItem);
+			if (RunningQueueItem != null)
+			{
+				PublishQueue_StoppedQueueItem(this, new PublishQueue.QueueEventArgs(RunningQueueItem));
+			}
 			
 			//close all threads...
 			int i;

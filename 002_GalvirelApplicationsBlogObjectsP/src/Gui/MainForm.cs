@@ -34,6 +34,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		/// </summary>
 		private Hashtable QueueItems = new Hashtable();
 		private Hashtable QueueEventHandlers = new Hashtable();
+		private PublishQueueItem RunningQueueItem = null;
 		
 		#region Collections
 

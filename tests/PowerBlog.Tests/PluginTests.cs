@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using System.Xml;
 using Galvirel.Applications.BlogObjects;
@@ -25,11 +24,8 @@ public class PluginTests
 	{
 		string folder = BlogTests.TempFile("");
 		Blog primary = MainWindowTests.BlogFile(folder);
-		string primaryId = App.UserConfig.PrimaryDefaultBlog;
-		App.UserConfig.DefaultBlogs = new string[] {primary.SourceFile};
-		App.UserConfig.PrimaryDefaultBlog = primary.Id;
 		App.PublishQueue = new PublishQueue();
-		try
+		StartTests.WithPrimaryBlog(primary, () =>
 		{
 			IBlogExtension plugin = new Galvirel.Applications.BlogObjects.PowerBlog.NewsGatorPluginIface();
 			BlogThis(plugin, "Hello");
@@ -41,14 +37,7 @@ public class PluginTests
 			{
 				Thread.Sleep(100);
 			}
-		}
-		finally
-		{
-			// The getter's file URLs are no paths to set back; the next start loads no blog.
-			App.UserConfig.DefaultBlogs = new string[0];
-			App.UserConfig.PrimaryDefaultBlog = primaryId;
-			typeof(App).GetField("primaryBlog", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
+		});
 		string index = File.ReadAllText(Path.Combine(folder, "index.html"));
 		Assert.Contains(">Hello</a>", index);
 		Assert.Contains(">Again</a>", index);

@@ -149,6 +149,28 @@ public class StartTests
 		Assert.DoesNotContain("Error", log);
 	}
 
+	/// <summary>
+	/// Does the job with the blog as the one start-up blog and the primary one; then no start-up
+	/// blog is left, and no primary blog kept from a run without the main window.
+	/// </summary>
+	internal static void WithPrimaryBlog(Blog primary, Action job)
+	{
+		string primaryId = App.UserConfig.PrimaryDefaultBlog;
+		App.UserConfig.DefaultBlogs = new string[] {primary.SourceFile};
+		App.UserConfig.PrimaryDefaultBlog = primary.Id;
+		try
+		{
+			job();
+		}
+		finally
+		{
+			// The getter's file URLs are no paths to set back; the next start loads no blog.
+			App.UserConfig.DefaultBlogs = new string[0];
+			App.UserConfig.PrimaryDefaultBlog = primaryId;
+			typeof(App).GetField("primaryBlog", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+	}
+
 	[Fact]
 	public void TheSilentStartPostsTheQueueFolderToThePrimaryBlogAndEnds()
 	{
@@ -160,24 +182,17 @@ public class StartTests
 		one.Title = "One";
 		File.WriteAllText(Path.Combine(queue, "One.ba"), one.ArticleNode.OuterXml);
 		File.WriteAllText(Path.Combine(queue, "Two.rssitem"), "<rss version=\"2.0\"><channel><title>Feed</title><item><title>Two</title><guid>two</guid></item></channel></rss>");
-		string primaryId = App.UserConfig.PrimaryDefaultBlog;
-		App.UserConfig.DefaultBlogs = new string[] {primary.SourceFile};
-		App.UserConfig.PrimaryDefaultBlog = primary.Id;
 		App.StartupArgs = new string[] {"-q"};
 		App.PublishQueue = new PublishQueue();
 		bool shown = false;
 		((Form)App.PublishQueue).Shown += delegate { shown = true; };
 		try
 		{
-			RunWithWatcher(Start, open => false);
+			WithPrimaryBlog(primary, () => RunWithWatcher(Start, open => false));
 		}
 		finally
 		{
 			App.StartupArgs = new string[0];
-			// The getter's file URLs are no paths to set back; the next start loads no blog.
-			App.UserConfig.DefaultBlogs = new string[0];
-			App.UserConfig.PrimaryDefaultBlog = primaryId;
-			typeof(App).GetField("primaryBlog", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 		Assert.True(shown);
 		Assert.Contains("<h1>One</h1>", File.ReadAllText(Path.Combine(folder, "one.html")));

@@ -298,11 +298,17 @@ public class MainWindowTests
 		return counts;
 	}
 
+	/// <summary>The View > Toolbar menu.</summary>
+	private static Crownwood.Magic.Menus.MenuCommand ToolbarMenu(MainForm main)
+	{
+		return ((Crownwood.Magic.Menus.MenuControl)EditorTests.Field(main, "MainMenu")).MenuCommands["&View"].MenuCommands["T&oolbar"];
+	}
+
 	/// <summary>The status bar, the toolbar's captions and icon size, and the menu's checks.</summary>
 	private static string View(MainForm main)
 	{
 		ToolBar toolbar = (ToolBar)EditorTests.Field(main, "MainToolbar");
-		Crownwood.Magic.Menus.MenuCommand menu = ((Crownwood.Magic.Menus.MenuControl)EditorTests.Field(main, "MainMenu")).MenuCommands["&View"].MenuCommands["T&oolbar"];
+		Crownwood.Magic.Menus.MenuCommand menu = ToolbarMenu(main);
 		return App.UserViewSettings.DisplayStatusBar + " " + (toolbar.Buttons[0].Text != "") + menu.MenuCommands["Show &Captions"].Checked
 			+ " " + toolbar.ImageSize.Width + menu.MenuCommands["Icon &Size"].MenuCommands["Large"].Checked;
 	}
@@ -318,7 +324,7 @@ public class MainWindowTests
 			main.MainMenuViewToolbarShow_Toolbar_Click(null, null);
 			Wait(300);
 			main.MainMenuViewToolbarShow_Toolbar_Click(null, null);
-			captionsAfterToolbarShown = ((Crownwood.Magic.Menus.MenuControl)EditorTests.Field(main, "MainMenu")).MenuCommands["&View"].MenuCommands["T&oolbar"].MenuCommands["Show &Captions"].Enabled;
+			captionsAfterToolbarShown = ToolbarMenu(main).MenuCommands["Show &Captions"].Enabled;
 			main.ToggleStatusBarVisibility();
 			main.MainMenuViewToolbarShow_Captions_Click(null, null);
 			main.MainMenuViewToolbarIcon_SizeLarge_Click(null, null);

@@ -232,11 +232,14 @@ public class MainWindowTests
 		int port = BlogTests.FreePort();
 		Stubs.NntpServer server = new Stubs.NntpServer(port, news);
 		server.Start();
-		string refused = null;
+		string refused = null, malformed = null;
 		InMainWindow(main =>
 		{
 			AnswerUrl(main, "news://127.0.0.1:" + port + "/");
 			Answer(main, f => f.Text == "Invalid URL", f => { refused = f.Text; Click(f, "OK"); });
+			Assert.False(main.ShowAddNewsgroupDialog());
+			AnswerUrl(main, "local.test");
+			Answer(main, f => f.Text == "Error", f => { malformed = MessageText(f); Click(f, "OK"); });
 			Assert.False(main.ShowAddNewsgroupDialog());
 			AnswerUrl(main, "news://127.0.0.1:" + port + "/local.group");
 			Answer(main, f => f.Text.StartsWith("Drop settings: "), f => Click(f, "OK"));
@@ -253,6 +256,7 @@ public class MainWindowTests
 		});
 		server.Stop();
 		Assert.Equal("Invalid URL", refused);
+		Assert.Equal(Assert.Throws<UriFormatException>(() => new Uri("local.test")).Message, malformed);
 	}
 
 	[Fact]

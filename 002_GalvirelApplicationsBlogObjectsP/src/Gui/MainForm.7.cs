@@ -541,12 +541,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		}
 
 		/// <summary>
-		/// A newsgroup's URL (news://host[:port]/group) read as an nntp:// one, as Uri reads
+		/// A newsgroup's URL; a news://host[:port]/group one is read as nntp://, as Uri reads
 		/// no host or port in a news: URL.
 		/// </summary>
 		private static Uri NewsgroupUri(string url)
 		{
-			return new Uri("nntp" + url.Substring(url.IndexOf(":")));
+			return new Uri(url.StartsWith("news:") ? "nntp" + url.Substring(4) : url);
 		}
 
 		public Blog OpenNntpBlog(string url, bool showConfig, bool display)

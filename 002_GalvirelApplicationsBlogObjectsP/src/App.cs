@@ -25,7 +25,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
         private static extern int sndPlaySoundA(string lpszSoundName, int uFlags);
 
         [DllImport("winmm.dll", EntryPoint = "PlaySound")]
-        internal static extern int PlaySound(byte[] pszSound, short hMod, long fdwSound);
+        internal static extern int PlaySound(byte[] pszSound, IntPtr hMod, int fdwSound);
 
         [DllImport("kernel32", EntryPoint = "GetWindowsDirectoryA")]
         private static extern int GetWindowsDirectoryA(StringBuilder lpBuffer, int nSize);
@@ -555,7 +555,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
                 uFlags = uFlags + 16;
             }
             try {
-                return App.PlaySound(audio, 0, uFlags);
+                return App.PlaySound(audio, IntPtr.Zero, uFlags);
             } catch (Exception ex) {
                 if (!bIgnoreErrors) {
                     throw ex;
@@ -725,7 +725,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
                 for (int i = 0; i < sPath.Capacity; i++) {
                     sPath.Append(" ");
                 }
-                nSize = GetWindowsDirectoryA(sPath, 255);
+                nSize = GetWindowsDirectoryA(sPath, nSize + 1);
             }
             if (nSize > 0) {
                 return sPath.ToString().Substring(0, nSize);
@@ -746,7 +746,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
                 for (int i = 0; i < sPath.Capacity; i++) {
                     sPath.Append(" ");
                 }
-                nSize = GetSystemDirectoryA(sPath, 255);
+                nSize = GetSystemDirectoryA(sPath, nSize + 1);
             }
             if (nSize > 0) {
                 return sPath.ToString().Substring(0, nSize);
@@ -767,7 +767,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
                 for (int i = 0; i < sPath.Capacity; i++) {
                     sPath.Append(" ");
                 }
-                nSize = GetTempPathA(255, sPath);
+                nSize = GetTempPathA(nSize + 1, sPath);
             }
             if (nSize > 0) {
                 return sPath.ToString().Substring(0, nSize);

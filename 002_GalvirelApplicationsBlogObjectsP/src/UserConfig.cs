@@ -92,17 +92,22 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2
             // attempt to write it out, warn if you can't
             try
             {
-                // Deleting before creating means a failure partway through leaves no file at all,
-                // and the next start then begins from the default skeleton.
-                if(System.IO.File.Exists(sFileName)){System.IO.File.Delete(sFileName);}
+                // The new file is written beside the old one, which is replaced only once the
+                // write has worked, so a failure partway through leaves the old file as it was.
                 MiscUtil.CreatePath(MiscUtil.GetFileDir(sFileName));
 
-                // The StreamWriter is closed only on success; if Write throws, the handle stays
-                // open until it is collected.
-                System.IO.StreamWriter sw = System.IO.File.CreateText(sFileName);
-                sw.Write( this.ConfigDoc.OuterXml );
-                sw.Flush();
-                sw.Close();
+                System.IO.StreamWriter sw = System.IO.File.CreateText(sFileName + ".new");
+                try
+                {
+                    sw.Write( this.ConfigDoc.OuterXml );
+                    sw.Flush();
+                }
+                finally
+                {
+                    sw.Close();
+                }
+                if(System.IO.File.Exists(sFileName)){System.IO.File.Delete(sFileName);}
+                System.IO.File.Move(sFileName + ".new", sFileName);
             }
             catch(System.Exception e)
             {
@@ -254,9 +259,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2
                     string fName = (string)value.GetValue(i);
                     if(fName.Trim() != "" )
                     {
-                        // Every entry is written as a file element, so after a set the getter
-                        // always encodes all of them as file paths.
-                        XmlNode blogNode = ConfigDoc.CreateElement("file");
+                        // Paths are written as file elements and addresses (http:, file:) as url
+                        // elements, so the getter gives each back as it was set.
+                        XmlNode blogNode = ConfigDoc.CreateElement(fName.IndexOf("://") > -1 ? "url" : "file");
                         blogNode.InnerText = fName;
                         startupBlogsNode.AppendChild(blogNode);
                     }

@@ -6,7 +6,7 @@ int sndPlaySoundA(const char *lpszSoundName, int uFlags)
 	return 1;
 }
 
-int PlaySound(const void *pszSound, short hMod, long long fdwSound)
+int PlaySound(const void *pszSound, void *hMod, unsigned int fdwSound)
 {
 	return 1;
 }

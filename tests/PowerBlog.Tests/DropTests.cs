@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -67,6 +68,97 @@ public class DropTests
 		});
 		Assert.Equal("return 'Hello from ' + Blog.Name;", new Blog(saved.SourceFile).Drops[0].Scripts["Greeting"].Value);
 		Assert.Equal("<p>Hello from Jobs</p>", File.ReadAllText(Path.Combine(folder, "first.html")));
+	}
+
+	/// <summary>
+	/// A blog whose file drop holds, beside its own items, one to remove, one whose text comes
+	/// from a file, and one the source blog also holds; and the source blog, with that item and
+	/// two new ones.
+	/// </summary>
+	private static Blog DropItems(bool templates, out string source)
+	{
+		Blog from = MainWindowTests.BlogFile(BlogTests.TempFile(""));
+		Blog saved = MainWindowTests.BlogFile(BlogTests.TempFile(""));
+		string linked = BlogTests.TempFile(".txt");
+		File.WriteAllText(linked, "from a file");
+		foreach (Blog b in new Blog[] {from, saved})
+		{
+			Drop d = b.Drops[0];
+			DropItem[] items = templates
+				? new DropItem[] {d.Templates.Create("Shared"), d.Templates.Create(b == from ? "Fresh" : "Gone"), d.Templates.Create(b == from ? "Other" : "Linked")}
+				: new DropItem[] {d.Scripts.Create("Shared"), d.Scripts.Create(b == from ? "Fresh" : "Gone"), d.Scripts.Create(b == from ? "Other" : "Linked")};
+			foreach (DropItem item in items)
+			{
+				item.Value = b == from ? "imported " + item.Id : "old " + item.Id;
+			}
+			items[2].SourceFile = b == from ? "" : linked;
+			b.Save();
+		}
+		source = from.SourceFile;
+		return saved;
+	}
+
+	/// <summary>
+	/// Opens the drop's editor from the Drop menu, removes Gone, imports the source blog's items,
+	/// shows the linked item and then the shared one, edits Fresh and closes the editor with Yes;
+	/// then the saved blog holds each change.
+	/// </summary>
+	private static void EveryChangeInTheEditorIsSaved(bool templates, Func<MainForm, Form> open, Action<Form, System.Xml.XmlNode> import, Action<Form> remove)
+	{
+		string source;
+		Blog saved = DropItems(templates, out source);
+		MainWindowTests.InMainWindow(main =>
+		{
+			Blog blog = main.OpenBlog(saved.SourceFile);
+			SelectDrop(main, blog.Drops[0]);
+			Form editor = open(main);
+			ListBox list = (ListBox)EditorTests.Field(editor, "ItemList");
+			list.SelectedItem = "Gone";
+			remove(editor);
+			System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+			doc.Load(source);
+			import(editor, doc.SelectSingleNode("/blog"));
+			list.SelectedItem = "Linked";
+			list.SelectedItem = "Shared";
+			list.SelectedItem = "Fresh";
+			((Control)EditorTests.Field(editor, "Editor")).Text = "edited Fresh";
+			MainWindowTests.Answer(main, f => f.Text == "Save changes?", f => MainWindowTests.Click(f, "Yes"));
+			editor.Close();
+			Assert.True(main.SaveBlog(blog));
+		});
+		Drop d = new Blog(saved.SourceFile).Drops[0];
+		string values = "";
+		for (int i = 0; i < (templates ? d.Templates.Count : d.Scripts.Count); i++)
+		{
+			DropItem item = templates ? (DropItem)d.Templates[i] : d.Scripts[i];
+			values += item.Id + "=" + item.Value + "|";
+		}
+		Assert.EndsWith("Shared=imported Shared|Linked=from a file|Fresh=edited Fresh|Other=imported Other|", values);
+		Assert.DoesNotContain("Gone", values);
+	}
+
+	[Fact]
+	public void TheScriptEditorImportsABlogsScriptsAndSavesEveryChangeOnClose()
+	{
+		EveryChangeInTheEditorIsSaved(false, main =>
+		{
+			main.MainMenuDropScriptsScript_Editor_Click(null, null);
+			return Open<ScriptEditor>();
+		}, (editor, blog) => ((ScriptEditor)editor).SetScriptsFromBlogNode(blog), editor => ((ScriptEditor)editor).RemoveSelected());
+	}
+
+	[Fact]
+	public void TheTemplateEditorImportsABlogsTemplatesAndSavesEveryChangeOnClose()
+	{
+		EveryChangeInTheEditorIsSaved(true, main =>
+		{
+			main.MainMenuDropTemplatesTemplate_Editor_Click(null, null);
+			TemplateEditor editor = Open<TemplateEditor>();
+			// With no template chosen, Preview does nothing.
+			((ListBox)EditorTests.Field(editor, "ItemList")).SelectedIndex = -1;
+			((Button)EditorTests.Field(editor, "cmdPreview")).PerformClick();
+			return editor;
+		}, (editor, blog) => ((TemplateEditor)editor).SetTemplatesFromBlogNode(blog), editor => ((TemplateEditor)editor).RemoveSelected());
 	}
 
 	/// <summary>The node of that text under the drop's node in the main window's tree.</summary>

@@ -39,6 +39,10 @@ public class EditorTests
 		Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.App.SystemFonts = System.Drawing.FontFamily.Families;
 		string file = BlogTests.TempFile(".blog");
 		Blog blog = new Blog();
+		// The drop's settings tab is shown by one script and stored by the other.
+		Galvirel.Applications.BlogObjects.Publishing.Drop drop = blog.CreateDrop("FileFtpDrop");
+		drop.Scripts.Create("ShowArticleUI").Value = "document.body.innerHTML = '<b>' + Article.Title + '</b>';";
+		drop.Scripts.Create("SaveArticleUI").Value = "Article.Category = 'from the drop';";
 		blog.SaveAs(file);
 		Article art = blog.CreateArticle();
 		ArticleEditor editor = null;
@@ -73,6 +77,7 @@ public class EditorTests
 		Article back = new Blog(file).Articles["hello_world"];
 		Assert.Equal("Hello World", back.Title);
 		Assert.Equal("<p>Hi</p>", back.Body);
+		Assert.Equal("from the drop", back.Category);
 		Assert.True(back.LockId);
 	}
 }

@@ -6,6 +6,7 @@ using Galvirel.Applications.BlogObjects;
 using Galvirel.Applications.BlogObjects.Publishing;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2;
 using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui;
+using Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls;
 using Xunit;
 
 /// <summary>
@@ -187,6 +188,33 @@ public class MainWindowTests
 	}
 
 	[Fact]
+	public void TheStartUpBlogsAreKeptAsListedAndOneThatIsGoneIsReported()
+	{
+		string gone = BlogTests.TempFile(".blog");
+		string file = BlogFile(BlogTests.TempFile("")).SourceFile;
+		App.UserConfig.DefaultBlogs = new string[] {gone, file};
+		string[] listed = App.UserConfig.DefaultBlogs;
+		App.UserConfig.DefaultBlogs = listed;
+		string log = null;
+		try
+		{
+			Assert.Equal(listed, App.UserConfig.DefaultBlogs);
+			InMainWindow(main =>
+			{
+				Assert.Equal(file, main.LoadedBlogs[0].SourceFile);
+				Assert.Equal(1, main.LoadedBlogs.Count);
+				log = main.txtLog.Text;
+			});
+		}
+		finally
+		{
+			App.UserConfig.DefaultBlogs = new string[0];
+		}
+		Assert.Contains("No blog could be read: ", log);
+		Assert.Contains(gone, log);
+	}
+
+	[Fact]
 	public void AFeedIsSubscribedAndReadAsABlog()
 	{
 		string feed = BlogTests.TempFile(".xml");
@@ -250,6 +278,11 @@ public class MainWindowTests
 			File.WriteAllText(Path.Combine(news, "local.group", "2"), "From: c@d\r\nSubject: Again\r\nMessage-ID: <2@d>\r\n\r\nMore\r\n");
 			main.SynchronizeBlog(group);
 			Assert.Equal("Hello|Again", group.Articles[0].Title + "|" + group.Articles[1].Title);
+			// Subscribing to it again shows the subscription there is.
+			int count = main.NntpBlogs.Count;
+			AnswerUrl(main, "news://127.0.0.1:" + port + "/local.group");
+			Assert.True(main.ShowAddNewsgroupDialog());
+			Assert.Equal(count, main.NntpBlogs.Count);
 			Answer(main, f => f.Text == "Remove?", f => Click(f, "OK"));
 			OnNode(main, "NntpTree", group.Id, "NewsgroupContextMenu_Remove_Click");
 			Assert.Null(main.NntpBlogs[group.Id]);
@@ -267,9 +300,20 @@ public class MainWindowTests
 		{
 			File.WriteAllText(page, "<html><head><title>Page</title></head></html>");
 		}
-		string listed = "", relisted = "";
+		string listed = "", relisted = "", went = null;
 		InMainWindow(main =>
 		{
+			// An address typed after going back is the one the browser goes to.
+			Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Controls.WebBrowser tab = main.OpenBrowser(pages[0]);
+			Wait(300);
+			tab.Navigate(pages[1]);
+			Wait(300);
+			((Button)EditorTests.Field(tab, "cmdBack")).PerformClick();
+			Wait(300);
+			((Control)EditorTests.Field(tab, "txtNavigation")).Text = pages[2];
+			((Button)EditorTests.Field(tab, "cmdGo")).PerformClick();
+			Wait(300);
+			went = tab.CurrentUrl;
 			main.AddWebSite(pages[0]);
 			main.AddWebSite(pages[1]);
 			OnNode(main, "WebTree", pages[0], "WebsContextMenu_Remove_Click");
@@ -284,6 +328,7 @@ public class MainWindowTests
 		});
 		Assert.Equal("0- 1+ 1+ ", listed);
 		Assert.Equal(listed, relisted);
+		Assert.Equal(pages[2], went);
 	}
 
 	/// <summary>For each page, how often the pane's tree and the site list hold it.</summary>
@@ -374,19 +419,34 @@ public class MainWindowTests
 	public void TheBlogBehindAnotherTabListsEveryArticleAndDeletes()
 	{
 		string first = BlogFile(BlogTests.TempFile(""), "One", "Two", "Three").SourceFile;
-		string second = BlogFile(BlogTests.TempFile(""), "Four", "Five").SourceFile;
+		Blog saved = BlogFile(BlogTests.TempFile(""), "Four", "Five");
+		saved.Articles[1].Deleted = true;
+		saved.Save();
 		InMainWindow(main =>
 		{
 			Blog behind = main.OpenBlog(first);
-			main.OpenBlog(second);
+			// A deleted article asked for while the list loads is left out, as the list leaves it.
+			main.OpenBlog(saved.SourceFile);
+			Article gone = main.SelectedBlog.Articles[1];
+			main.SelectedBlogBrowser.SelectedArticle = gone;
 			Wait(1500);
+			Assert.NotSame(gone, main.SelectedBlogBrowser.SelectedArticle);
 			Assert.Same(behind, main.OpenBlog(behind));
 			Assert.Equal(3, main.SelectedBlogBrowser.GetVisibleArticles().Length);
+			// The chosen article stays chosen when the list is loaded again.
+			Article chosen = main.SelectedBlogBrowser.GetArticleFromRow(2);
+			main.SelectedBlogBrowser.SelectedArticle = chosen;
+			main.SelectedBlogBrowser.ResetArticleList();
+			Assert.Same(chosen, main.SelectedArticle);
 			Article selected = main.SelectedArticle;
 			Answer(main, f => f.Text == "Delete", f => Click(f, "OK"));
 			main.MainMenuArticleDelete_Article_Click(null, null);
 			Assert.True(selected.Deleted);
 			Assert.Equal(2, main.SelectedBlogBrowser.GetVisibleArticles().Length);
+			// Enter with no article chosen opens nothing.
+			main.SelectedBlogBrowser.SelectedArticle = null;
+			typeof(BlogBrowser).GetMethod("ArticleList_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main.SelectedBlogBrowser, new object[] {null, new AxPBGrid6.__PBGrid_KeyDownEvent(13, 0)});
+			Assert.Null(DropTests.Open<ArticleEditor>());
 		});
 	}
 
@@ -405,8 +465,10 @@ public class MainWindowTests
 				// File > New Blog clears every blog and closes each one's tab.
 				main.OpenBlog(alpha);
 				main.OpenBlog(beta);
+				BlogBrowser closed = main.SelectedBlogBrowser;
 				Assert.True(main.QueryClearBlogs());
 				Assert.Null(main.SelectedBlogBrowser);
+				Assert.True(closed.IsDisposed);
 				main.OpenBlog(alpha);
 				main.OpenBlog(beta).Articles[0].Title = "Changed";
 				Answer(main, f => f is Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Dialogs.SaveItemsDialog, f =>

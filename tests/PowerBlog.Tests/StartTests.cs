@@ -164,7 +164,7 @@ public class StartTests
 		}
 		finally
 		{
-			// The getter's file URLs are no paths to set back; the next start loads no blog.
+			// No start-up blog is left, so the next start loads none.
 			App.UserConfig.DefaultBlogs = new string[0];
 			App.UserConfig.PrimaryDefaultBlog = primaryId;
 			typeof(App).GetField("primaryBlog", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);

@@ -214,7 +214,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 						// With no resolver, DTDs and external entities referenced by the file are
 						// not fetched.
 						oDoc.XmlResolver = null;
-						oDoc.Load(sFilename);
+						// A file that can't be read as XML is skipped.
+						try { oDoc.Load(sFilename); } catch (Exception) { continue; }
 
 						XmlNode dropNode = oDoc.SelectSingleNode("drop");
 						string sDropType = XmlUtil.GetXmlAttribute(dropNode, "dropType");
@@ -224,7 +225,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 						double fDropVer = 0;
 						if (sDropVer != "")
 						{
-							fDropVer = double.Parse(sDropVer);
+							fDropVer = double.Parse(sDropVer, System.Globalization.CultureInfo.InvariantCulture);
 						}
 						// A non-empty description child element overrides the description
 						// attribute.

@@ -1801,7 +1801,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
         {
             if (TextMode)
             {
-                txtEditor.SelectedText = System.Windows.Forms.Clipboard.GetDataObject().GetData(typeof(string)).ToString();
+                // Nothing is pasted when the clipboard holds no text, such as an image.
+                object data = System.Windows.Forms.Clipboard.GetDataObject().GetData(typeof(string));
+                if (data != null)
+                {
+                    txtEditor.SelectedText = data.ToString();
+                }
             }
             else
             {
@@ -1989,8 +1994,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
         }
         /// <summary>
         /// Builds a "currently playing" block from WMP's track data. Search queries pass through
-        /// QQC, which replaces spaces with "+" and drops quotes. The block opens with &lt;div&gt;
-        /// but closes with &lt;/p&gt;. The first link's query uses the raw author with no cleaning.
+        /// QQC, which replaces spaces with "+" and drops quotes. The block is one &lt;div&gt;.
+        /// The first link's query uses the raw author with no cleaning.
         /// </summary>
         public void InsertWMP()
         {
@@ -2010,7 +2015,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
             wmp += "<a class=\"WMPTitle\" href=\"http://www.google.com/search?hl=en&ie=UTF-8&oe=UTF-8&q=%22" +
                 QQC(WMP.Author) + "%22+and+%22" +
                 QQC(WMP.Album) + "%22+and+%22" +
-                QQC(WMP.Title) + "%22&client=PowerBlog2\">" + WMP.Title + "</a> (" + WMP.DurationString + ")]</p>";
+                QQC(WMP.Title) + "%22&client=PowerBlog2\">" + WMP.Title + "</a> (" + WMP.DurationString + ")]</div>";
             if (TextMode)
             {
                 this.txtEditor.SelectedText = wmp;
@@ -2978,9 +2983,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
         }
 
         /// <summary>
-        /// Cancelling the first prompt restores the selection, which re-enters this handler with
-        /// equal items and so does nothing. Cancelling the unpublish prompt returns without
-        /// restoring, so the combo keeps showing the other blog.
+        /// Cancelling either prompt restores the selection, which re-enters this handler with
+        /// equal items and so does nothing.
         /// </summary>
         private void cboBlog_SelectedIndexChanged(object sender, System.EventArgs e)
         {
@@ -2998,6 +3002,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
                     dr = MessageBox.Show(this, "Remove/unpublish article from previous web site?", "Delete article from old web?", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                     if (dr == DialogResult.Cancel)
                     {
+                        cboBlog.SelectedItem = this.Article.OwnerBlog;
                         return;
                     }
                     if (dr == DialogResult.Yes)

@@ -170,6 +170,17 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 			}
 		}
 
+		/// <summary>
+		/// The status icon of each image, made on first use and kept, so the ticker makes no new
+		/// bitmap or icon handle on each tick.
+		/// </summary>
+		private System.Collections.Hashtable StatusIcons = new System.Collections.Hashtable();
+		private Icon StatusIcon(int index) {
+			if (this.StatusIcons[index] == null)
+				this.StatusIcons[index] = Icon.FromHandle(new Bitmap(this.Images16.Images[index]).GetHicon());
+			return (Icon)this.StatusIcons[index];
+		}
+
 		public void SetStatusText(string t) {
 			// Clears any saved text, so a later ResetStatusText does not restore an older message
 			// over this one.
@@ -252,19 +263,18 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 						// While saving, the icon alternates between the image at the status's own
 						// index and the next one, because StatusIconToggle flips between 0 and 1
 						// on every read.
-						this.StatusImagePanel.Icon = Icon.FromHandle(new Bitmap(this.Images16.Images[(int)this.CurrentStatus + this.StatusIconToggle]).GetHicon());
+						this.StatusImagePanel.Icon = this.StatusIcon((int)this.CurrentStatus + this.StatusIconToggle);
 						break;
 					case MainForm.StatusType.PublishingBlog:
 						// While publishing, the icon alternates between the status's own image and
 						// the one 24 places further on, because the toggle is 0 or 1 and is
 						// multiplied by 24.
-						this.StatusImagePanel.Icon = Icon.FromHandle(new Bitmap(this.Images16.Images[(int)this.CurrentStatus + this.StatusIconToggle * 24]).GetHicon());
+						this.StatusImagePanel.Icon = this.StatusIcon((int)this.CurrentStatus + this.StatusIconToggle * 24);
 						break;
 					default:
-						// For other states the icon is only rebuilt when the status text changes,
-						// so a steady state does not create a new icon handle on every tick.
+						// For other states the icon is only set again when the status text changes.
 						if (this.OperationStatus.Text != opText)
-							this.StatusImagePanel.Icon = Icon.FromHandle(new Bitmap(this.Images16.Images[(int)this.CurrentStatus]).GetHicon());
+							this.StatusImagePanel.Icon = this.StatusIcon((int)this.CurrentStatus);
 						break;
 				}
 				if (this.OperationStatus.Text != opText)
@@ -505,8 +515,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
 								string saveText = Util.GenerateArticleHtml(article);
 								StreamWriter outfile = System.IO.File.CreateText(sfd.FileName);
-								outfile.Write(saveText);
-								outfile.Close();
+								try {
+									outfile.Write(saveText);
+								} finally {
+									outfile.Close();
+								}
 								break;
 							}
 						}

@@ -395,6 +395,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			if (Level > this.LogLevel) { return; }
 
 			bool RegainFocusOnLog = false;
+			// Captured before the focus changes below, so when RegainFocusOnLog is set this is the
+			// control restoring focus returns to.
+			Control PrevActiveControl = ActiveControl;
 
 			// When FocusLogWindow is on and the log tab is visible, the log tab is brought
 			// forward, and focus is handed back to the previously active control after appending.
@@ -435,10 +438,6 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 				LogFileWriter.WriteLine(Text);
 				LogFileWriter.Flush();
 			}
-			// Captured after the focus changes above, so when RegainFocusOnLog is set this is the
-			// control restoring focus returns to.
-			Control PrevActiveControl = ActiveControl;
-
 			// Moving the caret to the end before appending keeps the new text at the bottom and
 			// the box scrolled to it, even if the user had selected text earlier.
 			this.txtLog.SelectionLength = 0;

@@ -517,6 +517,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 					// Waits for the converter so that the .drop file exists before it is loaded
 					// below.
 					proc.WaitForExit();
+					proc.Close();
 					// The converter is expected to write a .drop file beside the .plop file; the
 					// path is rebuilt by swapping the extension, e.g. "a\\b.plop" becomes
 					// "a\\b.drop".
@@ -539,9 +540,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 						temp.Load(dropFile);
 						blog.ImportDrop(temp.SelectSingleNode("/drop"));
 						this.BlogTree.UpdateTree();
-						// Returns false even after a successful import into a blog; only the copy
-						// branch returns true.
-						return false;
+						return true;
 					case DropImportMethodDialog.ImportDropMethod.ToPB:
 						string plopdir = App.AppDir + "\\Scripted Drops";
 						string file = plopdir + "\\" + MiscUtil.GetFileName(dropFile);
@@ -713,8 +712,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			// LastIndexOf returns -1 for a name without a dot, which makes Substring throw; the
 			// filter normally gives names with an extension.
 			string ext = ofd.FileName.Substring(ofd.FileName.LastIndexOf("."));
-			// The comparison is case sensitive, so ".BLOG" is reported as not supported.
-			switch (ext)
+			// The comparison ignores case, so ".BLOG" opens as ".blog" does.
+			switch (ext.ToLower())
 			{
 				case ".blog":
 					try

@@ -269,8 +269,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 
 						// Drops everything before the first "<blog" so leading text in the
 						// response does not reach LoadXml. If the tag is absent IndexOf returns -1
-						// and Substring throws, which the empty catch swallows and leaves blog
-						// null.
+						// and Substring throws, which the catch passes on to the caller.
 						blogXml = blogXml.Substring(blogXml.IndexOf("<blog"), blogXml.Length - blogXml.IndexOf("<blog"));
 
 						XmlDocument dom = new XmlDocument();	
@@ -282,9 +281,13 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 							blog.SourceFile = blogFile;
 						}
 					}
-
+					if (blog == null)
+						throw new Exception("nothing was read.");
 				}
-				catch{}
+				catch (Exception ex)
+				{
+					throw new Exception("No blog could be read: " + ex.Message, ex);
+				}
 			}
 			
 			return this.LoadBlog(blog);
@@ -576,11 +579,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 				if (found > -1)
 					break;
 			}
-			// An existing subscription is shown, but a new blog for the same group is still built
-			// and added below.
+			// An existing subscription is shown, and no second blog is built for the same group.
 			if (found > -1)
 			{
 				OpenBlog(NntpBlogs[found],true,true);
+				return NntpBlogs[found];
 			}
 
 			Drop drop2 = blog.CreateDrop("NntpSubscription");

@@ -199,6 +199,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			for (int i =0; i<NameTree.Length; i++)
 			{
 				Cmd=MenuCmdByName(Cmd,(string)NameTree.GetValue(i));
+				// A missing level ends the walk, so the next name is not looked up from the top.
+				if (Cmd==null) return null;
 			}
 			return Cmd;
 		}
@@ -509,8 +511,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 							NotFound=true;
 						}
 					}
-					if (NotFound) MessageBox.Show(this,"Error: Couldn't match up selected blog with visible blog. BlogTree_AfterSelect","Error! Report me!");
 				} 
+				if (NotFound) MessageBox.Show(this,"Error: Couldn't match up selected blog with visible blog. BlogTree_AfterSelect","Error! Report me!");
 				this.UpdateView();
 		}
 		catch{}
@@ -832,11 +834,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		private void Blog_DropSynchronizeProgress(object sender, StatusUpdateEventArgs e)
 		{
 			Drop drop = null;
-			// Only objects whose exact type is Drop are picked up, and the last one found wins.
+			// Only objects that are a Drop, of any drop type, are picked up, and the last one found wins.
 			// The percentage is logged only when Progress is above zero.
 			for (int i = 0; i<e.ContextObjects.Length; i++)
 			{
-				if (e.ContextObjects[i].GetType() == typeof(Drop))
+				if (e.ContextObjects[i] is Drop)
 				{
 					drop = (Drop)e.ContextObjects.GetValue(i);
 				}

@@ -448,9 +448,10 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			chkCheckForUpdates.Checked = UserConfig.AutoUpdate;
 			chkDropUpdates.Checked = UserConfig.AutoInstallDropUpdates;
 			chkAutoSave.Checked = UserConfig.AutoSaveBlogs;
-			// During loading this also runs UpdateView, so the sound group matches the stored
-			// setting without enabling OK.
+			// During loading this runs UpdateView through the change event, and again here for
+			// an unchanged box, so the sound group matches the stored setting without enabling OK.
 			chkEnableSounds.Checked = UserConfig.PlaySounds;
+			UpdateView();
 
 			// Clear the flag before selecting the first event so that handler runs normally. It
 			// manages the flag itself and loads the first event's sound.

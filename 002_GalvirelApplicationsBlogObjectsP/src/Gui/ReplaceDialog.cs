@@ -530,8 +530,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 		}
 
 		/// <summary>
-		/// Both sub-filters require the find text in BodyText. Title text alone never makes an
-		/// article match, even though ReplaceText also rewrites titles.
+		/// An article matches when its Title or its BodyText holds the find text, as ReplaceText
+		/// rewrites both.
 		/// </summary>
 		public ArticleFilter GetFilter()
 		{
@@ -540,9 +540,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			 
 
 	<ARTICLEFILTER SHOWDELETED="True" SHOWUNDELETED="True">
-		<SUBFILTERSMATCHQUALITY>0</SUBFILTERSMATCHQUALITY>
+		<SUBFILTERSMATCHQUALITY>2</SUBFILTERSMATCHQUALITY>
 		<ARTICLEFILTER SHOWDELETED="True" SHOWUNDELETED="True">
-			<REQUIRECONTAINS  Name="BodyText" Value="as"  />
+			<REQUIRECONTAINS  Name="Title" Value="as"  />
 		</ARTICLEFILTER>
 		<ARTICLEFILTER SHOWDELETED="True" SHOWUNDELETED="True">
 			<REQUIRECONTAINS  Name="BodyText" Value="as"  />
@@ -561,7 +561,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			ArticleFilter MatchingTitleAndBody = new ArticleFilter();
 			MatchingTitleAndBody.ShowDeleted = true;
 			MatchingTitleAndBody.ShowUndeleted = true;
-			MatchingTitleAndBody.RequireContains.Add("BodyText", this.cboFind.Text);
+			MatchingTitleAndBody.RequireContains.Add("Title", this.cboFind.Text);
 
 			ArticleFilter FindText = new ArticleFilter();
 			FindText.ShowDeleted = true;
@@ -570,7 +570,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 
 			AllArticles.SubFilters.Add(MatchingTitleAndBody);
 			AllArticles.SubFilters.Add(FindText);
-			AllArticles.SubFiltersMatchQuality = ArticleFilter.MatchQuality.MatchesFirst;
+			AllArticles.SubFiltersMatchQuality = ArticleFilter.MatchQuality.Any;
 
 			return AllArticles;
 		}

@@ -922,6 +922,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
                 if (cS != null)
                 {
                     cboType.SelectedItem = cS.Language;
+                    // Enabled first, so CheckSrc keeps this text for a script with no source.
+                    Editor.Enabled = true;
                     Editor.Text = cS.Value;
                     cmdRemove.Enabled = !cS.Locked;
                     cmdDownload.Enabled = cS.Remote;
@@ -970,10 +972,15 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
         private void SaveScripts()
         {
             if (OwnerDrop == null || sL == null) return;
+            // Owner scripts whose ids are no longer in sL were removed here, and leave the owner too.
+            for (int i = OwnerDrop.Scripts.Count - 1; i >= 0; i--)
+            {
+                if (sL[((Script)OwnerDrop.Scripts[i]).Id] == null)
+                    OwnerDrop.Scripts.RemoveAt(i);
+            }
             for (int i = 0; i < sL.Count; i++)
             {
-                // Only ids present in sL are created or updated on the owner. Owner scripts whose
-                // ids are not in sL are left as they are.
+                // The ids present in sL are created or updated on the owner.
                 if ((Script)OwnerDrop.Scripts[((Script)sL[i]).Id] == null) {
                     Galvirel.Applications.BlogObjects.Publishing.Script tmp = OwnerDrop.Scripts.Create(((Script)sL[i]).Id);
                 }
@@ -1241,6 +1248,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
         {
             StreamReader oR = new StreamReader(fn);
             string tmpV = oR.ReadToEnd();
+            oR.Close();
             if (!fnAsId)
             {
                 Editor.Text = tmpV;
@@ -1285,12 +1293,17 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
             Galvirel.Applications.BlogObjects.Collections.DropScriptList nL = new Galvirel.Applications.BlogObjects.Collections.DropScriptList(scriptsNode);
             // AddOrUpdate merges the imported scripts into the local list by id. Local scripts
             // missing from the file are kept.
+            // A new id is appended to both sL and ItemList, which hold the same scripts in the same order.
             for (int i = 0; i < nL.Count; i++)
+            {
+                if (sL[((Script)nL[i]).Id] == null)
+                    ItemList.Items.Add(((Script)nL[i]).Id);
                 sL.AddOrUpdate((Script)nL[i]);
+            }
             CheckBrackets();
-            // A selected item is required here. The editor is refreshed only when the displayed
-            // text of the selection is an id in the imported set.
-            if (nL[ItemList.SelectedItem.ToString()] != null)
+            // The editor is refreshed only when an item is selected and the displayed text of the
+            // selection is an id in the imported set.
+            if (ItemList.SelectedItem != null && nL[ItemList.SelectedItem.ToString()] != null)
                 Editor.Text = ((Script)nL[ItemList.SelectedItem.ToString()]).Value;
         }
         
@@ -1376,7 +1389,10 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 
         private void mnuEditPaste_Click(object sender, EventArgs e)
         {
-            string pVal = Clipboard.GetDataObject().GetData(typeof(string)).ToString();
+            // Nothing is pasted when the clipboard holds no text, such as an image.
+            object data = Clipboard.GetDataObject().GetData(typeof(string));
+            if (data == null) return;
+            string pVal = data.ToString();
             Editor.SelectedText = pVal;
         }
 
@@ -1413,7 +1429,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
                 // Cancel keeps the form open. No closes it without copying any edits to the owner.
                 if (r == DialogResult.Cancel) { e.Cancel = true; return; }
                 if (r == DialogResult.Yes)
+                {
+                    // The visible editor is flushed into the current script first, as Save does.
+                    ItemList_SelectedIndexChanged(null, null);
                     this.SaveScripts();
+                }
             }
         }
 

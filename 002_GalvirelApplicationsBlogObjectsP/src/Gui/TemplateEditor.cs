@@ -1471,6 +1471,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 				Template t = this.CurrentTemplate;
 				if (t != null) {
 					this.cboType.SelectedItem = t.Language;
+					// Enabled first, so CheckSrc keeps this text for a template with no source.
+					this.Editor.Enabled = true;
 					this.Editor.Text = t.Value;
 					// prevSelected records the list entry (possibly bracketed) whose contents now
 					// sit in the editor; the next selection change writes back to it.
@@ -1528,13 +1530,17 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		
 		/// <summary>
 		/// Copies every template in the working list tL onto the drop's own list, creating missing
-		/// ids first. Templates removed from tL are not deleted from the drop here. For each remote
+		/// ids first. Templates removed from tL are deleted from the drop too. For each remote
 		/// template the user is asked whether to upload. Upload errors are reported per template
 		/// and do not stop the loop.
 		/// </summary>
 		private void SaveTemplates() {
 			if (this.OwnerDrop == null || this.tL == null)
 				return;
+			for (int i = this.OwnerDrop.Templates.Count - 1; i >= 0; i--) {
+				if (this.tL[((Template)this.OwnerDrop.Templates[i]).Id] == null)
+					this.OwnerDrop.Templates.RemoveAt(i);
+			}
 			for (int i = 0; i < this.tL.Count; i++) {
 				if (((Template)this.OwnerDrop.Templates[((Template)this.tL[i]).Id]) == null)
 					this.OwnerDrop.Templates.Create(((Template)this.tL[i]).Id);
@@ -1766,6 +1772,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		public void ImportFile(string fn, bool fnAsId) {
 			StreamReader r1 = new StreamReader(fn);
 			string dat = r1.ReadToEnd();
+			r1.Close();
 
 			if (!fnAsId) {
 				this.Editor.Text = dat;
@@ -1802,18 +1809,20 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		}
 
 		/// <summary>
-		/// Merges imported templates into tL by id, then refreshes the list brackets. A selected
-		/// item is required here; the selected template's editor text is refreshed if the import
-		/// contains it.
+		/// Merges imported templates into tL by id, then refreshes the list brackets. The selected
+		/// template's editor text, if one is selected, is refreshed if the import contains it.
 		/// </summary>
 		public void SetTemplatesFromTemplatesNode(System.Xml.XmlNode templatesNode) {
 			Galvirel.Applications.BlogObjects.Collections.DropTemplateList temp = new Galvirel.Applications.BlogObjects.Collections.DropTemplateList(templatesNode);
 			for (int i = 0; i < temp.Count; i++) {
+				// A new id is appended to both tL and the list box, which hold the same order.
+				if (this.tL[temp[i].Id] == null)
+					this.ItemList.Items.Add(temp[i].Id);
 				this.tL.AddOrUpdate(temp[i]);
 			}
 			this.CheckBrackets();
 
-			if (temp[this.ItemList.SelectedItem.ToString()] != null) {
+			if (this.ItemList.SelectedItem != null && temp[this.ItemList.SelectedItem.ToString()] != null) {
 				this.Editor.Text = ((Template)temp[this.ItemList.SelectedItem.ToString()]).Value;
 			}
 		}
@@ -1928,6 +1937,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 					return;
 				}
 				if (r == System.Windows.Forms.DialogResult.Yes) {
+					// The editor is flushed into the current template first, as Save does.
+					this.ItemList_SelectedIndexChanged(null, null);
 					this.SaveTemplates();
 				}
 			}
@@ -1937,6 +1948,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		/// Writes the editor into the current template first so the preview reflects unsaved edits.
 		/// </summary>
 		private void cmdPreview_Click(object sender, System.EventArgs e) {
+			if (this.CurrentTemplate == null)
+				return;
 			this.WriteToTemplate(this.CurrentTemplate.Id);
 			TemplatePreview dF = new TemplatePreview();
 			dF.SetTemplate(this.CurrentTemplate, this.OwnerDrop);

@@ -306,6 +306,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 			if (result != System.Windows.Forms.DialogResult.Cancel) {
 				this.txtFileUrl.Text = dlg.FileName;
 			}
+			dlg.Dispose();
 		}
 
 		private void rdoNet_CheckedChanged(object sender, System.EventArgs e) {

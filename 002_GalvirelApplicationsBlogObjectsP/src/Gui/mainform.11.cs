@@ -408,10 +408,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
                             if (this.DocList.SelectedTab != null) {
                                 ctl = this.DocList.SelectedTab.Control;
                                 if (ctl != null) {
-                                    // The second test looks at SelectedControl, not at the tab's
-                                    // control, so a WebBrowser selected outside DocList still
-                                    // enables Refresh while any tab is open.
-                                    if ((ctl.GetType() == typeof(BlogBrowser)) || (this.SelectedControl.GetType() == typeof(WebBrowser))) {
+                                    // Refresh is enabled for the blog or web page of the selected tab.
+                                    if ((ctl.GetType() == typeof(BlogBrowser)) || (ctl.GetType() == typeof(WebBrowser))) {
                                         b.Enabled = true;
                                     } else {
                                         b.Enabled = false;
@@ -555,12 +553,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
         private void RssTree_DoubleClick(object sender, System.EventArgs e) {
             TreeNode node = RssTree.SelectedNode;
-            if (node == null) {
+            // A node with no Tag is no subscription, as the Remove handlers also check. When no
+            // subscription matches, blog stays null.
+            if (node == null || node.Tag == null) {
                 return;
             }
 
-            // This assumes every node has a Tag, unlike the Remove handlers, which check for one.
-            // When no subscription matches, blog stays null.
             string id = node.Tag.ToString();
             Blog blog = null;
             for (int i = 0; i < RssBlogs.Count; i++) {
@@ -608,7 +606,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
         private void RssContextMenu_Sync_Click(object sender, System.EventArgs e) {
             TreeNode node = RssTree.SelectedNode;
-            if (node == null) {
+            if (node == null || node.Tag == null) {
                 return;
             }
             string id = node.Tag.ToString();
@@ -626,7 +624,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
         private void NewsgroupContextMenu_View_Click(object sender, System.EventArgs e) {
             TreeNode node = NntpTree.SelectedNode;
-            if (node == null) {
+            if (node == null || node.Tag == null) {
                 return;
             }
             string id = node.Tag.ToString();
@@ -652,7 +650,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
         private void NewsgroupContextMenu_Sync_Click(object sender, System.EventArgs e) {
             TreeNode node = NntpTree.SelectedNode;
-            if (node == null) {
+            if (node == null || node.Tag == null) {
                 return;
             }
             string id = node.Tag.ToString();
@@ -694,7 +692,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 
         private void NntpTree_DoubleClick(object sender, System.EventArgs e) {
             TreeNode node = NntpTree.SelectedNode;
-            if (node != null) {
+            if (node != null && node.Tag != null) {
                 string id = node.Tag.ToString();
                 Blog blog = null;
                 for (int i = 0; i < NntpBlogs.Count; i++) {
@@ -703,9 +701,10 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
                         break;
                     }
                 }
-                // The loop stops at the first matching Id, but OpenBlog is called even when
-                // nothing matches and blog is null.
-                OpenBlog(blog, true, true);
+                // The loop stops at the first matching Id; nothing is opened when nothing matches.
+                if (blog != null) {
+                    OpenBlog(blog, true, true);
+                }
             }
         }
 

@@ -119,15 +119,15 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 		protected Blog BlogObject = null;
 		private short shLoadProgress = 0;
 		/// <summary>
-		/// While true, AutoPreview re-reads the user setting; ResetArticleList sets it back to true
-		/// on every reload.
+		/// While true, AutoPreview re-reads the user setting; setting AutoPreview clears it, and
+		/// ResetArticleList sets it back to true on every reload.
 		/// </summary>
 		private bool bResetAutoPreviewCheck = true;
 		private bool bAutoPreview = false;
 		private string sStatus = "";
 		/// <summary>
-		/// Keys must be exact event names on Blog, because ClearBlogSync looks each one up by
-		/// reflection.
+		/// Keys must be exact event names on Blog (DropListChanged on its drop list), because
+		/// ClearBlogSync looks each one up by reflection.
 		/// </summary>
 		private Hashtable BlogEventHandlers = new Hashtable();
 		/// <summary>
@@ -179,6 +179,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 			set
 			{
 				bAutoPreview = value;
+				bResetAutoPreviewCheck = false;
 				if(BlogObject != null)
 				{
 					ResetArticleList();
@@ -282,8 +283,10 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 				{
 					string evName = (string)de.Key;
 					Delegate handle = (Delegate)de.Value;
-					System.Reflection.EventInfo evInfo = typeof(Blog).GetEvent(evName);
-					evInfo.RemoveEventHandler(BlogObject, handle);
+					// DropListChanged is an event of the blog's drop list, the others of the blog.
+					object source = evName == "DropListChanged" ? (object)BlogObject.Drops : BlogObject;
+					System.Reflection.EventInfo evInfo = source.GetType().GetEvent(evName);
+					evInfo.RemoveEventHandler(source, handle);
 				}
 				BlogEventHandlers.Clear();
 			}
@@ -758,6 +761,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 			lock(this)
 			{
 				Cursor = System.Windows.Forms.Cursors.WaitCursor;
+				// Read before the reset flag is set, as the selection reads null while it is.
+				Article selected = SelectedArticle;
 				bResettingList = true;
 				bResetAutoPreviewCheck = true;
 				bool showDeleted = filter.ShowDeleted;
@@ -791,9 +796,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 						}
 						ArticleList.PB_Resetting = true;
 						this.BlogObject = blog;
-						// Read before the grid is cleared, so the same article can be selected
+						// Taken before the grid is cleared, so the same article can be selected
 						// again after the reload.
-						currentArticle = SelectedArticle;
+						currentArticle = selected;
 						ArticleList.PB_SetMousePointer(11);
 						Application.DoEvents();
 						ArticleList.Clear(false);
@@ -937,11 +942,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 				bResettingList = false;
 				this.Cursor = System.Windows.Forms.Cursors.Default;
 				// Parked selections are applied only after the reset flag is cleared; before that,
-				// the setters would simply park them again.
+				// the setters would simply park them again. Those the filter leaves out are dropped.
 				if(WaitingSelectedArticle != null && Filter.Match(WaitingSelectedArticle))
 				{
 					SelectedArticle = WaitingSelectedArticle;
 				}
+				WaitingSelectedArticle = null;
 				if(WaitingSelectedArticles != null)
 				{
 					bool matchedAll = true;
@@ -958,6 +964,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 						WaitingSelectedArticles = null;
 						SelectedArticles = articles;
 					}
+					WaitingSelectedArticles = null;
 				}
 			}
 		}
@@ -2732,7 +2739,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 					{
 						App.fMainForm.OpenArticle(this.SelectedArticle);
 					}
-					else
+					else if(this.SelectedArticle != null)
 					{
 						OpenArticle(this.SelectedArticle);
 					}
@@ -2800,7 +2807,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 					break;
 				// Delete asks through the main form when there is one. Otherwise it confirms here,
 				// and for published articles offers to unpublish them first. If unpublishing
-				// fails, the message is shown and nothing is deleted.
+				// fails, the message is shown and nothing is deleted; Cancel deletes nothing.
 				case 46:
 					Article[] artsToDel = this.SelectedArticles;
 					if(artsToDel == null || artsToDel.Length == 0)
@@ -2833,6 +2840,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 												return;
 											}
 											break;
+										case DialogResult.Cancel:
+											return;
 										default:
 											break;
 									}

@@ -182,12 +182,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 			}
 			
 			
-			// Titles are set last, from the blog name alone, so the file-name suffix added by
-			// ResetBlogNodeText at creation is replaced on every refresh.
+			// Titles are set last, as at creation, with the file-name suffix of ResetBlogNodeText.
 			for (int i=0; i<Nodes.Count;i++)
 			{
 				Blog BlogItem=BlogFromNode(Nodes[i]);
-				Nodes[i].Text=BlogItem.Name;
+				if (BlogItem!=null) ResetBlogNodeText(Nodes[i], BlogItem, BlogItem.Name);
 			}
 		}
 
@@ -383,8 +382,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 			if (drpItem==null) return false;
 
 			dropNode.Text=drpItem.Name;
-			// This runs on every check of the drop node, so each tree refresh adds another handler
-			// to the same drop.
+			// This runs on every check of the drop node, so the handler is taken off before it is
+			// added, and each drop holds it once.
+			drpItem.SettingChanged-=new Galvirel.Applications.StringModifiedEventHandler(Drop_SettingChanged);
 			drpItem.SettingChanged+=new Galvirel.Applications.StringModifiedEventHandler(Drop_SettingChanged);
 
 			TreeNode tmplsNode=null;
@@ -587,8 +587,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 				njtnbt.Nodes.Add(dropNode);
 			}
 
-			// Each call adds another handler to the blog's drop list, and this runs for every new
-			// blog node and every recreated drops group.
+			// This runs for every new blog node and every recreated drops group, so the handler is
+			// taken off before it is added, and the drop list holds it once.
+			blog.Drops.DropListChanged-=new EventHandler(Drops_DropListChanged);
 			blog.Drops.DropListChanged+=new EventHandler(Drops_DropListChanged);
 			
 

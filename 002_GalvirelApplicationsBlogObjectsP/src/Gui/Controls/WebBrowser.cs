@@ -208,8 +208,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 		}
 
 		/// <summary>
-		/// Forward history is tried first. The typed address is navigated only when GoForward
-		/// throws, for example when there is no forward entry.
+		/// A typed address is navigated. While the box still shows the page, forward history is
+		/// tried, and the address is navigated when GoForward throws, for example when there is no
+		/// forward entry.
 		/// </summary>
 		private void cmdGo_Click(object sender, System.EventArgs e)
 		{
@@ -219,7 +220,10 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 			// Navigate
 			try
 			{
-				this.IE.GoForward();
+				if (this.txtNavigation.Text != this.IE.LocationURL)
+					this.Navigate(this.txtNavigation.Text);
+				else
+					this.IE.GoForward();
 			}
 			catch
 			{

@@ -35,6 +35,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog
         {
             try
             {
+                if (this.Blog == null)
+                    throw new Exception("No blog is configured for PowerBlog as the Primary Blog.");
                 // The fragment handed over is expected to be an XmlDocument.
                 XmlDocument xmlDoc = (((XmlDocument)rssFragment));
                 RssDocument rss = new RssDocument(xmlDoc);
@@ -99,11 +101,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog
         }
 
         /// <summary>
-        /// Returns false even though Configure shows UI.
+        /// Configure shows the primary drop's settings, or why there are none.
         /// </summary>
         public bool HasConfiguration
         {
-            get { return false; }
+            get { return true; }
         }
 
         #endregion

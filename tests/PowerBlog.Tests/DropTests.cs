@@ -143,7 +143,11 @@ public class DropTests
 		EveryChangeInTheEditorIsSaved(false, main =>
 		{
 			main.MainMenuDropScriptsScript_Editor_Click(null, null);
-			return Open<ScriptEditor>();
+			ScriptEditor editor = Open<ScriptEditor>();
+			// Paste with no text on the clipboard pastes nothing.
+			Clipboard.SetImage(new System.Drawing.Bitmap(4, 4));
+			typeof(ScriptEditor).GetMethod("mnuEditPaste_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] {null, EventArgs.Empty});
+			return editor;
 		}, (editor, blog) => ((ScriptEditor)editor).SetScriptsFromBlogNode(blog), editor => ((ScriptEditor)editor).RemoveSelected());
 	}
 

@@ -66,6 +66,11 @@ public class EditorTests
 					unbound.Add(m.Name);
 				}
 			}
+			// Paste in HTML mode with no text on the clipboard pastes nothing.
+			editor.TextMode = true;
+			Clipboard.SetImage(new System.Drawing.Bitmap(4, 4));
+			editor.EditorMenuEditPaste_Click(null, null);
+			editor.TextMode = false;
 			((TextBox)Field(editor, "txtTitle")).Text = "Hello World";
 			((Galvirel.DHTMLTextBox.DHTMLTextBox)Field(editor, "Editor")).Html = "<p>Hi</p>";
 			saved = editor.Save();

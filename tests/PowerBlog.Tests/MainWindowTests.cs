@@ -215,6 +215,34 @@ public class MainWindowTests
 	}
 
 	[Fact]
+	public void ADropPublishedWithoutItsPasswordAsksForItAndPosts()
+	{
+		int port = BlogTests.FreePort();
+		string posts = BlogTests.TempFile("");
+		Stubs.BloggerServer server = new Stubs.BloggerServer(port, posts, "me", "secret");
+		server.Start();
+		Blog saved = BlogFile(BlogTests.TempFile(""));
+		Drop drop = saved.CreateDrop("BloggerDrop");
+		drop.Settings["server"] = "http://127.0.0.1:" + port + "/";
+		drop.Settings["blogId"] = "1";
+		drop.LoginId = "me";
+		saved.Save();
+		InMainWindow(main =>
+		{
+			Blog blog = main.OpenBlog(saved.SourceFile);
+			Answer(main, f => f.Text == "Login", f =>
+			{
+				Find(f, "txtPassword").Text = "secret";
+				Click(f, "OK");
+			});
+			main.PublishBlog(blog.Drops[1], Drop.PublishMode.PublishAll);
+			Wait(3000);
+		});
+		server.Stop();
+		Assert.Single(Directory.GetFiles(posts, "*", SearchOption.AllDirectories));
+	}
+
+	[Fact]
 	public void AFeedIsSubscribedAndReadAsABlog()
 	{
 		string feed = BlogTests.TempFile(".xml");

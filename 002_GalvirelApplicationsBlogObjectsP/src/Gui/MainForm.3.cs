@@ -177,7 +177,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		private System.Collections.Hashtable StatusIcons = new System.Collections.Hashtable();
 		private Icon StatusIcon(int index) {
 			if (this.StatusIcons[index] == null)
-				this.StatusIcons[index] = Icon.FromHandle(new Bitmap(this.Images16.Images[index]).GetHicon());
+				this.StatusIcons[index] = this.ImageToIcon(new Bitmap(this.Images16.Images[index]));
 			return (Icon)this.StatusIcons[index];
 		}
 

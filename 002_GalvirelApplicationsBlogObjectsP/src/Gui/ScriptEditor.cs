@@ -1428,12 +1428,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
                 DialogResult r = MessageBox.Show(this, "Save changes to scripts?", "Save changes?", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 // Cancel keeps the form open. No closes it without copying any edits to the owner.
                 if (r == DialogResult.Cancel) { e.Cancel = true; return; }
+                // Yes saves as the Save button does, the visible editor first.
                 if (r == DialogResult.Yes)
-                {
-                    // The visible editor is flushed into the current script first, as Save does.
-                    ItemList_SelectedIndexChanged(null, null);
-                    this.SaveScripts();
-                }
+                    this.cmdSave_Click(null, null);
             }
         }
 

@@ -1937,9 +1937,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 					return;
 				}
 				if (r == System.Windows.Forms.DialogResult.Yes) {
-					// The editor is flushed into the current template first, as Save does.
-					this.ItemList_SelectedIndexChanged(null, null);
-					this.SaveTemplates();
+					// Saves as the Save button does, the editor first.
+					this.cmdSave_Click(null, null);
 				}
 			}
 		}

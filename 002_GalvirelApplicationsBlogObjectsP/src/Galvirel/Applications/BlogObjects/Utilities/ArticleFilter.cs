@@ -12,8 +12,6 @@ namespace Galvirel.Applications.BlogObjects.Utilities
 	{
 		public enum MatchQuality
 		{
-			/// <summary>The first sub-filter must match.</summary>
-			MatchesFirst,
 			/// <summary>Every sub-filter must match.</summary>
 			All,
 			/// <summary>One sub-filter at least must match.</summary>
@@ -155,8 +153,6 @@ namespace Galvirel.Applications.BlogObjects.Utilities
 			}
 			switch (this.subFiltersMatchQuality)
 			{
-				case MatchQuality.MatchesFirst:
-					return ((ArticleFilter)this.subFilters[0]).Match(article);
 				case MatchQuality.Any:
 					foreach (ArticleFilter sub in this.subFilters)
 					{

@@ -164,7 +164,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
 					fMainForm.LoadStatusUpdate += fSplash.UpdateLoadStatus;
 					// Reading RegKey creates the registry path when it does not exist yet. The
 					// result itself is not used.
-					var _with1 = RegKey;
+					RegistryKey key = RegKey;
 					// The splash stays up until the main form's Load event, and fMainForm_OnLoad
 					// closes it there.
 					fMainForm.Load += fMainForm_OnLoad;

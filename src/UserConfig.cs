@@ -165,14 +165,14 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2
                 {
                     if( this.ConfigDoc.SelectSingleNode("pbconfig/startup") == null)
                     {
-                        System.Xml.XmlNode towStartupNode = this.ConfigDoc.CreateElement("startup");
-                        this.ConfigDoc.SelectSingleNode("pbconfig").AppendChild(towStartupNode);
+                        System.Xml.XmlNode startupNode = this.ConfigDoc.CreateElement("startup");
+                        this.ConfigDoc.SelectSingleNode("pbconfig").AppendChild(startupNode);
                     }
                     
 
 
-                    System.Xml.XmlNode towWebsNode = ConfigDoc.CreateElement("webs");
-                    this.ConfigDoc.SelectSingleNode("pbconfig/startup").AppendChild(towWebsNode);
+                    System.Xml.XmlNode websNode = ConfigDoc.CreateElement("webs");
+                    this.ConfigDoc.SelectSingleNode("pbconfig/startup").AppendChild(websNode);
 
                     startupWebsNode = this.ConfigDoc.SelectSingleNode("pbconfig/startup/webs");
                 }
@@ -241,14 +241,14 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2
                 {
                     if( this.ConfigDoc.SelectSingleNode("pbconfig/startup") == null)
                     {
-                        System.Xml.XmlNode towStartupNode = this.ConfigDoc.CreateElement("startup");
-                        this.ConfigDoc.SelectSingleNode("pbconfig").AppendChild(towStartupNode);
+                        System.Xml.XmlNode startupNode = this.ConfigDoc.CreateElement("startup");
+                        this.ConfigDoc.SelectSingleNode("pbconfig").AppendChild(startupNode);
                     }
                     
 
 
-                    System.Xml.XmlNode towBlogsNode = ConfigDoc.CreateElement("blogs");
-                    this.ConfigDoc.SelectSingleNode("pbconfig/startup").AppendChild(towBlogsNode);
+                    System.Xml.XmlNode blogsNode = ConfigDoc.CreateElement("blogs");
+                    this.ConfigDoc.SelectSingleNode("pbconfig/startup").AppendChild(blogsNode);
 
                     startupBlogsNode = this.ConfigDoc.SelectSingleNode("pbconfig/startup/blogs");
                 }
@@ -348,14 +348,14 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2
                 {
                     if( this.ConfigDoc.SelectSingleNode("pbconfig/startup") == null)
                     {
-                        System.Xml.XmlNode towStartupNode = this.ConfigDoc.CreateElement("startup");
-                        this.ConfigDoc.SelectSingleNode("pbconfig").AppendChild(towStartupNode);
+                        System.Xml.XmlNode startupNode = this.ConfigDoc.CreateElement("startup");
+                        this.ConfigDoc.SelectSingleNode("pbconfig").AppendChild(startupNode);
                     }
 
 
 
-                    System.Xml.XmlNode towRssNode = ConfigDoc.CreateElement("rss");
-                    this.ConfigDoc.SelectSingleNode("pbconfig/startup").AppendChild(towRssNode);
+                    System.Xml.XmlNode rssNode = ConfigDoc.CreateElement("rss");
+                    this.ConfigDoc.SelectSingleNode("pbconfig/startup").AppendChild(rssNode);
 
                     startupRssNode = this.ConfigDoc.SelectSingleNode("pbconfig/startup/rss");
                 }
@@ -414,14 +414,14 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2
                 {
                     if( this.ConfigDoc.SelectSingleNode("pbconfig/startup") == null)
                     {
-                        System.Xml.XmlNode towStartupNode = this.ConfigDoc.CreateElement("startup");
-                        this.ConfigDoc.SelectSingleNode("pbconfig").AppendChild(towStartupNode);
+                        System.Xml.XmlNode startupNode = this.ConfigDoc.CreateElement("startup");
+                        this.ConfigDoc.SelectSingleNode("pbconfig").AppendChild(startupNode);
                     }
 
 
 
-                    System.Xml.XmlNode towNgNode = ConfigDoc.CreateElement("ng");
-                    this.ConfigDoc.SelectSingleNode("pbconfig/startup").AppendChild(towNgNode);
+                    System.Xml.XmlNode ngNode = ConfigDoc.CreateElement("ng");
+                    this.ConfigDoc.SelectSingleNode("pbconfig/startup").AppendChild(ngNode);
 
                     startupNgNode = this.ConfigDoc.SelectSingleNode("pbconfig/startup/ng");
                 }

@@ -2103,12 +2103,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 				return;
 			}
 			Drop drop = this.Blog.Drops[selIndex];
-			IDropConfigForm nitcf = drop.ConfigForm;
-			if(nitcf != null)
+			IDropConfigForm configForm = drop.ConfigForm;
+			if(configForm != null)
 			{
-				if(nitcf.GetType().IsSubclassOf(typeof(System.Windows.Forms.UserControl)))
+				if(configForm.GetType().IsSubclassOf(typeof(System.Windows.Forms.UserControl)))
 				{
-					UserControl dcf = (UserControl)nitcf;
+					UserControl dcf = (UserControl)configForm;
 					ShowDropConfig(drop, dcf);
 				}
 				else

@@ -577,14 +577,14 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 
 		TreeNode CreateDropsNode (Blog blog)
 		{
-			TreeNode njtnbt=new TreeNode("Drops", 39, 39);
-			njtnbt.NodeFont=new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
-			njtnbt.Tag = blog.Id + "__DROPS";
+			TreeNode dropsNode=new TreeNode("Drops", 39, 39);
+			dropsNode.NodeFont=new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
+			dropsNode.Tag = blog.Id + "__DROPS";
 			
 			for (int i=0; i<blog.Drops.Count; i++)
 			{
 				TreeNode dropNode=CreateDropNode(blog.Drops[i]);
-				njtnbt.Nodes.Add(dropNode);
+				dropsNode.Nodes.Add(dropNode);
 			}
 
 			// This runs for every new blog node and every recreated drops group, so the handler is
@@ -593,7 +593,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 			blog.Drops.DropListChanged+=new EventHandler(Drops_DropListChanged);
 			
 
-			return njtnbt;
+			return dropsNode;
 		}
 
 		TreeNode CreateDropNode(Drop drop)
@@ -629,53 +629,53 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 
 		TreeNode CreateDropScriptsNode (Drop drop)
 		{
-			TreeNode njtnbt=new TreeNode("Scripts", 56, 56);
-			njtnbt.NodeFont=new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
-			njtnbt.Tag = drop.Id + "__SCRIPTS";
+			TreeNode scriptsNode=new TreeNode("Scripts", 56, 56);
+			scriptsNode.NodeFont=new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
+			scriptsNode.Tag = drop.Id + "__SCRIPTS";
 			
 			for (int i=0; i<drop.Scripts.Count; i++)
 			{
 				Script scr=drop.Scripts[i];
 				TreeNode scrNode=CreateScriptNode(scr);
-				njtnbt.Nodes.Add(scrNode);
+				scriptsNode.Nodes.Add(scrNode);
 			}
 
-			return njtnbt;
+			return scriptsNode;
 		}
 
 		TreeNode CreateScriptNode(Script scr)
 		{
-			TreeNode njtnbt=new TreeNode(scr.Id, 15, 15);
-			njtnbt.NodeFont=new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
-			njtnbt.Tag = scr.Id + "__SCRIPT";
+			TreeNode scriptNode=new TreeNode(scr.Id, 15, 15);
+			scriptNode.NodeFont=new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
+			scriptNode.Tag = scr.Id + "__SCRIPT";
 
-			return njtnbt;
+			return scriptNode;
 		}
 
 
 		TreeNode CreateDropTemplatesNode (Drop drop)
 		{
-			TreeNode njtnbt=new TreeNode("Templates", 55, 55);
-			njtnbt.NodeFont=new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
-			njtnbt.Tag = drop.Id + "__TEMPLATES";
+			TreeNode templatesNode=new TreeNode("Templates", 55, 55);
+			templatesNode.NodeFont=new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
+			templatesNode.Tag = drop.Id + "__TEMPLATES";
 			
 			for (int i=0; i<drop.Templates.Count; i++)
 			{
 				Template tmpl=drop.Templates[i];
 				TreeNode tmplNode=CreateDropTemplateNode(tmpl);
-				njtnbt.Nodes.Add(tmplNode);
+				templatesNode.Nodes.Add(tmplNode);
 			}
 
-			return njtnbt;
+			return templatesNode;
 		}
 
 		TreeNode CreateDropTemplateNode(Template tmpl)
 		{
-			TreeNode njtnbt=new TreeNode(tmpl.Id, 60, 60);
-			njtnbt.NodeFont=new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
-			njtnbt.Tag=tmpl.Id + "__TEMPLATE";
+			TreeNode templateNode=new TreeNode(tmpl.Id, 60, 60);
+			templateNode.NodeFont=new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
+			templateNode.Tag=tmpl.Id + "__TEMPLATE";
 
-			return njtnbt;
+			return templateNode;
 		}
 
 		public Blog BlogFromNode(TreeNode node)

@@ -430,7 +430,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		/// Creates an xml doc in RSS 2.0 format from the current's blogs articles
 		/// </summary>
 		public void MainMenuFileExportRSS_20_Document_Click(object sender, System.EventArgs e) {
-			this.ShowImportRSSDialog();
+			this.ShowExportRSSDialog();
 		}
 
 		/// <summary>

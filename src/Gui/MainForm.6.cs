@@ -570,11 +570,10 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			return false;
 		}
 
-		public bool ShowImportRSSDialog()
+		public bool ShowExportRSSDialog()
 		{
 			if (SelectedBlog == null)
 				return false;
-			// Despite its name this exports the selected blog to an RSS file.
 			TempStatusText = "Generating RSS...";
 			RssDocument rd;
 			rd = SelectedBlog.ToRss();

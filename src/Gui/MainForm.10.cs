@@ -374,8 +374,8 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 				// A left click brings forward the tab whose browser shows the clicked node's blog,
 				// and only a drop node also switches that browser to the drop view.
 				for (int i=0; i < DocList.TabPages.Count; i++) {
-					if (((DocList.TabPages)[i].Control).GetType() == typeof(BlogBrowser)) {
-						BlogBrowser b = (BlogBrowser)((DocList.TabPages)[i].Control);
+					if (DocList.TabPages[i].Control.GetType() == typeof(BlogBrowser)) {
+						BlogBrowser b = (BlogBrowser)DocList.TabPages[i].Control;
 						if (b.Blog == BlogTree.BlogFromNode(nodHover)) {
 							DocList.SelectedIndex = i;
 							if (BlogTree.IsDropNode(nodHover)) {
@@ -413,9 +413,9 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui {
 		private void __UpdateArticle(Article art) {
 			BlogBrowser b;
 			for (int i = 0; i < DocList.TabPages.Count; i++)
-				if ((object)DocList.TabPages[i].Control.GetType() == (object)typeof(BlogBrowser)) {
+				if (DocList.TabPages[i].Control.GetType() == typeof(BlogBrowser)) {
 					b = (BlogBrowser)DocList.TabPages[i].Control;
-					if ((object)(b.Blog) == (object)(art.OwnerBlog)) {
+					if (b.Blog == art.OwnerBlog) {
 						// A failed row refresh is swallowed so that one browser cannot stop the
 						// others from updating or break the publish callback that triggered it.
 						try {

@@ -721,7 +721,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 			{
 				for (int loop = 0; loop < this.DocList.TabPages.Count; loop++)
 				{
-					if (((Crownwood.Magic.Controls.TabPage)this.DocList.TabPages[loop]).Control.GetType() == typeof(BlogBrowser) && this.DocList.TabPages[loop].Control != sender)
+					if (this.DocList.TabPages[loop].Control.GetType() == typeof(BlogBrowser) && this.DocList.TabPages[loop].Control != sender)
 					{
 						BlogBrowser browser = (BlogBrowser)this.DocList.TabPages[loop].Control;
 						if (browser.Status.IndexOf("Loading") == 0)

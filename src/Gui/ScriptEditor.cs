@@ -1379,12 +1379,12 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
         {
             string sTmp = Editor.SelectedText;
             Editor.SelectedText = "";
-            Clipboard.SetDataObject((object)sTmp);
+            Clipboard.SetDataObject(sTmp);
         }
 
         private void mnuEditCopy_Click(object sender, EventArgs e)
         {
-            Clipboard.SetDataObject((object)Editor.SelectedText);
+            Clipboard.SetDataObject(Editor.SelectedText);
         }
 
         private void mnuEditPaste_Click(object sender, EventArgs e)

@@ -219,8 +219,6 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 		/// applied to an empty grid.
 		/// </summary>
 		private bool bResettingList = true;
-		private int GAR_x = 0;
-		private int GAR_i = 0;
 		private bool bLoading = true;
 		/// <summary>
 		/// Passed with SelectedArticleChanged; ArticleRow is the grid row, or 0 when raised from
@@ -1111,15 +1109,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 		/// </summary>
 		public int GetArticleRow(Article art)
 		{
-			GAR_x++;
-			GAR_i = 0;
 			string id = art.Id;
 			int idCol = GetArticleListRealColIndex("COL_KEY");
 			int row = 0;
 			for(int i=0; i<ArticleList.Rows; i++)
 			{
-				GAR_x = GAR_x;
-				GAR_i++;
 				PBGrid6.cGridCell cell = ArticleList.get_Cell(i+1, idCol);
 				string txt = (string)cell.Text;
 				if(txt == id)

@@ -38,7 +38,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog
                 if (this.Blog == null)
                     throw new Exception("No blog is configured for PowerBlog as the Primary Blog.");
                 // The fragment handed over is expected to be an XmlDocument.
-                XmlDocument xmlDoc = (((XmlDocument)rssFragment));
+                XmlDocument xmlDoc = (XmlDocument)rssFragment;
                 RssDocument rss = new RssDocument(xmlDoc);
                 Blog b = rss.ToBlog();
                 // Only the first article of the fragment is queued, as the copy the primary blog

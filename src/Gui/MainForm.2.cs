@@ -137,13 +137,11 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
         private AxSHDocVw.AxWebBrowser IETool;
 
         /// <summary>
-        /// Index into Images16. BlogTreeTab sets the same index as the literal 14, so change both
-        /// together.
+        /// Index into Images16.
         /// </summary>
         private const int IMG_BLOG = 14;
         /// <summary>
-        /// Index into Images16. WebTreeTab sets the same index as the literal 17, so change both
-        /// together.
+        /// Index into Images16.
         /// </summary>
         private const int IMG_WEB = 17;
 
@@ -637,7 +635,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
             this.BlogTreeTab.Controls.AddRange(new System.Windows.Forms.Control[] {
                                                                                       this.BlogTree,
                                                                                       this.ViewDescPanel});
-            this.BlogTreeTab.ImageIndex = 14;
+            this.BlogTreeTab.ImageIndex = IMG_BLOG;
             this.BlogTreeTab.ImageList = this.Images16;
             this.BlogTreeTab.Location = new System.Drawing.Point(0, 14);
             this.BlogTreeTab.Name = "BlogTreeTab";
@@ -727,7 +725,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
             this.WebTreeTab.Controls.AddRange(new System.Windows.Forms.Control[] {
                                                                                      this.WebTree,
                                                                                      this.ViewDescPanel2});
-            this.WebTreeTab.ImageIndex = 17;
+            this.WebTreeTab.ImageIndex = IMG_WEB;
             this.WebTreeTab.ImageList = this.Images16;
             this.WebTreeTab.Location = new System.Drawing.Point(0, 14);
             this.WebTreeTab.Name = "WebTreeTab";

@@ -483,7 +483,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui.Contro
 		
 		TreeNode CreateBlogNode(Blog blog)
 		{
-			TreeNode blogNode=new TreeNode(blog.Name, 61, 62);
+			TreeNode blogNode=new TreeNode(blog.Name, MainForm.ICON_BLOG_CLOSED, MainForm.ICON_BLOG_OPEN);
 
 			if (blog==LoadedBlogs.PrimaryBlog)
 			{

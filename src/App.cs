@@ -681,15 +681,15 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2 {
                 // which is saved, and the child folder is deleted. That Delete throws if the
                 // folder is not empty.
                 if (sUserDir == "") {
-                    string fcon = GetRegSetting("Settings", "UserAppDataPath", Application.UserAppDataPath);
+                    string savedDir = GetRegSetting("Settings", "UserAppDataPath", Application.UserAppDataPath);
                     string newdir = "";
-                    if (fcon == Application.UserAppDataPath) {
-                        newdir = Directory.GetParent(fcon).FullName;
+                    if (savedDir == Application.UserAppDataPath) {
+                        newdir = Directory.GetParent(savedDir).FullName;
                         SaveRegSetting("Settings", "UserAppDataPath", newdir);
-                        Directory.Delete(fcon);
+                        Directory.Delete(savedDir);
                         sUserDir = newdir;
                     } else {
-                        sUserDir = fcon;
+                        sUserDir = savedDir;
                     }
                 }
                 return sUserDir;

@@ -807,7 +807,7 @@ namespace Galvirel.Applications.BlogObjects.PowerBlog.PersonalClient2.Gui
 						}
 						else
 						{
-							BlogTitlePic.Image = Images16.Images[14];
+							BlogTitlePic.Image = Images16.Images[IMG_BLOG];
 						}
 						
 						if (((BlogBrowser)SelectedControl).CurrentView == BlogBrowser.BlogBrowserView.Article)

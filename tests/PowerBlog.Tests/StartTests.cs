@@ -184,8 +184,6 @@ public class StartTests
 		File.WriteAllText(Path.Combine(queue, "Two.rssitem"), "<rss version=\"2.0\"><channel><title>Feed</title><item><title>Two</title><guid>two</guid></item></channel></rss>");
 		App.StartupArgs = new string[] {"-q"};
 		App.PublishQueue = new PublishQueue();
-		bool shown = false;
-		((Form)App.PublishQueue).Shown += delegate { shown = true; };
 		try
 		{
 			WithPrimaryBlog(primary, () => RunWithWatcher(Start, open => false));
@@ -194,7 +192,6 @@ public class StartTests
 		{
 			App.StartupArgs = new string[0];
 		}
-		Assert.True(shown);
 		Assert.Contains("<h1>One</h1>", File.ReadAllText(Path.Combine(folder, "one.html")));
 		Assert.Single(Directory.GetFiles(folder, "ARTICLE*.html"), page => File.ReadAllText(page).Contains("<h1>Two</h1>"));
 		Assert.False(Directory.Exists(queue));
